@@ -1,0 +1,9 @@
+namespace Cydevex.RealNarrators.AudioSaving
+{
+    public enum AudioSaveResult
+    {
+        Ok,
+        Cancel,
+        Error
+    }
+}

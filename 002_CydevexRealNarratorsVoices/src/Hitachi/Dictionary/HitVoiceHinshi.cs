@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace Cydevex.RealNarrators.Voices.Hitachi.Dictionary
+{
+    public enum HitVoiceHinshi
+    {
+        普通名詞,
+        固有名詞,
+        形容詞,
+        形容動詞,
+        副詞,
+        連体詞,
+        接続詞,
+        感動詞,
+        動詞,
+        フレーズ,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Cydevex.RealNarrators.Tags
+{
+    public interface IVoiceTagRange
+    {
+        string GetText(VoiceTagValue voiceTagValue, string selectingText);
+    }
+}

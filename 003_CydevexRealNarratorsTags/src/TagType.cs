@@ -1,0 +1,10 @@
+namespace Cydevex.RealNarrators.Tags
+{
+    public enum TagType
+    {
+        Hitachi,
+        Sapi,
+        Original,
+        OriginalRange
+    }
+}

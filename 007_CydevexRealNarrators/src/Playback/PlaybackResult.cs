@@ -1,0 +1,9 @@
+namespace Cydevex.RealNarrators.Playback
+{
+    public enum PlaybackResult
+    {
+        Complete,
+        Canceled,
+        Error
+    }
+}

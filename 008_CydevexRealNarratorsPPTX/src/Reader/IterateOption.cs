@@ -1,0 +1,9 @@
+namespace Cydevex.RealNarrators.PPTX.Reader
+{
+	public enum IterateOption
+	{
+		None,
+		Absolute,
+		Percentage
+	}
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Cydevex.RealNarrators.PptApp.Edit;
+using Cydevex.RealNarrators.TextProcessing;
+
+namespace Cydevex.RealNarrators.SlideEditing
+{
+    public static class EmbedInfoFactory
+    {
+        public static SlideEmbedInfo Create(RnSlide slide, SplitResult splited, EffectInfoBlockCollection blocks)
+        {
+            var splitedSAnimes = splited.MainSequence;
+
+            var before =
+                CreateBeforeEffects(
+                    splitedSAnimes.Where(x => x.IsSlideStart));
+
+            var effectsSAnimes = splitedSAnimes.Where(x => (x.IsSlideStart == false) && IsIn(x.Index, blocks));
+            var effects =
+                CreateEffects(
+                    blocks,
+                    effectsSAnimes);
+
+            var after =
+                CreateAfterEffects(
+                    splitedSAnimes.Where(x => (x.IsSlideStart == false) && (IsIn(x.Index, blocks) == false)));
+
+            var bookMarks =
+                CreateBookmarkEffects(
+                    splited.SubSequence, blocks);
+
+            var embedInfo =
+                new SlideEmbedInfo(
+                    slide,
+                    before,
+                    effects,
+                    after,
+                    bookMarks);
+            return embedInfo;
+        }
+
+        static BlockEmbedInfo CreateBeforeEffects(IEnumerable<AnimationSplitItem> beforeEffectSAnime)
+        {
+            var infos =
+                beforeEffectSAnime
+                .SelectMany(x => x.ReadingInfos)
+                .ToList();
+
+            var block =
+                new BlockEmbedInfo(
+                    new EffectInfoBlock(),
+                    EffectOption.After,
+                    infos);
+
+            return block;
+        }
+
+        static IReadOnlyList<BlockEmbedInfo> CreateEffects(
+            EffectInfoBlockCollection blocks,
+            IEnumerable<AnimationSplitItem> effectsSAnime)
+        {
+            var result = new List<BlockEmbedInfo>();
+
+            var ss = effectsSAnime.ToList();
+
+            for (var srcBlockIndex = 0; srcBlockIndex < blocks.Count; srcBlockIndex++)
+            {
+                var srcBlock = blocks[srcBlockIndex];
+
+                var target = ss.SingleOrDefault(a => a.Index == srcBlockIndex);
+                if (target != null)
+                {
+                    var option = (target.SAnimeValue == 1) ? EffectOption.After : EffectOption.With;
+                    var infos = target.ReadingInfos;
+                    var info = new BlockEmbedInfo(srcBlock, option, infos);
+                    result.Add(info);
+                }
+            }
+
+            return result;
+        }
+
+        static IReadOnlyList<BlockEmbedInfo> CreateAfterEffects(
+            IEnumerable<AnimationSplitItem> effectsSAnime)
+        {
+            var result = new List<BlockEmbedInfo>();
+
+            foreach (var effectsSAnime1 in effectsSAnime)
+            {
+                var any = effectsSAnime1.ReadingInfos.IsEmpty() == false;
+                if (any == false) continue;
+
+                var infos = effectsSAnime1.ReadingInfos;
+                var info = new BlockEmbedInfo(new EffectInfoBlock(), EffectOption.With, infos);
+                result.Add(info);
+            }
+            return result;
+        }
+
+        static IReadOnlyList<BookmarkEmbedInfo> CreateBookmarkEffects(
+            IEnumerable<BookMarkSplitItem> bookMarkSplitItems,
+            EffectInfoBlockCollection blocks)
+        {
+            var mediaPlayEffects =
+                blocks
+                .SelectMany(b => b)
+                .Where(e => e.IsMediaEffect)
+                .ToList();
+
+            Func<BookMarkSplitItem, BookmarkEmbedInfo> factory =
+                bookMarkSplitItem =>
+                {
+                    var shapeId = bookMarkSplitItem.ShapeId;
+                    var position = bookMarkSplitItem.Position;
+                    var infos = bookMarkSplitItem.ReadingInfos;
+                    var mediaPlayEffect =
+                        mediaPlayEffects.FirstOrDefault(
+                            e => e.ShapeInfo.Id == shapeId);
+                    var info =
+                        new BookmarkEmbedInfo(
+                            bookMarkSplitItem.ShapeId,
+                            bookMarkSplitItem.Position,
+                            infos,
+                            mediaPlayEffect);
+                    return info;
+                };
+
+
+            var bookmarks =
+                bookMarkSplitItems
+                .Where(x => x.ReadingInfos.IsEmpty() == false)
+                .Select(factory)
+                // MediaPlayEffect の Index で ソートしてから一つずつ処理する。
+                .OrderBy(x => x.MediaPlayEffect?.Index ?? int.MaxValue)
+                .ThenBy(x => x.Position)
+                .ToList();
+
+            return bookmarks;
+        }
+
+        static bool IsIn(int sAnimeIndex, EffectInfoBlockCollection blocks) => (sAnimeIndex >= 0) && (sAnimeIndex < blocks.Count);
+    }
+}

@@ -1,0 +1,9 @@
+using Cydevex.RealNarrators.Activation.Request;
+
+namespace Cydevex.RealNarrators.Activation
+{
+    public interface IProductInfoProvider
+    {
+        ProductInfo GetProductInfo();
+    }
+}

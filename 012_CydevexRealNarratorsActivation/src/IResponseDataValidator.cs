@@ -1,0 +1,7 @@
+namespace Cydevex.RealNarrators.Activation
+{
+    interface IResponseDataValidator
+    {
+        bool IsInvalid(byte[] decrypted);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Cydevex.RealNarrators.Activation
+{
+    public enum OfflineActivationResult
+    {
+        Ok,
+        Parsing,
+        Invalid,
+        SaveFailed,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Cydevex.RealNarrators.Activation
+{
+    public enum OnlineActivationResult
+    {
+        Ok,
+        CannotConnect,
+        Invalid,
+        SaveFailed,
+    }
+}

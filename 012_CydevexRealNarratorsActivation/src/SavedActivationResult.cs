@@ -1,0 +1,11 @@
+namespace Cydevex.RealNarrators.Activation
+{
+    public enum SavedActivationResult
+    {
+        IsValid,
+        ReadError,
+        None,
+        ValidationError,
+        IsInvalid,
+    }
+}

@@ -1,0 +1,15 @@
+namespace Cydevex.RealNarrators.Shared
+{
+    enum CompileOption
+    {
+        NotSet = 0,
+
+        PremiumPlus = 1,
+
+        Premium = 2,
+
+        Express = 3,
+
+        Light = 4,
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Declares time stretching of wave bytes at a sampling rate by a float ratio, returning new bytes.
+ */
+namespace Cydevex.RealNarrators.Audio.Utility
+{
+    public interface ITimeStretcher<T> where T : struct
+    {
+        byte[] Stretch(byte[] wave, int samplingRate, float fastRatio);
+    }
+}

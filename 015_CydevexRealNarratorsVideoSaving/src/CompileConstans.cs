@@ -1,0 +1,7 @@
+namespace Cydevex.RealNarrators.VideoSaving
+{
+    class CompileConstans
+    {
+        public static bool EnableVideoSave = true;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Cydevex.RealNarrators.VideoSaving
+{
+    public enum VideoSaveCodec
+    {
+        MP4,
+        WMV,
+    }
+}

@@ -1,0 +1,40 @@
+/*
+ * Filters typing in a TextBox so that only input keeping the text a valid integer is accepted.
+ */
+using System.Windows.Input;
+using System.Windows.Controls;
+using Microsoft.Xaml.Behaviors;
+
+namespace Cydevex.RealNarrators.Behavior
+{
+    internal class FloatOnlyTextBoxBehavior : Behavior<TextBox>
+    {
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+
+            AssociatedObject.PreviewTextInput += AssociatedObjectOnPreviewTextInput;
+        }
+
+        protected override void OnDetaching()
+        {
+            AssociatedObject.PreviewTextInput -= AssociatedObjectOnPreviewTextInput;
+
+            base.OnDetaching();
+        }
+
+        private void AssociatedObjectOnPreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            var sourceText = AssociatedObject.Text;
+            var inputText = e.Text;
+
+            // The typed text is tested as if added at the end of the current text. For example,
+            // "12" plus "3" gives "123" and is allowed, while "12" plus "." is rejected.
+            var text = sourceText + inputText;
+
+            var isInt = int.TryParse(text, out _);
+
+            e.Handled = !isInt;
+        }
+    }
+}

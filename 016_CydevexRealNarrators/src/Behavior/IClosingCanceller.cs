@@ -1,0 +1,9 @@
+using System;
+
+namespace Cydevex.RealNarrators.Behavior
+{
+    public interface IClosingCanceller
+    {
+        Func<object, bool> CancelClosing { get; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Globalization;
+
+namespace Cydevex.RealNarrators.Converter
+{
+    internal class RatioToLogConverter : ValueConverterBase<double, double>
+    {
+        public override double Convert(double value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return Math.Log(value, 2);
+        }
+
+        public override double ConvertBack(double value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return Math.Pow(2, value);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Cydevex.RealNarrators
+{
+    public interface ILogTarget
+    {
+        IObservable<LogEntry> LogEntry { get; }
+    }
+}

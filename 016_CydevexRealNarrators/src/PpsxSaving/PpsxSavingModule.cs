@@ -1,0 +1,8 @@
+namespace Cydevex.RealNarrators.PpsxSaving
+{
+    static class PpsxSavingModule
+    {
+        public const string Guid = "{11DDFD81-CFD2-4333-86DB-C2F63F0D5197}";
+        public const bool EnablePpsxSave = true;
+    }
+}

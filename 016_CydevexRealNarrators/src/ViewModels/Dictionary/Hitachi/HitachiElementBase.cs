@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Cydevex.RealNarrators.ViewModels.Dictionary.Hitachi
+{
+    public class HitachiElementBase
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+using Cydevex.RealNarrators.UI.ViewModels.Main;
+
+namespace Cydevex.RealNarrators.Views.Main
+{
+    /// <summary>
+    /// CaptionSettingView.xaml の相互作用ロジック
+    /// </summary>
+    public partial class CaptionSettingView : UserControl
+    {
+        public CaptionSettingView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Windows.Controls;
+using ICSharpCode.AvalonEdit.Document;
+using Cydevex.RealNarrators.Behavior;
+using Cydevex.RealNarrators.PptApp.Edit;
+
+namespace Cydevex.RealNarrators.Views.Main
+{
+    /// <summary>
+    /// EditBookmarkView.xaml の相互作用ロジック
+    /// </summary>
+    public partial class EditBookmarkView : UserControl
+    {
+        public EditBookmarkView()
+        {
+            InitializeComponent();
+        }
+
+        // Media Inputイベント
+        private void Rn3Media_OnInput(object sender, EventArgs e)
+        {
+            var pos = MediaListBox.SelectedItem as MediaInfo;
+            var id = pos?.ShapeInfo?.Id;
+            var mediaPos = Rn3Media.MediaPosition;
+
+            if (id != null)
+            {
+                var s = CreateTag(id.Value, mediaPos.TotalSeconds);
+                var contextNum = AvalonEditContext.GetContext(this);
+                EditMessageService.Raise(s, contextNum, InputMethod.Replace);
+            }
+        }
+
+        // Tagの作成
+        private string CreateTag(int id, double pos)
+        {
+            return $"<SBookmark{id},{pos:F3}>";
+        }
+
+        private void BookMarkListBox_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var item = sender as ListBox;
+            if (item != null)
+            {
+                var selectedItem = item.SelectedItem as BookMarkInfo;
+                if (selectedItem != null)
+                {
+                    Rn3Media.MediaPosition = selectedItem.Position;
+                }
+            }
+        }
+    }
+}

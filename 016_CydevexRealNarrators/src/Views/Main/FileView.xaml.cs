@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using Cydevex.RealNarrators.PpsxEditors;
+using Cydevex.RealNarrators.UI.ViewModels.Main;
+
+namespace Cydevex.RealNarrators.Views.Main
+{
+    /// <summary>
+    /// FileView.xaml の相互作用ロジック
+    /// </summary>
+    public partial class FileView : UserControl
+    {
+        public FileView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Cydevex.RealNarrators.PpsxSaving
+{
+    public enum PpsxSaveResult
+    {
+        Ok,
+        Cancel,
+        Error,
+    }
+}

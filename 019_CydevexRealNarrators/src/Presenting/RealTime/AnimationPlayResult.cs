@@ -1,0 +1,10 @@
+namespace Cydevex.RealNarrators.Presenting.RealTime
+{
+    public enum AnimationPlayResult
+    {
+        Complete,
+        Cancel,
+        Error,
+    }
+
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Cydevex.RealNarrators.Translation.Dictionary;
+
+namespace Cydevex.RealNarrators.Translation
+{
+    internal class TranslationDictionarySplitter
+    {
+        private readonly Regex _transRegex;
+
+        public TranslationDictionarySplitter(IReadOnlyList<Replacement> dictionary)
+        {
+            _transRegex = CreateRegex(dictionary);
+        }
+
+        public IEnumerable<(string str, bool isMatch)> Split(string text)
+        {
+            var buffer = text;
+            while (buffer.Length > 0)
+            {
+                var m = _transRegex.Match(buffer);
+                if (!m.Success)
+                {
+                    break;
+                }
+
+                if (m.Index > 0)
+                {
+                    var val = buffer.Substring(0, m.Index);
+                    yield return (val, false);
+                    buffer = buffer.Substring(m.Index);
+                }
+
+                var val1 = buffer.Substring(0, m.Length);
+                yield return (val1, true);
+                buffer = buffer.Substring(m.Length);
+            }
+
+            if (buffer.Length > 0)
+            {
+                yield return (buffer, false);
+            }
+        }
+
+        private static Regex CreateRegex(IReadOnlyList<Replacement> translations)
+        {
+            var str = string.Join("|", translations.Select(x => "(" + Regex.Escape(x.From) + ")"));
+            return new Regex(str, RegexOptions.Compiled);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Cydevex.RealNarrators.Translation
+{
+    internal class CompileConstans
+    {
+        public static bool EnableTranslation = false;
+    }
+}

@@ -1,0 +1,23 @@
+namespace Cydevex.RealNarrators.TranslationSaving
+{
+    /// <summary>
+    /// 翻訳保存結果
+    /// </summary>
+    public enum TranslationSaveResult
+    {
+        /// <summary>
+        /// 成功
+        /// </summary>
+        Ok,
+
+        /// <summary>
+        /// キャンセル
+        /// </summary>
+        Cancel,
+
+        /// <summary>
+        /// 失敗
+        /// </summary>
+        Error,
+    }
+}
