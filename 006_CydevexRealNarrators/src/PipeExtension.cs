@@ -1,5 +1,5 @@
 /*
- * Lets a value be passed into a function in call-chain style, so x.Pipe(f) returns f(x).
+ * Lets a value be passed into a function in call-chain style, so x.Pipe(f) and x.Let(f) return f(x).
  */
 using System;
 
@@ -8,6 +8,11 @@ namespace Cydevex.RealNarrators
     public static class PipeExtension
     {
         public static TR Pipe<T, TR>(this T obj, Func<T, TR> func)
+        {
+            return func(obj);
+        }
+
+        public static TR Let<T, TR>(this T obj, Func<T, TR> func)
         {
             return func(obj);
         }
