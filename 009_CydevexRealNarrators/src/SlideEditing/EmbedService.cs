@@ -107,7 +107,7 @@ namespace Cydevex.RealNarrators.SlideEditing
                         waveProvider = aacAntiNoiseWaveProvider;
                     }
                     var convertedBgm = embedRequest.WorkingDirectory.GetNumberedFile("converted", ".aac");
-                    AacEncoder.Save(waveProvider, convertedBgm.FullName, BitRate.Kbps320);
+                    AacEncoder.Save(waveProvider, convertedBgm.FullName, BitRate.Br320);
                 }
             }
 

@@ -1,6 +1,7 @@
 /*
  * Declares pitch detection over a span of samples of any value type at a given rate. The result is
- * either a frequency or an index into the data.
+ * either a frequency or an index into the data. IPitchDetector16 and IPitchDetector32D are its
+ * forms for 16-bit samples and doubles.
  */
 using System;
 
@@ -10,5 +11,13 @@ namespace Cydevex.RealNarrators.Audio.Utility
     {
         double DetectPitchFrequency(ReadOnlySpan<T> data, int sampleRate);
         int DetectPitchIndex(ReadOnlySpan<T> data, int sampleRate);
+    }
+
+    public interface IPitchDetector16 : IPitchDetector<short>
+    {
+    }
+
+    public interface IPitchDetector32D : IPitchDetector<double>
+    {
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using NAudio.Wave;
 
 namespace Cydevex.RealNarrators.Audio.Wave

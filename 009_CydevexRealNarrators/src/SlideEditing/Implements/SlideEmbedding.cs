@@ -315,10 +315,10 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
 
             var codec = encodingSetting.Codec;
 
-            if (encodingSetting.Codec == Codec.Wave)
+            if (encodingSetting.Codec == Codec.Wav)
             {
                 Logger.Info("録音設定がWAVの場合、互換性改善のため、WMA形式で埋め込まれます。");
-                codec = Codec.WindowsMediaAudio;
+                codec = Codec.Wma;
             }
 
             var dest = workingDirectory.GetNumberedFile("narration", codec.GetExtension());
