@@ -37,7 +37,7 @@ namespace Cydevex.MediaFoundation.Implements
 
             try
             {
-                self.GetPresentationAttribute(MediaFoundation.MF_SOURCE_READER_MEDIASOURCE, MF_PD_DURATION, pv);
+                self.GetPresentationAttribute(MediaFoundationInterop.MF_SOURCE_READER_MEDIASOURCE, MF_PD_DURATION, pv);
                 var prop = MarshalHelpers.PtrToStructure<PropVariant>(pv);
                 // Media Foundation reports presentation duration in 100-nanosecond units, so a 2.5
                 // second file yields 25000000.
@@ -65,7 +65,7 @@ namespace Cydevex.MediaFoundation.Implements
             // until null comes back.
             try
             {
-                sourceReader.GetNativeMediaType(MediaFoundation.MF_SOURCE_READER_FIRST_AUDIO_STREAM, mediaTypeIndex, out var mediaType);
+                sourceReader.GetNativeMediaType(MediaFoundationInterop.MF_SOURCE_READER_FIRST_AUDIO_STREAM, mediaTypeIndex, out var mediaType);
                 return mediaType;
             }
             catch (Exception e)
@@ -88,7 +88,7 @@ namespace Cydevex.MediaFoundation.Implements
             // stream.
             try
             {
-                sourceReader.GetNativeMediaType(MediaFoundation.MF_SOURCE_READER_FIRST_VIDEO_STREAM, mediaTypeIndex, out var mediaType);
+                sourceReader.GetNativeMediaType(MediaFoundationInterop.MF_SOURCE_READER_FIRST_VIDEO_STREAM, mediaTypeIndex, out var mediaType);
                 return mediaType;
             }
             catch (Exception e)
