@@ -28,7 +28,7 @@ public static class PropertyTypeExtension
         PropertyType.DcType => "タイプ",
         PropertyType.DsDate => "発行日",
         PropertyType.DcTermsCreated => "作成日",
-        PropertyType.DcTermsMpdified => "貢献者",
+        PropertyType.DcTermsMpdified => "更新日",
         PropertyType.EpubOption => "EPUB追加情報",
         PropertyType.FileCreateTime => "ファイル作成日時",
         PropertyType.FileLastModifiedTime => "ファイル最終更新日時",
