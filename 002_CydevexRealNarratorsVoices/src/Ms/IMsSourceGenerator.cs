@@ -16,5 +16,7 @@ namespace Cydevex.RealNarrators.Voices.Ms
         Text,
         SVS,
         SVV,
+        SpeedValue = SVS,
+        VolumeValue = SVV,
     }
 }

@@ -14,5 +14,11 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Dictionary
         感動詞,
         動詞,
         フレーズ,
+
+        // Names the dictionary entry editor uses for the same parts of speech.
+        Keiyoushi = 形容詞,
+        Keiyoushi_assertive = 形容動詞,
+        Doushi_3 = 動詞,
+        Duplicate_word = フレーズ,
     }
 }
