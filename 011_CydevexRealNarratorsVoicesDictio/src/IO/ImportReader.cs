@@ -50,9 +50,9 @@ namespace Cydevex.RealNarrators.Voices.Dictionary.IO
     }
     public IEnumerable<ImportEntry> GetEntries()
     {
-      // Lines are split on Environment.NewLine and empty lines are dropped; FromLine returns null
+      // Lines are split on CRLF, LF or CR and empty lines are dropped; FromLine returns null
       // for bad lines, which the Where removes.
-      return (from s in reader.ReadToEnd().Split(new string[1] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries)
+      return (from s in reader.ReadToEnd().Split(new string[3] { "\r\n", "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries)
               select FromLine(s)).Where(delegate (ImportEntry e)
               {
                 return e != null;
