@@ -110,7 +110,7 @@ namespace Cydevex.RealNarrators.ViewModels
         {
             var result = ActivationService.OfflineActivate(Response.Value, ProductInfoProvider.GetProductInfo());
 
-            if (result == ActivationResponseValidationResult.Success)
+            if (result == ActivationResponseValidationResult.Ok)
             {
                 
                 _result.Ok = true;

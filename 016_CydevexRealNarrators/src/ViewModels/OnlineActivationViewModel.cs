@@ -63,7 +63,7 @@ namespace Cydevex.RealNarrators.ViewModels
         {
             var result = ActivationService.OnlineActivate(this._request, ProductInfoProvider.GetProductInfo());
 
-            if (result == ActivationResponseValidationResult.Suceeded)
+            if (result == ActivationResponseValidationResult.Ok)
             {
                 this._result.Ok = true;
                 this.WindowCloseRequester.Request();
