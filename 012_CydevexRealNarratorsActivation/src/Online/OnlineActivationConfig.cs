@@ -2,7 +2,7 @@ namespace Cydevex.RealNarrators.Activation.Online
 {
     public class OnlineActivationConfig : IOnlineActivationConfig
     {
-        public string BaseUri { get; } = "https://register.example/cgi-bin/rn3/";
+        public string BaseUri { get; set; } = "https://register.example/cgi-bin/rn3/";
 
         public string Resource { get; } = "register.php";
 

@@ -13,6 +13,8 @@ namespace Cydevex.RealNarrators.Activation.Online
 
         private static RestClient Client { get; set; } = null;
 
+        private static string ClientBaseUri { get; set; } = null;
+
         /// <summary>
         /// 
         /// </summary>
@@ -64,16 +66,18 @@ namespace Cydevex.RealNarrators.Activation.Online
         }
 
         /// <summary>
-        /// キャッシュを使い回す。
+        /// キャッシュを使い回す。接続先が変わったら作り直す。
         /// </summary>
         /// <param name="config"></param>
         /// <returns></returns>
         private static RestClient GetClient(IOnlineActivationConfig config)
         {
-            if (Client == null)
+            if (Client == null || ClientBaseUri != config.BaseUri)
             {
                 _logger.Debug("Create new REST client.");
                 Client = new RestClient(config.BaseUri);
+                ClientBaseUri = config.BaseUri;
+                return Client;
             }
 
             _logger.Debug("Use cached REST client.");
