@@ -32,7 +32,7 @@ namespace Cydevex.RealNarrators.Translation.IO
 
         private static Func<string, IEnumerable<ImportingItem>> GetReader(string file)
         {
-            if (Path.GetExtension(file).EndsWith(".csv"))
+            if (Path.GetExtension(file).EndsWith(".csv", StringComparison.OrdinalIgnoreCase))
             {
                 _logger.Info("CSVモード");
                 return BatchImportReader.Read;
