@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Interop;
-using MaterialDesignThemes.Wpf;
 
 namespace Cydevex.RealNarrators.Views
 {
@@ -13,12 +12,10 @@ namespace Cydevex.RealNarrators.Views
         public MainView()
         {
             InitializeComponent();
-
-            var handle = new WindowInteropHelper(this);
-            WindowHandle = handle.Handle;
         }
 
-        public IntPtr WindowHandle { get; }
+        /// <summary>The window's handle, created on first use (it does not exist before the window is shown).</summary>
+        public IntPtr WindowHandle => new WindowInteropHelper(this).EnsureHandle();
  
     }
 }
