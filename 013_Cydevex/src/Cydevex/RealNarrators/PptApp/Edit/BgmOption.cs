@@ -6,6 +6,7 @@ namespace Cydevex.RealNarrators.PptApp.Edit
     public enum BgmOption
     {
         Presentation,
-        Slide
+        Slide,
+        None
     }
 }

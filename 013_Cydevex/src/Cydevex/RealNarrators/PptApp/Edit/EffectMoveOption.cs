@@ -1,5 +1,6 @@
 /*
- * Move target for an effect, where Error is 0 and so is the default value.
+ * Move target for an effect, where Error is 0 and so is the default value. Head puts a new
+ * effect first, Tail leaves it last, None places it after its target only.
  */
 namespace Cydevex.RealNarrators.PptApp.Edit
 {
@@ -7,6 +8,7 @@ namespace Cydevex.RealNarrators.PptApp.Edit
     {
         Error,
         Head,
-        Tail
+        Tail,
+        None
     }
 }

@@ -215,7 +215,7 @@ namespace Cydevex.RealNarrators.PptApp.Edit
         }
         public uint GetFirstSlideId(IEnumerable<uint> slideIds)
         {
-            return slideIds.MinBy(x => SlideIdToSlideIndex(x) ?? int.MaxValue).First();
+            return slideIds.MinByWithTies(x => SlideIdToSlideIndex(x) ?? int.MaxValue).First();
         }
         //---------------------------------------------------
         // Slide Show Loop

@@ -366,7 +366,7 @@ namespace Cydevex.RealNarrators.PptApp.Edit
                 return false;
             }
             var target = bookMarkInfos
-                .MinBy(x => Math.Abs(timeSpan.TotalMilliseconds - x.Position.TotalMilliseconds))
+                .MinByWithTies(x => Math.Abs(timeSpan.TotalMilliseconds - x.Position.TotalMilliseconds))
                 .ToList();
 
             if (target.IsEmpty())

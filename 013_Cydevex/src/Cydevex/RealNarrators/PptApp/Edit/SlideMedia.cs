@@ -56,7 +56,7 @@ namespace Cydevex.RealNarrators.PptApp.Edit
             {
                 var type = MediaTypeHelper.From(shape.MediaType);
 
-                if (type == MediaType.Unknown)
+                if (type == MediaType.NotSupported)
                 {
                     return null;
                 }

@@ -6,6 +6,7 @@ namespace Cydevex.RealNarrators.PptApp.Playback
     public enum SlideShowResult
     {
         Complete,
-        Cancel
+        Cancel,
+        Failure
     }
 }

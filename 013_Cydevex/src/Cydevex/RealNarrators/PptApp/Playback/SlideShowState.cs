@@ -1,5 +1,6 @@
 /*
- * Slide show events numbered 0 to 6, from Begin through End.
+ * Slide show events: 0 to 6 from Begin through End, then the animation states the real-time
+ * show names.
  */
 namespace Cydevex.RealNarrators.PptApp.Playback
 {
@@ -11,6 +12,8 @@ namespace Cydevex.RealNarrators.PptApp.Playback
         Previous,
         NextBuild,
         NextSlide,
-        End
+        End,
+        AnimationPlay,
+        AfterAnimation
     }
 }
