@@ -51,7 +51,7 @@ namespace Cydevex.RealNarrators.SlideEditing
             var block =
                 new BlockEmbedInfo(
                     new EffectInfoBlock(),
-                    EffectOption.After,
+                    EffectOption.AfterPrevious,
                     infos);
 
             return block;
@@ -72,7 +72,7 @@ namespace Cydevex.RealNarrators.SlideEditing
                 var target = ss.SingleOrDefault(a => a.Index == srcBlockIndex);
                 if (target != null)
                 {
-                    var option = (target.SAnimeValue == 1) ? EffectOption.After : EffectOption.With;
+                    var option = (target.SAnimeValue == 1) ? EffectOption.AfterPrevious : EffectOption.WithPrevious;
                     var infos = target.ReadingInfos;
                     var info = new BlockEmbedInfo(srcBlock, option, infos);
                     result.Add(info);
@@ -93,7 +93,7 @@ namespace Cydevex.RealNarrators.SlideEditing
                 if (any == false) continue;
 
                 var infos = effectsSAnime1.ReadingInfos;
-                var info = new BlockEmbedInfo(new EffectInfoBlock(), EffectOption.With, infos);
+                var info = new BlockEmbedInfo(new EffectInfoBlock(), EffectOption.WithPrevious, infos);
                 result.Add(info);
             }
             return result;

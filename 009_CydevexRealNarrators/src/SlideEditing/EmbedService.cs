@@ -138,7 +138,7 @@ namespace Cydevex.RealNarrators.SlideEditing
             var bgmVolume = embedRequest.SlideRange.RnFile.BgmVolume;
 
             var newSlideId = CreateNewSlide(pptx, firstSlideId);
-            var bgmInfo = BgmInfo.Create(bgmPath, bgmVolume, BgmOption.StartFromSlideFirst);
+            var bgmInfo = BgmInfo.Create(bgmPath, bgmVolume, BgmOption.Presentation);
 
             using (var pptApplicationOfEmbed = new PptPresentation(pptx, _pptApplication))
             {
@@ -154,7 +154,7 @@ namespace Cydevex.RealNarrators.SlideEditing
             _logger.Debug($"BGM既存スライド埋め込み {embedRequest.BgmEmbedOption}");
             var bgmPath = embedRequest.SlideRange.RnFile.BgmPath;
             var bgmVolume = embedRequest.SlideRange.RnFile.BgmVolume;
-            var bgmInfo = BgmInfo.Create(bgmPath, bgmVolume, BgmOption.StartFromSlideFirst);
+            var bgmInfo = BgmInfo.Create(bgmPath, bgmVolume, BgmOption.Presentation);
 
             var bgmShape = EmbedBgmShape(pptx, firstSlideId, bgmInfo);
 

@@ -269,7 +269,7 @@ namespace Cydevex.RealNarrators.ViewModels
 
         private static RealtimeSlideShowCaptionPosition ToRealtimePosition(PptApp.Edit.CaptionMode mode)
         {
-            if(mode == PptApp.Edit.CaptionMode.Top)
+            if(mode == PptApp.Edit.CaptionMode.TopHorizontal)
                 return RealtimeSlideShowCaptionPosition.TopHorizontal;
             return RealtimeSlideShowCaptionPosition.BottomHorizontal;
         }

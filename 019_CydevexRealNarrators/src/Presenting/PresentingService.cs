@@ -256,7 +256,7 @@ namespace Cydevex.RealNarrators.Presenting
                             var range = RnSlideRange.All(file);
                             token.ThrowIfCancellationRequested();
                             var ssResult = await StartEmbed(range, cache, false, false, progress, token).ConfigureAwait(false);
-                            if (ssResult != SlideShowResult.Completed)
+                            if (ssResult != SlideShowResult.Complete)
                             {
                                 throw new OperationCanceledException();
                             }
@@ -274,7 +274,7 @@ namespace Cydevex.RealNarrators.Presenting
                             var range = RnSlideRange.All(file);
                             token.ThrowIfCancellationRequested();
                             var ssResult = await StartRealTime(range, cache, false, false, token).ConfigureAwait(false);
-                            if (ssResult != SlideShowResult.Completed)
+                            if (ssResult != SlideShowResult.Complete)
                             {
                                 throw new OperationCanceledException();
                             }
@@ -340,17 +340,17 @@ namespace Cydevex.RealNarrators.Presenting
             catch (TaskCanceledException exception)
             {
                 _logger.Debug(exception);
-                return SlideShowResult.Canceled;
+                return SlideShowResult.Cancel;
             }
             catch (OperationCanceledException exception)
             {
                 _logger.Debug(exception);
-                return SlideShowResult.Canceled;
+                return SlideShowResult.Cancel;
             }
             catch (Exception exception)
             {
                 _logger.Error(exception);
-                return SlideShowResult.Canceled;
+                return SlideShowResult.Cancel;
             }
 
         }
@@ -393,17 +393,17 @@ namespace Cydevex.RealNarrators.Presenting
             catch (TaskCanceledException exception)
             {
                 _logger.Debug(exception);
-                return SlideShowResult.Canceled;
+                return SlideShowResult.Cancel;
             }
             catch (OperationCanceledException exception)
             {
                 _logger.Debug(exception);
-                return SlideShowResult.Canceled;
+                return SlideShowResult.Cancel;
             }
             catch (Exception exception)
             {
                 _logger.Error(exception);
-                return SlideShowResult.Canceled;
+                return SlideShowResult.Cancel;
             }
 
         }
@@ -444,17 +444,17 @@ namespace Cydevex.RealNarrators.Presenting
             catch (TaskCanceledException exception)
             {
                 _logger.Debug(exception);
-                return SlideShowResult.Canceled;
+                return SlideShowResult.Cancel;
             }
             catch (OperationCanceledException exception)
             {
                 _logger.Debug(exception);
-                return SlideShowResult.Canceled;
+                return SlideShowResult.Cancel;
             }
             catch (Exception exception)
             {
                 _logger.Error(exception);
-                return SlideShowResult.Canceled;
+                return SlideShowResult.Cancel;
             }
 
         }

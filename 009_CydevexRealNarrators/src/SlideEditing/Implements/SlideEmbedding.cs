@@ -348,7 +348,7 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
 
         private static IEnumerable<(BlockEmbedInfo embedInfo, EffectMoveOption moveOption)> Expand(SlideEmbedInfo slideEmbedInfo)
         {
-            yield return (slideEmbedInfo.SlideStart, EffectMoveOption.AfterPlay);
+            yield return (slideEmbedInfo.SlideStart, EffectMoveOption.Head);
 
             foreach (var embedInfo in slideEmbedInfo.Effects)
             {
@@ -357,7 +357,7 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
 
             foreach (var embedInfo in slideEmbedInfo.SlideEnd)
             {
-                yield return (embedInfo, EffectMoveOption.BeforeExit);
+                yield return (embedInfo, EffectMoveOption.Tail);
             }
         }
 

@@ -151,7 +151,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
       SelectedFont = new ReactiveProperty<Font>(System.Drawing.SystemFonts.MessageBoxFont).AddTo(d);
       SelectedColor = new ReactiveProperty<System.Windows.Media.Color>(Colors.Black).AddTo(d);
       BackColor = Observable.Return(Colors.Black).ToReactiveProperty().AddTo(d);
-      Position = Observable.Return(CaptionMode.BottomCenter).ToReactiveProperty().AddTo(d);
+      Position = Observable.Return(CaptionMode.BottomHorizontal).ToReactiveProperty().AddTo(d);
       Opacity = Observable.Return(0.75f).ToReactiveProperty().AddTo(d);
     }
 

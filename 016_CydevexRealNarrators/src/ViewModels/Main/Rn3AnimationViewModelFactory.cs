@@ -61,7 +61,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                 {
                     return CreateBlocks(blockEmbedInfo);
                 }
-                if (blockEmbedInfo.Option == EffectOption.Append)
+                if (blockEmbedInfo.Option == EffectOption.WithPrevious)
                 {
                     return AppendBlocks(blockEmbedInfo);
                 }

@@ -289,11 +289,11 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                     _logger.Trace(e);
                     OnEffectEnd(e);
                     break;
-                case SlideShowState.NextEffect:
+                case SlideShowState.NextBuild:
                     _logger.Trace(e);
                     OnNextEffect(e);
                     break;
-                case SlideShowState.PreviousEffect:
+                case SlideShowState.Previous:
                     _logger.Trace(e);
                     OnPreviousEffect(e);
                     break;
@@ -567,7 +567,7 @@ Last Slide = {e.Position.IsLastSlide}. Animation Count={e.Position.ClickCount}.
         {
             _logger.Trace("####### Effect check.");
 
-            if (nowView.State == SlideShowState.NextEffect)
+            if (nowView.State == SlideShowState.NextBuild)
             {
                 var effectInfos = nowView?.CurrentEffectInfo;
                 if (effectInfos.IsNullOrEmpty()) return false;

@@ -166,7 +166,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
             // Example: a block with any option other than Synchronized belongs to
             // PlayAfterAnimation, so here it ends at once with Complete.
-            if (block.BlockEmbedInfo.Option != EffectOption.Synchronized)
+            if (block.BlockEmbedInfo.Option != EffectOption.WithPrevious)
             {
                 Raise(RealTimeSlideShowPlayerState.WithAnimationEnd, AnimationPlayResult.Complete, position);
                 return;
@@ -225,7 +225,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
             // Synchronized blocks are played by PlayWithAnimation, so between the two methods each
             // block is played by exactly one of them.
-            if (playSource.BlockEmbedInfo.Option == EffectOption.Synchronized)
+            if (playSource.BlockEmbedInfo.Option == EffectOption.WithPrevious)
             {
                 Raise(RealTimeSlideShowPlayerState.AfterAnimationEnd, AnimationPlayResult.Complete, position);
                 return;

@@ -75,7 +75,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
             // Only synchronized effects are returned here; GetAfterAnimation returns all the
             // others.
-            if (blockEmbedInfo.Option != EffectOption.Synchronized)
+            if (blockEmbedInfo.Option != EffectOption.WithPrevious)
             {
                 return null;
             }
@@ -106,7 +106,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
             // Synchronized effects are left to GetWithAnimation, so each effect index yields a
             // source from at most one of the two methods.
-            if (blockEmbedInfo.Option == EffectOption.Synchronized)
+            if (blockEmbedInfo.Option == EffectOption.WithPrevious)
             {
                 return null;
             }

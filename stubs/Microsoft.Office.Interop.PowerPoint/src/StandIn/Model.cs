@@ -1,7 +1,7 @@
 /*
  * Stand-in for PowerPoint itself: in-memory objects behind the automation interfaces, holding what
- * the program puts in and reads back (slides, shapes, notes text, effects and sequences, media
- * bookmarks, slide show settings). Presentations are read from and written to real .pptx files
+ * the program puts in and reads back (slides, shapes, effects and sequences, media bookmarks,
+ * slide show settings). Presentations are read from and written to real .pptx files
  * through PackageIO. Nothing is rendered or played: Export and CreateVideo fail, a slide show only
  * moves its position when told to, and media players stay at position 0.
  */
@@ -176,7 +176,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal readonly PresentationImpl Presentation;
         internal readonly ShapesImpl ShapeList;
         internal string PartUri;
-        internal string OriginalNotes;
 
         public SlideImpl(PresentationImpl presentation, int slideId)
         {
@@ -185,11 +184,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             ShapeList = new ShapesImpl(this);
             TimeLine = new TimeLineImpl();
         }
-
-        /// <summary>
-        /// The slide's notes text, paragraphs separated by "\r" as PowerPoint gives them.
-        /// </summary>
-        public string NotesText { get; set; } = "";
 
         public object Parent => Presentation;
         public Shapes Shapes => ShapeList;

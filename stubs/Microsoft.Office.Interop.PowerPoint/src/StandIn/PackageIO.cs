@@ -1,9 +1,9 @@
 /*
  * Stand-in file access for the PowerPoint stand-in: reads a .pptx with DocumentFormat.OpenXml into
- * the in-memory objects (slide ids and order, hidden slides, notes text, shapes with their text and
- * position, media shapes, the animation sequences of the slide timing) and writes the document back
- * (slide order and added slides, hidden slides, notes text; .ppsx when asked). Shapes and effects
- * added in memory are not written into the file.
+ * the in-memory objects (slide ids and order, hidden slides, shapes with their text and position,
+ * media shapes, the animation sequences of the slide timing) and writes the document back: the
+ * file as read (notes and all) with the slide order, added slides and hidden slides; .ppsx when
+ * asked. Shapes, effects and bookmarks added in memory are not written into the file.
  */
 using System;
 using System.Collections.Generic;
@@ -35,7 +35,6 @@ namespace Microsoft.Office.Interop.PowerPoint
                 {
                     var part = (SlidePart)pres.GetPartById(id.RelationshipId);
                     var slide = new SlideImpl(p, (int)id.Id.Value) { PartUri = part.Uri.ToString() };
-                    slide.NotesText = slide.OriginalNotes = ReadNotes(part);
                     slide.SlideShowTransition.Hidden = part.Slide.Show?.Value == false ? MsoTriState.msoTrue : MsoTriState.msoFalse;
                     ReadShapes(part, slide.ShapeList);
                     ReadTiming(part, slide);
@@ -48,14 +47,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             return body == null ? "" : string.Join("\r", body.Elements<A.Paragraph>().Select(x => string.Concat(x.Descendants<A.Text>().Select(t => t.Text))));
         }
-
-        static P.Shape NotesBody(NotesSlidePart notes)
-        {
-            return notes?.NotesSlide.Descendants<P.Shape>().FirstOrDefault(x =>
-                x.NonVisualShapeProperties?.ApplicationNonVisualDrawingProperties?.PlaceholderShape?.Type?.Value == PlaceholderValues.Body);
-        }
-
-        static string ReadNotes(SlidePart part) => ParagraphsText(NotesBody(part.NotesSlidePart)?.TextBody);
 
         static void ReadShapes(SlidePart part, ShapesImpl shapes)
         {
@@ -129,10 +120,6 @@ namespace Microsoft.Office.Interop.PowerPoint
                     {
                         var part = pres.SlideParts.FirstOrDefault(x => x.Uri.ToString() == slide.PartUri) ?? NewSlide(pres);
                         slide.PartUri = part.Uri.ToString();
-                        if (slide.NotesText != slide.OriginalNotes)
-                        {
-                            WriteNotes(part, slide.NotesText);
-                        }
                         part.Slide.Show = slide.SlideShowTransition.Hidden == MsoTriState.msoTrue ? false : null;
                         var id = oldIds.FirstOrDefault(x => x.Id.Value == (uint)slide.SlideID);
                         ids.Add(new SlideId { Id = (uint)slide.SlideID, RelationshipId = id?.RelationshipId?.Value ?? pres.GetIdOfPart(part) });
@@ -159,35 +146,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             var layout = pres.SlideMasterParts.FirstOrDefault()?.SlideLayoutParts.FirstOrDefault();
             if (layout != null) part.AddPart(layout);
             return part;
-        }
-
-        static void WriteNotes(SlidePart part, string text)
-        {
-            var notes = part.NotesSlidePart;
-            if (notes == null)
-            {
-                notes = part.AddNewPart<NotesSlidePart>();
-                notes.NotesSlide = new NotesSlide(new CommonSlideData(new ShapeTree(
-                    new NonVisualGroupShapeProperties(new NonVisualDrawingProperties { Id = 1U, Name = "" }, new NonVisualGroupShapeDrawingProperties(), new ApplicationNonVisualDrawingProperties()),
-                    new GroupShapeProperties(),
-                    new P.Shape(
-                        new P.NonVisualShapeProperties(new NonVisualDrawingProperties { Id = 2U, Name = "Notes Placeholder 1" }, new P.NonVisualShapeDrawingProperties(),
-                            new ApplicationNonVisualDrawingProperties(new PlaceholderShape { Type = PlaceholderValues.Body, Index = 1U })),
-                        new P.ShapeProperties(),
-                        new P.TextBody(new A.BodyProperties(), new A.ListStyle(), new A.Paragraph())))));
-                notes.AddPart(part);
-                var master = ((PresentationDocument)part.OpenXmlPackage).PresentationPart.NotesMasterPart;
-                if (master != null) notes.AddPart(master);
-            }
-
-            var body = NotesBody(notes);
-            var textBody = body.TextBody ?? (body.TextBody = new P.TextBody(new A.BodyProperties(), new A.ListStyle()));
-            textBody.RemoveAllChildren<A.Paragraph>();
-            foreach (var line in text.Replace("\r\n", "\r").Replace('\n', '\r').Split('\r'))
-            {
-                textBody.AppendChild(new A.Paragraph(new A.Run(new A.RunProperties { Language = "ja-JP" }, new A.Text(line))));
-            }
-            notes.NotesSlide.Save();
         }
     }
 }

@@ -374,7 +374,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime.Test
 			token.ThrowIfCancellationRequested();
 
 			var afterAnimationPlaySource = _narrationIterator.GetAfterAnimation(e.Position);
-			if (afterAnimationPlaySource?.BlockEmbedInfo?.Option != EffectOption.Over)
+			if (afterAnimationPlaySource?.BlockEmbedInfo?.Option != EffectOption.WithPrevious)
 			{
 				AnimationNarrationTask.Set(PlayNarration(
 					afterAnimationPlaySource
@@ -436,7 +436,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime.Test
 			token.ThrowIfCancellationRequested();
 
 			var withAnimationPlaySource = _narrationIterator.GetWithAnimation(e.Position);
-			if (withAnimationPlaySource != null && withAnimationPlaySource.BlockEmbedInfo?.Option == EffectOption.Over)
+			if (withAnimationPlaySource != null && withAnimationPlaySource.BlockEmbedInfo?.Option == EffectOption.WithPrevious)
 			{
 				AnimationNarrationTask.Set(PlayNarration(
 						withAnimationPlaySource
