@@ -1,6 +1,6 @@
 /*
  * Tests of the PowerPoint layer (013) on the PowerPoint stand-in: a presentation built here with
- * OpenXml is copied, opened, edited, saved and saved as PPSX, and the effect snapshots keep
+ * OpenXml is copied, opened, edited (BGM slide, narration), saved and saved as PPSX, and the effect snapshots keep
  * matching the effects they were taken from while narrations are inserted.
  */
 using System.IO;
@@ -73,6 +73,8 @@ namespace Cydevex.RealNarrators.Tests.PptApp
             var app = new PptApplication();
             var copy = Path.Combine(dir.FullName, "copy.pptx");
             var ppsx = Path.Combine(dir.FullName, "show.ppsx");
+            var sound = Path.Combine(dir.FullName, "n.wav");
+            File.WriteAllBytes(sound, new byte[44]);
             app.Copy(CreatePptx(dir.FullName), copy);
 
             uint bgmSlide;
@@ -80,6 +82,7 @@ namespace Cydevex.RealNarrators.Tests.PptApp
             {
                 var editor = ppt.GetPresentationEditor();
                 bgmSlide = editor.CreateBgmSlideBefore(256);
+                Assert.True(ppt.GetSlideEditor(257).EmbedNarration(new Narration(sound), null, EffectOption.AfterPrevious, EffectMoveOption.Tail).Success);
                 ppt.Save();
                 editor.MakeEnableOnly(257);
                 PpsxCreator.SavePpsx(ppt, ppsx, CancellationToken.None);
@@ -93,6 +96,9 @@ namespace Cydevex.RealNarrators.Tests.PptApp
                 var first = (SlidePart)saved.PresentationPart.GetPartById(ids[1].RelationshipId);
                 Assert.Equal("note0", first.NotesSlidePart.NotesSlide.InnerText);
                 Assert.DoesNotContain(saved.PresentationPart.SlideParts, x => x.Slide.Show?.Value == false);
+                var last = (SlidePart)saved.PresentationPart.GetPartById(ids[2].RelationshipId);
+                Assert.Single(last.Slide.Descendants<A.AudioFromFile>());
+                Assert.Single(last.DataPartReferenceRelationships.OfType<AudioReferenceRelationship>());
             }
             using (var show = PresentationDocument.Open(ppsx, false))
             {

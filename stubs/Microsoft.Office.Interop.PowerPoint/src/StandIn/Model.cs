@@ -93,6 +93,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         public void SaveAs(string FileName, PpSaveAsFileType FileFormat = PpSaveAsFileType.ppSaveAsDefault, MsoTriState EmbedTrueTypeFonts = MsoTriState.msoTriStateMixed)
         {
             SaveCopyAs(FileName, FileFormat, EmbedTrueTypeFonts);
+            Package = File.ReadAllBytes(FileName);
+            SlideList.List.SelectMany(x => x.ShapeList.List).ToList().ForEach(x => x.Added = false);
             FullName = Path.GetFullPath(FileName);
             Saved = MsoTriState.msoTrue;
         }
@@ -228,6 +230,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         internal ShapeImpl Add(ShapeImpl shape)
         {
+            shape.Added = true;
             List.Add(shape);
             shape.ZOrderPosition = List.Count;
             _slide.Presentation.Saved = MsoTriState.msoFalse;
@@ -267,6 +270,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal readonly TextFrameImpl Frame;
         internal string MediaFile;
         internal MediaFormatImpl Media;
+        internal bool Added;
 
         public ShapeImpl(int id, string name, MsoShapeType type, float left, float top, float width, float height)
         {

@@ -2,8 +2,9 @@
  * Stand-in file access for the PowerPoint stand-in: reads a .pptx with DocumentFormat.OpenXml into
  * the in-memory objects (slide ids and order, hidden slides, shapes with their text and position,
  * media shapes, the animation sequences of the slide timing) and writes the document back: the
- * file as read (notes and all) with the slide order, added slides and hidden slides; .ppsx when
- * asked. Shapes, effects and bookmarks added in memory are not written into the file.
+ * file as read (notes and all) with the slide order, added slides, hidden slides, and the text
+ * boxes and sounds added (sounds embedded); .ppsx when asked. Effects, bookmarks and text
+ * formatting added in memory are not written into the file.
  */
 using System;
 using System.Collections.Generic;
@@ -120,6 +121,10 @@ namespace Microsoft.Office.Interop.PowerPoint
                     {
                         var part = pres.SlideParts.FirstOrDefault(x => x.Uri.ToString() == slide.PartUri) ?? NewSlide(pres);
                         slide.PartUri = part.Uri.ToString();
+                        foreach (var shape in slide.ShapeList.List.Where(x => x.Added))
+                        {
+                            part.Slide.CommonSlideData.ShapeTree.Append(WriteShape(doc, part, shape));
+                        }
                         part.Slide.Show = slide.SlideShowTransition.Hidden == MsoTriState.msoTrue ? false : null;
                         var id = oldIds.FirstOrDefault(x => x.Id.Value == (uint)slide.SlideID);
                         ids.Add(new SlideId { Id = (uint)slide.SlideID, RelationshipId = id?.RelationshipId?.Value ?? pres.GetIdOfPart(part) });
@@ -146,6 +151,38 @@ namespace Microsoft.Office.Interop.PowerPoint
             var layout = pres.SlideMasterParts.FirstOrDefault()?.SlideLayoutParts.FirstOrDefault();
             if (layout != null) part.AddPart(layout);
             return part;
+        }
+
+        static Int64Value Emu(float points) => (long)(points * EmuPerPoint);
+
+        static OpenXmlElement WriteShape(PresentationDocument doc, SlidePart part, ShapeImpl shape)
+        {
+            var nv = new NonVisualDrawingProperties { Id = (uint)shape.Id, Name = shape.Name };
+            var properties = new P.ShapeProperties(new A.Transform2D(
+                new A.Offset { X = Emu(shape.Left), Y = Emu(shape.Top) }, new A.Extents { Cx = Emu(shape.Width), Cy = Emu(shape.Height) }));
+            if (shape.Type != MsoShapeType.msoMedia)
+            {
+                return new P.Shape(
+                    new P.NonVisualShapeProperties(nv, new P.NonVisualShapeDrawingProperties { TextBox = true }, new ApplicationNonVisualDrawingProperties()),
+                    properties,
+                    new P.TextBody(new A.BodyProperties(), new A.ListStyle(), new A.Paragraph(new A.Run(new A.Text(shape.Text)))));
+            }
+
+            var extension = Path.GetExtension(shape.MediaFile).ToLowerInvariant();
+            var media = doc.CreateMediaDataPart(extension == ".mp3" ? "audio/mpeg" : extension == ".wav" ? "audio/wav" : "application/octet-stream", extension);
+            using (var file = File.OpenRead(shape.MediaFile))
+            {
+                media.FeedData(file);
+            }
+            var link = shape.MediaType == PpMediaType.ppMediaTypeSound
+                ? part.AddAudioReferenceRelationship(media).Id
+                : part.AddVideoReferenceRelationship(media).Id;
+            part.AddMediaReferenceRelationship(media);
+            OpenXmlElement mediaFile = shape.MediaType == PpMediaType.ppMediaTypeSound ? new A.AudioFromFile { Link = link } : new A.VideoFromFile { Link = link };
+            return new Picture(
+                new NonVisualPictureProperties(nv, new NonVisualPictureDrawingProperties(), new ApplicationNonVisualDrawingProperties(mediaFile)),
+                new BlipFill(new A.Stretch(new A.FillRectangle())),
+                properties);
         }
     }
 }
