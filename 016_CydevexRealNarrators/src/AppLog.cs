@@ -157,7 +157,7 @@ internal class AppLog
             ArchiveFileName =
                 "${specialfolder:folder=LocalApplicationData}/Cydevex/RealNarrators3/Logs/Archive/RN3Log.{#}.csv",
             ArchiveEvery = FileArchivePeriod.Day,
-            ArchiveNumbering = ArchiveNumberingMode.Date,
+            ArchiveNumbering = "Date",
             ArchiveDateFormat = "yyyyMMdd",
             MaxArchiveFiles = 7,
         };

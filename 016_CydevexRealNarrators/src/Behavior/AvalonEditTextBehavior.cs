@@ -219,6 +219,21 @@ namespace Cydevex.RealNarrators.Behavior
         public static EventHandler<EditMessageEventArgs> Input;
         public static EventHandler<EditMessageProviderEventArgs> InputProvider;
 
+        /// <summary>
+        /// Static hub for text to append; sender is always null.
+        /// </summary>
+        public static event EventHandler<string> Append;
+
+        public static void RaiseAppend(string text)
+        {
+            OnInput(text);
+        }
+
+        private static void OnInput(string e)
+        {
+            Append?.Invoke(null, e);
+        }
+
         public static void Raise(string message, int context, IInputMethod method)
         {
             Input?.Invoke(null, new EditMessageEventArgs(message, context, method));

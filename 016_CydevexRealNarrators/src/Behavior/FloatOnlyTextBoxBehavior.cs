@@ -29,10 +29,10 @@ namespace Cydevex.RealNarrators.Behavior
             var inputText = e.Text;
 
             // The typed text is tested as if added at the end of the current text. For example,
-            // "12" plus "3" gives "123" and is allowed, while "12" plus "." is rejected.
+            // "12" plus "3" gives "123" and is allowed, and "12" plus "." gives "12.", also allowed.
             var text = sourceText + inputText;
 
-            var isInt = int.TryParse(text, out _);
+            var isInt = float.TryParse(text, out _);
 
             e.Handled = !isInt;
         }

@@ -48,7 +48,7 @@ namespace Cydevex.RealNarrators.Behavior
                 if (h.NavigateUri?.IsAbsoluteUri == true &&
                     h.NavigateUri?.Scheme?.StartsWith("http") == true)
                 {
-                    Process.Start(h.NavigateUri.ToString());
+                    Process.Start(new ProcessStartInfo(h.NavigateUri.ToString()) { UseShellExecute = true });
                 }
             }
         }

@@ -10,7 +10,7 @@ namespace Cydevex.RealNarrators.Builds
         public static IEnumerable<(string name, System.Guid guit)> GetAll()
         {
             return typeof(OptionGuid)
-                .GetFields(BindingFlags.Static)
+                .GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(fi => fi.IsLiteral)
                 .Where(fi => fi.FieldType == typeof(string))
                 .Select(fi => (fi.Name, new System.Guid((string)fi.GetValue(null))));

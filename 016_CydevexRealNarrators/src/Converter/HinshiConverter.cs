@@ -23,7 +23,7 @@ namespace Cydevex.RealNarrators.Converter
         {
             if (value is string v)
             {
-                HitVoiceHinshiExtension.Parse(v);
+                return HitVoiceHinshiExtension.Parse(v);
             }
             return 0;
         }

@@ -20,7 +20,7 @@ namespace Cydevex.RealNarrators.Converter
         public override IList Convert(HitachiDelimiters value, Type targetType, object parameter, CultureInfo culture)
         {
             return _values
-                .Where(e => value.HasFlag(e))
+                .Where(e => e != HitachiDelimiters.None && value.HasFlag(e))
                 .ToList();
         }
 

@@ -20,6 +20,10 @@ namespace Cydevex.RealNarrators.Converter
             {
                 return TimeSpan.FromSeconds(i);
             }
+            if (value is double d)
+            {
+                return TimeSpan.FromSeconds(d);
+            }
             return value;
         }
     }

@@ -49,7 +49,7 @@ namespace Cydevex.RealNarrators.Services
 
             if (selectedPath.HasContent())
             {
-                _lastSelectedDir = selectedPath.AsDirectoryInfo().Parent.FullName;
+                _lastSelectedDir = selectedPath.AsDirectoryInfo().Parent?.FullName ?? selectedPath;
             }
 
             return selectedPath;

@@ -58,7 +58,7 @@ namespace Cydevex.RealNarrators.Services
 
             if (File.Exists(path))
             {
-                Process.Start(path);
+                Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
             }
         }
         public void ShowVersion()
@@ -73,7 +73,7 @@ namespace Cydevex.RealNarrators.Services
         public void ShowWebsite()
         {
             _logger.Debug("WebSite Url is " + _settings.WebSiteUrl + ".");
-            Process.Start(_settings.WebSiteUrl);
+            Process.Start(new ProcessStartInfo(_settings.WebSiteUrl) { UseShellExecute = true });
         }
 
         public void OpenExeFolder()

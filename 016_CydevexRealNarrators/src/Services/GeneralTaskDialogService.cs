@@ -5,6 +5,11 @@ namespace Cydevex.RealNarrators.Services
 {
     internal static class GeneralTaskDialogService
     {
+        public static void ShowError(string caption, string instructionText, string text)
+        {
+            ShowError(caption, instructionText, text, null);
+        }
+
         public static void ShowError(string caption, string instructionText, string text, string detail)
         {
             using (var dialog = CreateErrorDialog(caption, instructionText, text, detail))

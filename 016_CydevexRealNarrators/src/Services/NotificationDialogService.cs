@@ -84,7 +84,7 @@ namespace Cydevex.RealNarrators.Services
             _logger.Trace($"Window closed : {win.Visibility}.");
 
             win.IsVisibleChanged -= IsVisibleChanged;
-            win.Loaded -= Closed;
+            win.Closed -= Closed;
 
             this.IsOpen.Value = false;
             CurrentView = null;

@@ -49,10 +49,10 @@ namespace Cydevex.RealNarrators.Utils
                 windowSettings.Left = -120;
             }
 
-            if (windowSettings.Left > SystemParameters.VirtualScreenWidth + 120)
+            if (windowSettings.Left > SystemParameters.VirtualScreenWidth - 120)
             {
-                _logger.Info("Saved left {0} < virtual width {1} +120", windowSettings.Left, SystemParameters.VirtualScreenWidth);
-                windowSettings.Left = (int)(SystemParameters.VirtualScreenWidth + 120);
+                _logger.Info("Saved left {0} > virtual width {1} -120", windowSettings.Left, SystemParameters.VirtualScreenWidth);
+                windowSettings.Left = (int)(SystemParameters.VirtualScreenWidth - 120);
             }
 
             if (windowSettings.Top < -60)
@@ -61,10 +61,10 @@ namespace Cydevex.RealNarrators.Utils
                 windowSettings.Top = -60;
             }
 
-            if (windowSettings.Top > SystemParameters.VirtualScreenHeight + 60)
+            if (windowSettings.Top > SystemParameters.VirtualScreenHeight - 60)
             {
-                _logger.Info("Saved top {0} < virtual height {1} +60", windowSettings.Top, SystemParameters.VirtualScreenHeight);
-                windowSettings.Top = (int)(SystemParameters.VirtualScreenHeight + 60);
+                _logger.Info("Saved top {0} > virtual height {1} -60", windowSettings.Top, SystemParameters.VirtualScreenHeight);
+                windowSettings.Top = (int)(SystemParameters.VirtualScreenHeight - 60);
             }
         }
     }

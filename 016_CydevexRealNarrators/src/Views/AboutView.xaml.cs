@@ -37,6 +37,7 @@ namespace Cydevex.RealNarrators.Views
             Process.Start(new ProcessStartInfo
             {
                 FileName = e.Uri.ToString(),
+                UseShellExecute = true,
             });
         }
     }

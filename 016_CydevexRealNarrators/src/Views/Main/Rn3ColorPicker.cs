@@ -52,8 +52,12 @@ namespace Cydevex.RealNarrators.Views.Main
             }
 
 
-            // ASlider is not set here, so alpha in a colour rebuilt by the slider handler comes
-            // from its current position, or is 255 when UseAlpha is false.
+            // With UseAlpha the alpha comes along, so a colour rebuilt by the slider handler keeps
+            // it; without, the handler uses 255.
+            if (colorPicker.UseAlpha)
+            {
+                colorPicker.ASlider.Value = newValue.A;
+            }
             colorPicker.RSlider.Value = newValue.R;
             colorPicker.GSlider.Value = newValue.G;
             colorPicker.BSlider.Value = newValue.B;
