@@ -297,6 +297,7 @@ namespace Cydevex.RealNarrators
         private static bool CheckUserRegistrationNormal(IUnityContainer container)
         {
             AppContainer.ConfigureForUserRegistration(container);
+            ActivationService.OnlineActivationConfig.BaseUri = Settings.Default.ActivationBaseUri;
 
             if (ActivationService.IsActivated(ProductInfoProvider.GetProductInfo()) == ActivationResponseValidationResult.Ok)
             {
