@@ -5,6 +5,7 @@ namespace Cydevex.RealNarrators.Tags
         Hitachi,
         Sapi,
         Original,
-        OriginalRange
+        OriginalRange,
+        Range = OriginalRange
     }
 }
