@@ -315,10 +315,10 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
 
             var codec = encodingSetting.Codec;
 
-            if (encodingSetting.Codec == Codec.Wave)
+            if (encodingSetting.Codec == Codec.Wav)
             {
                 Logger.Info("録音設定がWAVの場合、互換性改善のため、WMA形式で埋め込まれます。");
-                codec = Codec.WindowsMediaAudio;
+                codec = Codec.Wma;
             }
 
             var dest = workingDirectory.GetNumberedFile("narration", codec.GetExtension());
@@ -348,7 +348,7 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
 
         private static IEnumerable<(BlockEmbedInfo embedInfo, EffectMoveOption moveOption)> Expand(SlideEmbedInfo slideEmbedInfo)
         {
-            yield return (slideEmbedInfo.SlideStart, EffectMoveOption.AfterPlay);
+            yield return (slideEmbedInfo.SlideStart, EffectMoveOption.Head);
 
             foreach (var embedInfo in slideEmbedInfo.Effects)
             {
@@ -357,7 +357,7 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
 
             foreach (var embedInfo in slideEmbedInfo.SlideEnd)
             {
-                yield return (embedInfo, EffectMoveOption.BeforeExit);
+                yield return (embedInfo, EffectMoveOption.Tail);
             }
         }
 
