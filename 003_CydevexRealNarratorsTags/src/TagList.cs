@@ -23,6 +23,7 @@ namespace Cydevex.RealNarrators.Tags
 
             TagVK = new TagVK(hitachi);
             TagSVChange = new TagSVChange(ms);
+            TagTranslate = new TagTranslate(hitachi.Concat(ms).ToList());
         }
 
         public TagVK TagVK { get; }
@@ -42,6 +43,7 @@ namespace Cydevex.RealNarrators.Tags
         public TagVA TagVA { get; } = new TagVA();
         public TagSCaptionMode TagSCaptionMode { get; } = new TagSCaptionMode();
         public TagSCaption TagSCaption { get; } = new TagSCaption();
+        public TagTranslate TagTranslate { get; }
         public TagBgm TagBgm { get; } = new TagBgm();
         public TagChapter TagChapter { get; } = new TagChapter();
         public TagSAnime TagSAnime { get; } = new TagSAnime();
@@ -57,7 +59,7 @@ namespace Cydevex.RealNarrators.Tags
             return new IVoiceTag[]
             {
                 TagVK, TagVS, TagVP, TagVV, TagVE, TagVF, TagVI, TagVU, TagVL, TagVN, TagSVChange, TagSVS, TagSVV,
-                TagSPause, TagVA, TagSCaptionMode, TagSCaption, TagBgm, TagChapter, TagSAnime, TagSBookmark,
+                TagSPause, TagVA, TagSCaptionMode, TagSCaption, TagTranslate, TagBgm, TagChapter, TagSAnime, TagSBookmark,
             };
         }
 

@@ -41,7 +41,7 @@ namespace Cydevex.RealNarrators.Tests.Tags
         {
             var note = "<Chapter序章><Bgm3,50,a.mp3>はじめ<VK1000>に<VS3><VP4><VV5><VE1><VF2><VI6><VU1><VL7><VN0>、" +
                        "<SVChangeHaruka><SVS-3><SVV80>こ<SPause2>れ<VA1>は<SCaptionMode1><SAnime1>" +
-                       "<SCaption>ひだり<SC/>左</SCaption>の<SBookmark12,3.5>図です。";
+                       "<SCaption>ひだり<SC/>左</SCaption>の<SBookmark12,3.5>図<TranslateHaruka>です</Translate>。";
             Assert.Equal("はじめに、これはひだりの図です。", NewTagList().DeleteAllTags(note));
         }
 
@@ -81,6 +81,13 @@ namespace Cydevex.RealNarrators.Tests.Tags
             var values = tags.TagSCaption.GetValues(seg).ToList();
             Assert.Equal("前|ひだり>左!|後", string.Join("|", values.Select(v => v.IsForcedCaption() ? v.From + ">" + v.To + "!" : v.From)));
             Assert.Equal(3, values[1].StringSegment.Start);
+
+            var note = "a<TranslateHaruka>hello</Translate>b";
+            var pieces = tags.TagTranslate.SplitTranslate(new StringSegment(note)).Select(x => x.SubString()).ToList();
+            Assert.Equal(new[] { "a", "<TranslateHaruka>hello</Translate>", "b" }, pieces);
+            Assert.True(tags.TagTranslate.TryGetLangVoice(pieces[1], out var lang, out var voice));
+            Assert.Equal(("ja", "Haruka", "hello"), (lang.Code, voice.IdName, tags.TagTranslate.GetTextToTranslate(pieces[1])));
+            Assert.False(tags.TagTranslate.IsTranslation("<TranslateNobody>x</Translate>"));
         }
     }
 }
