@@ -138,7 +138,7 @@ namespace Cydevex.RealNarrators
             container.RegisterInstance<IAzureSettings>(AzureSettings.Default);
             container.RegisterInstance(CaptionSettings.Default);
             container.RegisterInstance<ISplitSettings>(CaptionSettings.Default);
-            container.RegisterInstance<ICaptionSettings>(CaptionSettings.Default);
+            container.RegisterInstance<SlideEditing.ICaptionSettings>(CaptionSettings.Default);
             container.RegisterInstance<IMaAppProvider>(MaAppSettings.Default);
         }
 
@@ -146,6 +146,8 @@ namespace Cydevex.RealNarrators
         {
             container.RegisterInstance<ILogTarget>(
                 LogTarget.Instance, new ContainerControlledLifetimeManager());
+
+            container.RegisterType<IDirectoryService, AppDirectories>(new ContainerControlledLifetimeManager());
 
             container.RegisterInstance<IDictionaryConfig>(
                 DictionatyConfig.Default, new ContainerControlledLifetimeManager());
@@ -207,7 +209,7 @@ namespace Cydevex.RealNarrators
 
         private static void RegisterSlideEditing(IUnityContainer container)
         {
-            container.RegisterType<EmbedService>(new ContainerControlledLifetimeManager());
+            container.RegisterType<SlideEditing.EmbedService>(new ContainerControlledLifetimeManager());
         }
 
         private static void RegisterVoice(IUnityContainer container)
@@ -221,10 +223,10 @@ namespace Cydevex.RealNarrators
         private static void RegisterVoiceHitachi(IUnityContainer container)
         {
             container.RegisterType<HitachiVoiceInfo>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IHitachiVoiceInfo, HitachiVoiceInfo>(new ContainerControlledLifetimeManager());
+            container.RegisterFactory<IHitachiVoiceInfo>(c => c.Resolve<HitachiVoiceInfo>());
             container.RegisterType<IHitVoiceSynth, HitVoiceSynth>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IHitachiDictionaryProvider, DictionaryService>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IHitachiSettingRewriter, VoiceSettingRewriter>(new ContainerControlledLifetimeManager());
+            container.RegisterFactory<IHitachiDictionaryProvider>(c => c.Resolve<DictionaryService>());
+            container.RegisterFactory<IHitachiSettingRewriter>(c => c.Resolve<VoiceSettingRewriter>());
             container.RegisterType<IHitachiSourceGenerater, HitachiSourceGenerator>(new ContainerControlledLifetimeManager());
         }
 
@@ -232,9 +234,9 @@ namespace Cydevex.RealNarrators
         {
             container.RegisterType<ISapiVoices, SapiVoices>(new ContainerControlledLifetimeManager());
             container.RegisterType<ISapiVoiceSynth, SapiVoiceSynth>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IMsDictionaryProvider, DictionaryService>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IMsSettingRewriter, VoiceSettingRewriter>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IMsSourceGenerator, MsVoiceSplitter>(new ContainerControlledLifetimeManager());
+            container.RegisterFactory<IMsDictionaryProvider>(c => c.Resolve<DictionaryService>());
+            container.RegisterFactory<IMsSettingRewriter>(c => c.Resolve<VoiceSettingRewriter>());
+            container.RegisterFactory<IMsSourceGenerator>(c => c.Resolve<MsVoiceSplitter>());
         }
 
         private static void RegisterVoicePlayback(IUnityContainer container)
@@ -323,8 +325,9 @@ namespace Cydevex.RealNarrators
         private static void RegisterVideoSaving(IUnityContainer container)
         {
             container.RegisterType<VideoSaveDialogService>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IVideoSavingService, VideoSavingService>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IHtml5SaveService, VideoSavingService>(new ContainerControlledLifetimeManager());
+            container.RegisterType<VideoSavingService>(new ContainerControlledLifetimeManager());
+            container.RegisterFactory<IVideoSavingService>(c => c.Resolve<VideoSavingService>());
+            container.RegisterFactory<IHtml5SaveService>(c => c.Resolve<VideoSavingService>());
         }
 
         private static void RegisterPresenting(IUnityContainer container)
@@ -464,7 +467,7 @@ namespace Cydevex.RealNarrators
                                 if (v is int version)
                                 {
                                     const int minimumVersion = 11;
-                                    if (version == minimumVersion)
+                                    if (version >= minimumVersion)
                                     {
                                         return true;
                                     }

@@ -16,7 +16,7 @@ namespace Cydevex.RealNarrators.Views.Main
         /// Defaults to true, so with no value set every child after the first adds a step: three
         /// plain children land at x = 0, 20 and 40.
         /// </summary>
-        public static readonly DependencyProperty Rn3BreakBeforeProperty = DependencyProperty.Register(nameof(Rn3BreakBefore),
+        public static readonly DependencyProperty Rn3BreakBeforeProperty = DependencyProperty.Register("Rn3BreakBefore",
                                                                                                              typeof(bool),
                                                                                                              typeof(Rn3AnimationPanel),
                                                                                                              new UIPropertyMetadata(true));
