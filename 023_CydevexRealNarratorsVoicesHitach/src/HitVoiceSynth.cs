@@ -44,7 +44,66 @@ namespace Cydevex.RealNarrators.Voices.Hitachi
         /// and V3 fields are used here only to dispose them.
         /// </summary>
         private readonly IHitVoiceContext _hitVoiceContext;
-        
+
+        /// <summary>
+        /// Creates the engine contexts of the installed generations (V4 and/or V3) and joins them
+        /// in a HitVoiceSwitcher.
+        /// </summary>
+        public HitVoiceSynth(HitachiVoiceInfo voiceInfo, IHitachiDictionaryProvider dictionaryProvider,
+            IHitachiSourceGenerater hitachiSourceGenerater, IHitachiSettingRewriter rewriter)
+            : this(voiceInfo, dictionaryProvider, hitachiSourceGenerater, rewriter, null)
+        {
+            var config = voiceInfo.Config;
+            if (voiceInfo.IsV4FileAvailable && voiceInfo.V4AvailableVoice.Any())
+            {
+                _v4Context = new HitVoiceV4Context(config.GetV4DllPath(), config.GetV4DataPath());
+            }
+            if (voiceInfo.IsV3FileAvailable && voiceInfo.V3AvailableVoice.Any())
+            {
+                _v3Context = new HitVoiceV3Context(config.GetV3DllPath(), config.GetV3DataPath());
+            }
+
+            if (_v4Context != null && _v3Context != null)
+            {
+                _hitVoiceContext = new HitVoiceSwitcher(_v4Context, _v3Context);
+            }
+            else if (_v4Context != null)
+            {
+                _hitVoiceContext = new HitVoiceSwitcher(_v4Context);
+            }
+            else if (_v3Context != null)
+            {
+                _hitVoiceContext = new HitVoiceSwitcher(_v3Context);
+            }
+        }
+
+        /// <summary>
+        /// Runs over the given engine context; the public constructor passes null and then sets the
+        /// context it creates.
+        /// </summary>
+        internal HitVoiceSynth(HitachiVoiceInfo voiceInfo, IHitachiDictionaryProvider dictionaryProvider,
+            IHitachiSourceGenerater hitachiSourceGenerater, IHitachiSettingRewriter rewriter, IHitVoiceContext hitVoiceContext)
+        {
+            _logger = LogManager.GetCurrentClassLogger();
+            _voiceInfo = voiceInfo;
+            _dictionaryProvider = dictionaryProvider;
+            _hitachiSourceGenerater = hitachiSourceGenerater;
+            _rewriter = rewriter;
+            _pitchDetector = new AmdfPitchDetection();
+            _timeStretcher = new PicolaTimeStretcher(_pitchDetector);
+            // The engines give 16-bit mono PCM (the time stretcher works on 16-bit samples).
+            _waveFormat = new WaveFormat(SampleRate, 16, 1);
+            _voices = voiceInfo.V4AvailableVoice.Concat(voiceInfo.V3AvailableVoice).ToArray();
+            Voices = _voices;
+            _hitVoiceContext = hitVoiceContext;
+            _dictionaryProvider.HitachiDicUpdated += DictionaryProviderOnHitachiDicUpdated;
+        }
+
+        /// <summary>
+        /// Output rate of the engine's PCM.
+        /// </summary>
+        internal const int SampleRate = 16000;
+
         public void Dispose()
         {
             _v3Context?.Dispose();

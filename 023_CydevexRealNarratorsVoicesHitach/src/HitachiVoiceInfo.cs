@@ -20,11 +20,11 @@ namespace Cydevex.RealNarrators.Voices.Hitachi
 
         public bool IsV3FileAvailable { get; }
 
-        public Voices.HitachiVoice[] V3AvailableVoice { get; }
+        public HitachiVoice[] V3AvailableVoice { get; }
 
         public bool IsV4FileAvailable { get; }
 
-        public Voices.HitachiVoice[] V4AvailableVoice { get; }
+        public HitachiVoice[] V4AvailableVoice { get; }
 
         private bool GetIsV4FileAvailable()
         {
@@ -40,7 +40,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi
 
             return true;
         }
-        private bool ExistsV4(Voices.HitachiVoice arg)
+        private bool ExistsV4(HitachiVoice arg)
         {
             return System.IO.File.Exists(System.IO.Path.Combine(Config.GetV4DataPath(), arg.FileName));
         }
@@ -59,7 +59,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi
 
             return true;
         }
-        private bool ExistsV3(Voices.HitachiVoice arg)
+        private bool ExistsV3(HitachiVoice arg)
         {
             return System.IO.File.Exists(System.IO.Path.Combine(Config.GetV3DataPath(), arg.FileName));
         }

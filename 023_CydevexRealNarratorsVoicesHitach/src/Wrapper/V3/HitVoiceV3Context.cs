@@ -347,7 +347,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
 
 
 
-        public (TimeSpan pause, int width)[] EffectParam
+        public (TimeSpan, int)[] EffectParam
         {
             get
             {
@@ -364,8 +364,8 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    var pause = Convert.ToInt32(value[i].pause.TotalMilliseconds);
-                    var width = value[i].width;
+                    var pause = Convert.ToInt32(value[i].Item1.TotalMilliseconds);
+                    var width = value[i].Item2;
                     _dll.HVSetEffectParam(i + 1, pause, width).ThrowIfError(nameof(EffectParam));
                 }
             }

@@ -1,386 +1,322 @@
 /*
  * Declares the delegate shapes for the engine's playback-control and voice-setting exports.
- * Settings come in Get/Set pairs: a Get writes its value into a caller-supplied ref int, a Set
- * takes the new value by value, and both return a HitVoiceV4Result whose code 0 means success. The
- * Ex family repeats the plain family with identical signatures but names separate exports. The
- * Param delegates at the end take times, or a kind and a level. HitVoiceV4Dll resolves every one
- * of these by its type name when it loads the library.
+ * Settings come in Get/Set pairs: a Get writes its value into an out parameter, a Set takes the new
+ * value, and both return a HitVoiceV4Result whose code 0 means success. The Ex family repeats the
+ * plain family for one thread (the thread number comes last). The V4 engine has no filter export.
+ * HitVoiceV4Dll binds each one to its export through Marshal.GetDelegateForFunctionPointer. The
+ * shapes follow the calls in HitVoiceV4Context and HitVoiceV4ThreadContext (Ansi strings, out
+ * parameters, a thread number where the call is per thread).
  */
 using System.Runtime.InteropServices;
 
 namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
 {
-    /// <summary>
-    /// retStatus is passed by reference, so C# requires the caller's variable to be definitely
-    /// assigned first, for example int status = 0 followed by HVStatus(ref status).
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVStatus(ref int retStatus);
+    internal delegate HitVoiceV4Result HVStatus(int threadNumber, out int end, out HitVoiceV4Result status);
 
-    /// <summary>
-    /// HVAbort, HVPause, HVContinue and HVNext take no arguments. Their only output is the
-    /// HitVoiceV4Result, so a failure shows up only through its code.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVAbort();
+    internal delegate HitVoiceV4Result HVAbort(int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVPause();
+    internal delegate HitVoiceV4Result HVPause(int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVContinue();
+    internal delegate HitVoiceV4Result HVContinue(int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVNext();
+    internal delegate HitVoiceV4Result HVNext(int threadNumber);
 
-    /// <summary>
-    /// The same shape holds for every pair below. The Get writes one 32-bit int through ref, which
-    /// covers -2147483648 to 2147483647, and the matching Set passes one int. No range is checked
-    /// on this side, so an out-of-range value reaches the engine unchanged.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetKind(ref int retKind);
+    internal delegate HitVoiceV4Result HVGetKind(out int value);
 
-    /// <summary>
-    /// kind is passed straight through, and nothing here maps it to named values, so callers supply
-    /// the raw number.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetKind(int kind);
+    internal delegate HitVoiceV4Result HVSetKind(int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetSpeed(ref int retSpeed);
+    internal delegate HitVoiceV4Result HVGetSpeed(out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetSpeed(int speed);
+    internal delegate HitVoiceV4Result HVSetSpeed(int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetPitch(ref int retPitch);
+    internal delegate HitVoiceV4Result HVGetPitch(out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetPitch(int pitch);
+    internal delegate HitVoiceV4Result HVSetPitch(int value);
 
-    /// <summary>
-    /// The Get takes a ref int instead of returning the value because the native return slot
-    /// already carries the HitVoiceV4Result status.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetVolume(ref int retVolume);
+    internal delegate HitVoiceV4Result HVGetVolume(out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetVolume(int volume);
+    internal delegate HitVoiceV4Result HVSetVolume(int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetFormat(ref int retFormat);
+    internal delegate HitVoiceV4Result HVGetFormat(out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetFormat(int format);
+    internal delegate HitVoiceV4Result HVSetFormat(int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetEmotion(ref int retEmotion);
+    internal delegate HitVoiceV4Result HVGetEmotion(out HitachiEmotion value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetEmotion(int emotion);
+    internal delegate HitVoiceV4Result HVSetEmotion(HitachiEmotion value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetEffect(ref int retEffect);
+    internal delegate HitVoiceV4Result HVGetEffect(out HitachiEffect value);
 
-    /// <summary>
-    /// HVSetEffect takes a single int, while HVSetEffectParam near the end takes a kind and a
-    /// level. They are separate exports, and nothing in this wrapper links the two.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetEffect(int effect);
+    internal delegate HitVoiceV4Result HVSetEffect(HitachiEffect value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetIntonation(ref int retIntonation);
+    internal delegate HitVoiceV4Result HVGetIntonation(out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetIntonation(int intonation);
+    internal delegate HitVoiceV4Result HVSetIntonation(int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetUnvoice(ref int retUnvoice);
+    internal delegate HitVoiceV4Result HVGetUnvoice(out bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetUnvoice(int unvoice);
+    internal delegate HitVoiceV4Result HVSetUnvoice(bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetEndPause(ref int retEndPause);
+    internal delegate HitVoiceV4Result HVGetEndPause(out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetEndPause(int endPause);
+    internal delegate HitVoiceV4Result HVSetEndPause(int value);
 
-    /// <summary>
-    /// The Read pairs from here down to HVSetReadSign all share one shape. Each is a separate
-    /// export, so a library that lacks one leaves only that property null in HitVoiceV4Dll.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadTime(ref int retReadTime);
+    internal delegate HitVoiceV4Result HVGetReadTime(out bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadTime(int readTime);
+    internal delegate HitVoiceV4Result HVSetReadTime(bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadDate(ref int retReadDate);
+    internal delegate HitVoiceV4Result HVGetReadDate(out bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadDate(int readDate);
+    internal delegate HitVoiceV4Result HVSetReadDate(bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadTel(ref int retReadTel);
+    internal delegate HitVoiceV4Result HVGetReadTel(out bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadTel(int readTel);
+    internal delegate HitVoiceV4Result HVSetReadTel(bool value);
 
-    /// <summary>
-    /// ReadMDate is a separate pair from ReadDate. Both pass one int, and each is resolved
-    /// independently.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadMDate(ref int retReadMDate);
+    internal delegate HitVoiceV4Result HVGetReadMDate(out bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadMDate(int readMDate);
+    internal delegate HitVoiceV4Result HVSetReadMDate(bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadDay(ref int retReadDay);
+    internal delegate HitVoiceV4Result HVGetReadDay(out bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadDay(int readDay);
+    internal delegate HitVoiceV4Result HVSetReadDay(bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadAlpha(ref int retReadAlpha);
+    internal delegate HitVoiceV4Result HVGetReadAlpha(out HitachiReadAlpha value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadAlpha(int readAlpha);
+    internal delegate HitVoiceV4Result HVSetReadAlpha(HitachiReadAlpha value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadNum(ref int retReadNum);
+    internal delegate HitVoiceV4Result HVGetReadNum(out HitachiReadNum value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadNum(int readNum);
+    internal delegate HitVoiceV4Result HVSetReadNum(HitachiReadNum value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadSign(ref int retReadSign);
+    internal delegate HitVoiceV4Result HVGetReadSign(int sjisCode, out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadSign(int readSign);
+    internal delegate HitVoiceV4Result HVSetReadSign(int sjisCode, int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetDelimiter(ref int retDelimiter);
+    internal delegate HitVoiceV4Result HVGetDelimiter(int index, out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetDelimiter(int delimiter);
+    internal delegate HitVoiceV4Result HVSetDelimiter(int index, int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetNasal(ref int retNasal);
+    internal delegate HitVoiceV4Result HVGetNasal(out bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetNasal(int nasal);
+    internal delegate HitVoiceV4Result HVSetNasal(bool value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetCommand(ref int retCommand);
+    internal delegate HitVoiceV4Result HVGetCommand(out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetCommand(int command);
+    internal delegate HitVoiceV4Result HVSetCommand(int value);
 
-    /// <summary>
-    /// HVGetFurigana and HVGetFurigana2 both name their parameter retFurigana, yet they are
-    /// distinct delegate types bound by name to different exports. Swapping one for the other
-    /// changes which native function is called.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetFurigana(ref int retFurigana);
+    internal delegate HitVoiceV4Result HVGetFurigana(out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetFurigana(int furigana);
+    internal delegate HitVoiceV4Result HVSetFurigana(int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetFurigana2(ref int retFurigana);
+    internal delegate HitVoiceV4Result HVGetFurigana2(out int value);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetFurigana2(int furigana);
+    internal delegate HitVoiceV4Result HVSetFurigana2(int value);
 
-    /// <summary>
-    /// From here the Ex family mirrors the plain Get/Set pairs one for one, with the same parameter
-    /// types. Delegate types with identical signatures are still not interchangeable in C#, so an
-    /// HVGetKind instance cannot be assigned to an HVGetKindEx property.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetKindEx(ref int retKind);
+    internal delegate HitVoiceV4Result HVGetKindEx(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetKindEx(int kind);
+    internal delegate HitVoiceV4Result HVSetKindEx(int value, int threadNumber);
 
-    /// <summary>
-    /// Every Ex delegate is looked up under its own name, Ex suffix included. A library that
-    /// exports only the plain names therefore leaves the Ex properties null while the plain ones
-    /// still work.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetSpeedEx(ref int retSpeed);
+    internal delegate HitVoiceV4Result HVGetSpeedEx(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetSpeedEx(int speed);
+    internal delegate HitVoiceV4Result HVSetSpeedEx(int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetPitchEx(ref int retPitch);
+    internal delegate HitVoiceV4Result HVGetPitchEx(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetPitchEx(int pitch);
+    internal delegate HitVoiceV4Result HVSetPitchEx(int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetVolumeEx(ref int retVolume);
+    internal delegate HitVoiceV4Result HVGetVolumeEx(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetVolumeEx(int volume);
+    internal delegate HitVoiceV4Result HVSetVolumeEx(int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetFormatEx(ref int retFormat);
+    internal delegate HitVoiceV4Result HVGetFormatEx(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetFormatEx(int format);
+    internal delegate HitVoiceV4Result HVSetFormatEx(int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetEmotionEx(ref int retEmotion);
+    internal delegate HitVoiceV4Result HVGetEmotionEx(out HitachiEmotion value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetEmotionEx(int emotion);
+    internal delegate HitVoiceV4Result HVSetEmotionEx(HitachiEmotion value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetEffectEx(ref int retEffect);
+    internal delegate HitVoiceV4Result HVGetEffectEx(out HitachiEffect value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetEffectEx(int effect);
+    internal delegate HitVoiceV4Result HVSetEffectEx(HitachiEffect value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetIntonationEx(ref int retIntonation);
+    internal delegate HitVoiceV4Result HVGetIntonationEx(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetIntonationEx(int intonation);
+    internal delegate HitVoiceV4Result HVSetIntonationEx(int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetUnvoiceEx(ref int retUnvoice);
+    internal delegate HitVoiceV4Result HVGetUnvoiceEx(out bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetUnvoiceEx(int unvoice);
+    internal delegate HitVoiceV4Result HVSetUnvoiceEx(bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetEndPauseEx(ref int retEndPause);
+    internal delegate HitVoiceV4Result HVGetEndPauseEx(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetEndPauseEx(int endPause);
+    internal delegate HitVoiceV4Result HVSetEndPauseEx(int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadTimeEx(ref int retReadTime);
+    internal delegate HitVoiceV4Result HVGetReadTimeEx(out bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadTimeEx(int readTime);
+    internal delegate HitVoiceV4Result HVSetReadTimeEx(bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadDateEx(ref int retReadDate);
+    internal delegate HitVoiceV4Result HVGetReadDateEx(out bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadDateEx(int readDate);
+    internal delegate HitVoiceV4Result HVSetReadDateEx(bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadTelEx(ref int retReadTel);
+    internal delegate HitVoiceV4Result HVGetReadTelEx(out bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadTelEx(int readTel);
+    internal delegate HitVoiceV4Result HVSetReadTelEx(bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadMDateEx(ref int retReadMDate);
+    internal delegate HitVoiceV4Result HVGetReadMDateEx(out bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadMDateEx(int readMDate);
+    internal delegate HitVoiceV4Result HVSetReadMDateEx(bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadDayEx(ref int retReadDay);
+    internal delegate HitVoiceV4Result HVGetReadDayEx(out bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadDayEx(int readDay);
+    internal delegate HitVoiceV4Result HVSetReadDayEx(bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadAlphaEx(ref int retReadAlpha);
+    internal delegate HitVoiceV4Result HVGetReadAlphaEx(out HitachiReadAlpha value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadAlphaEx(int readAlpha);
+    internal delegate HitVoiceV4Result HVSetReadAlphaEx(HitachiReadAlpha value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadNumEx(ref int retReadNum);
+    internal delegate HitVoiceV4Result HVGetReadNumEx(out HitachiReadNum value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadNumEx(int readNum);
+    internal delegate HitVoiceV4Result HVSetReadNumEx(HitachiReadNum value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetReadSignEx(ref int retReadSign);
+    internal delegate HitVoiceV4Result HVGetReadSignEx(int sjisCode, out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetReadSignEx(int readSign);
+    internal delegate HitVoiceV4Result HVSetReadSignEx(int sjisCode, int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetDelimiterEx(ref int retDelimiter);
+    internal delegate HitVoiceV4Result HVGetDelimiterEx(int index, out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetDelimiterEx(int delimiter);
+    internal delegate HitVoiceV4Result HVSetDelimiterEx(int index, int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetNasalEx(ref int retNasal);
+    internal delegate HitVoiceV4Result HVGetNasalEx(out bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetNasalEx(int nasal);
+    internal delegate HitVoiceV4Result HVSetNasalEx(bool value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetCommandEx(ref int retCommand);
+    internal delegate HitVoiceV4Result HVGetCommandEx(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetCommandEx(int command);
+    internal delegate HitVoiceV4Result HVSetCommandEx(int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetFuriganaEx(ref int retFurigana);
+    internal delegate HitVoiceV4Result HVGetFuriganaEx(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetFuriganaEx(int furigana);
+    internal delegate HitVoiceV4Result HVSetFuriganaEx(int value, int threadNumber);
 
-    /// <summary>
-    /// The Ex family ends with this pair. The Param pairs that follow have no plain/Ex split.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetFurigana2Ex(ref int retFurigana);
+    internal delegate HitVoiceV4Result HVGetFurigana2Ex(out int value, int threadNumber);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetFurigana2Ex(int furigana);
+    internal delegate HitVoiceV4Result HVSetFurigana2Ex(int value, int threadNumber);
 
-    /// <summary>
-    /// Each pause Param pair carries a time as one int in each direction. Nothing here converts the
-    /// unit, so the value is whatever the engine uses.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetEndPauseParam(ref int retTime);
+    internal delegate HitVoiceV4Result HVGetEndPauseParam(int index, out int milliseconds);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetEndPauseParam(int time);
+    internal delegate HitVoiceV4Result HVSetEndPauseParam(int index, int milliseconds);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetCmdPauseParam(ref int retTime);
+    internal delegate HitVoiceV4Result HVGetCmdPauseParam(int index, out int milliseconds);
 
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetCmdPauseParam(int time);
+    internal delegate HitVoiceV4Result HVSetCmdPauseParam(int index, int milliseconds);
 
-    /// <summary>
-    /// Unlike every other getter here, the level comes back through a ref sbyte, a signed 8-bit
-    /// value from -128 to 127, and kind selects which effect is read. The marshaller passes a
-    /// pointer to a single byte.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVGetEffectParam(int kind, ref sbyte retLevel);
+    internal delegate HitVoiceV4Result HVGetEffectParam(int index, out int pause, out int width);
 
-    /// <summary>
-    /// The setter takes level as a full int, so a level read through HVGetEffectParam widens
-    /// without loss; for example, -5 stays -5. The reverse does not hold, because an int such as
-    /// 200 does not fit in an sbyte.
-    /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSetEffectParam(int kind, int level);
+    internal delegate HitVoiceV4Result HVSetEffectParam(int index, int pause, int width);
 }

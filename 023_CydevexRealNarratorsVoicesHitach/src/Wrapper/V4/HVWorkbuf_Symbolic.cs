@@ -1,36 +1,27 @@
 /*
- * Declares the delegate shapes for the engine's symbol-input exports. These take arrays of 16-bit
- * unsigned units rather than strings, and HitVoiceV4Dll binds each one by its export name.
+ * Declares the delegate shapes for the engine's symbol-input exports.
+ * HitVoiceV4Dll binds each one to its export through Marshal.GetDelegateForFunctionPointer. The
+ * shapes follow the calls in HitVoiceV4Context and HitVoiceV4ThreadContext (Ansi strings, out
+ * parameters, a thread number where the call is per thread).
  */
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
 {
-    [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVSymPreset(
-        [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.U2)] ref ushort[] symbol, int size, ref int retSize);
+    [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Ansi)]
+    internal delegate HitVoiceV4Result HVSymPreset(int threadNumber, string sym);
 
-    [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Unicode)]
-    internal delegate HitVoiceV4Result HVTalkSym(
-        [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.U2)] in ushort[] symbol);
+    [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Ansi)]
+    internal delegate HitVoiceV4Result HVTalkSym(int threadNumber, string sym, int mode);
 
-    /// <summary>
-    /// Because of CharSet.Unicode, filePath is marshalled as a wide UTF-16 string.
-    /// </summary>
-    [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Unicode)]
-    internal delegate HitVoiceV4Result HVWaveFileSym(
-        [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.U2)] in ushort[] symbol, string filePath);
+    [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Ansi)]
+    internal delegate HitVoiceV4Result HVWaveFileSym(int threadNumber, string sym, string waveFile, int mode);
 
-    /// <summary>
-    /// The size argument is an IntPtr, so its width follows the process: 4 bytes in a 32-bit
-    /// process and 8 in a 64-bit one.
-    /// </summary>
-    [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Unicode)]
-    internal delegate HitVoiceV4Result HVMakeSym(
-        [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.U2)] in ushort[] text, IntPtr size);
+    [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Ansi)]
+    internal delegate HitVoiceV4Result HVMakeSym(int threadNumber, string text, [Out] StringBuilder sym, int size);
 
-    [UnmanagedFunctionPointer(CallingConvention.Winapi)]
-    internal delegate HitVoiceV4Result HVCheckSym(
-        [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.U2)] in ushort[] symbol, IntPtr size);
+    [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Ansi)]
+    internal delegate HitVoiceV4Result HVCheckSym(int threadNumber, string sym);
 }

@@ -82,7 +82,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
             {
                 var hr = _dll.HVGetKind(out int value);
                 hr.ThrowIfError();
-                return value;
+                return value == 0 ? 1000 : value == 1 ? 2000 : value;
             }
             set
             {
@@ -454,17 +454,17 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
         /// 出力される音声を、ろ波器等を通して生成された、
         /// 電話向けの音声とするかどうかを取得もしくは設定します。
         /// </summary>
+        /// <remarks>
+        /// V4 エンジンにはフィルターの設定がないため、常に false です。
+        /// </remarks>
         public bool Filter
         {
             get
             {
-                var hr = _dll.HVGetNasal(out bool val);
-                hr.ThrowIfError();
-                return val;
+                return false;
             }
             set
             {
-                _dll.HVSetNasal(value);
             }
         }
 
@@ -588,7 +588,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
         /// <remarks>
         /// 範囲は `Item1` が 7秒 (7000ms), `Item2` が 30倍。
         /// </remarks>
-        public (TimeSpan Pause, int Value)[] EffectParam
+        public (TimeSpan, int)[] EffectParam
         {
             get 
             {
@@ -605,10 +605,10 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    var milli = Convert.ToInt32(value[i].Pause.TotalMilliseconds);
-                    var val = value[i].Value;
+                    var milli = Convert.ToInt32(value[i].Item1.TotalMilliseconds);
+                    var val = value[i].Item2;
 
-                    _dll.HVSetEffectParam(i, milli, val).ThrowIfError();
+                    _dll.HVSetEffectParam(i + 1, milli, val).ThrowIfError();
                 }
             }
         }

@@ -884,6 +884,8 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
                 if (_isBusy)
                     throw new ThreadStateException();
 
+                _isBusy = true;
+
                 return Disposable.Create(() => { lock (_lock) { _isBusy = false; } });
             }
         }
