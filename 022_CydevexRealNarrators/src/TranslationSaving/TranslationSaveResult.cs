@@ -19,5 +19,10 @@ namespace Cydevex.RealNarrators.TranslationSaving
         /// 失敗
         /// </summary>
         Error,
+
+        /// <summary>
+        /// 成功 (the appendix tool's name for Ok)
+        /// </summary>
+        Success = Ok,
     }
 }
