@@ -115,17 +115,17 @@ namespace Cydevex.RealNarrators.Playback
         /// <returns>再設定後の音声設定</returns>
         internal PlayingSettings Rewrite(string text, IVoiceSettings context)
         {
+            if (context == null)
+            {
+                _logger.Debug("IVoiceSettings is null.");
+                return null;
+            }
+
             var result = new PlayingSettings(context);
 
             if (text.IsNullOrWhiteSpace())
             {
                 _logger.Trace($"{nameof(text)}.IsNullOrWhiteSpace().");
-                return result;
-            }
-
-            if (context == null)
-            {
-                _logger.Debug("IVoiceSettings is null.");
                 return result;
             }
 
@@ -142,12 +142,12 @@ namespace Cydevex.RealNarrators.Playback
                 // 尻尾取り比較
                 if (vkLast > svChangeLast)
                 {
-                    result.EngineType = _tagList.TagVK.GetEngine(((IHitachiSetting)context).HitachiKind);
+                    result.EngineType = _tagList.TagVK.GetEngine(result.HitachiKind);
                     return result;
                 }
                 else if (vkLast < svChangeLast)
                 {
-                    result.EngineType = _tagList.TagSVChange.GetEngine(((IMsVoiceSettings)context).MsName);
+                    result.EngineType = _tagList.TagSVChange.GetEngine(result.MsName);
                 }
             }
 
