@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Cydevex.RealNarrators.Tests.Translation;
 using Cydevex.RealNarrators.TextProcessing;
+using Cydevex.RealNarrators.TextProcessing.SlideNote;
 using Cydevex.RealNarrators.TextProcessing.SlideNote.RegularExpression2;
 using Cydevex.RealNarrators.Translation.Empty;
 using Cydevex.RealNarrators.Voices;
@@ -84,6 +86,23 @@ namespace Cydevex.RealNarrators.Tests.Text
             var infos = result.MainSequence.Single().ReadingInfos.Cast<AutoReadingInfo>().ToList();
             Assert.Equal(new[] { ("一行目\r", true), ("二行目", false) }, infos.Select(x => (x.Read, x.Split)));
             Assert.Equal(new[] { "一行目\r", "二行目" }, infos.GroupReadingInfos().Select(g => g.ConcatRead()));
+        }
+
+        [Fact]
+        public async Task CaptionsTakeTheReadingOfTheAnalyserInThePackageDirectory()
+        {
+            var dir = Directory.CreateTempSubdirectory("ma").FullName;
+            var tool = Path.Combine(dir, "mecab");
+            File.WriteAllText(tool, "#!/bin/sh\ncat > /dev/null\nprintf '漢字\\t名詞,一般,*,*,*,*,漢字,カンジ,カンジ\\nです\\t助動詞,*,*,*,*,*,です,デス,デス\\nEOS\\n'\n");
+            File.SetUnixFileMode(tool, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+
+            async Task<string> Show(TestSplitSettings s) =>
+                (await Splitter(s).Split("漢字です", CancellationToken.None)).MainSequence.Single().ReadingInfos.Single().Show;
+
+            Assert.Equal("かんじです", await Show(new TestSplitSettings { PackageDirectory = dir }));
+            Assert.Equal("カンジ デス ", await Show(new TestSplitSettings { PackageDirectory = dir, YomiMode = YomiMode.Katakana, EnableYomiSpace = true }));
+            Assert.Equal("｜漢字《かんじ》です", await Show(new TestSplitSettings { PackageDirectory = dir, YomiMode = YomiMode.Auto, YomiFormat = YomiFormat.Aozora }));
+            Assert.Equal("漢字です", await Show(new TestSplitSettings { PackageDirectory = dir, EnableYomiConversion = false }));
         }
 
         [Fact]
