@@ -174,14 +174,14 @@ namespace Cydevex.RealNarrators.PpsxSaving
         private async Task<EmbedResult> Embed(RnFile file, System.IO.DirectoryInfo workingDirectory, CancellationToken sToken)
         {
             var request = new EmbedRequest(
-                    fileRange: RnSlideRange.All(file),
+                    slideRange: RnSlideRange.All(file),
                     captionSettings: _captionSettings,
-                    exportDirectory: workingDirectory,
-                    isFakeNarrationOverWriting: false,
+                    workingDirectory: workingDirectory,
+                    skipCaption: false,
                     fakeNarrationOption: default(FakeNarrationOption),
                     bgmEmbedOption: default(BgmEmbedOption),
-                    useExecutiveEffectSetting: false,
-                    effectLimit: 10);
+                    enableAacAntiNoise: false,
+                    aacAntiNoiseFactor: 10);
 
             EmbedResult edited = await _embedService.Edit(request, sToken).ConfigureAwait(false);
             _logger.Trace($"Embed end. result = {edited}");

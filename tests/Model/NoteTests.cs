@@ -1,10 +1,13 @@
 /*
- * Notes written back into a .pptx: every tag deleted from a file's notes as the appendix tool
- * does it (J20).
+ * Notes written back into a .pptx: a note edited and saved through the note editor's service
+ * (J05), every tag deleted from a file's notes as the appendix tool does it (J20).
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using Cydevex.RealNarrators.Edit;
+using Cydevex.RealNarrators.FileList;
 using Cydevex.RealNarrators.PPTX;
 using Cydevex.RealNarrators.PPTX.Reader;
 using Cydevex.RealNarrators.Tags;
@@ -28,6 +31,47 @@ namespace Cydevex.RealNarrators.Tests.Model
             public IReadOnlyCollection<IVoice> Voices { get; } = Array.Empty<IVoice>();
 
             public static TagList TagList() => new TagList(new NoVoices(), new NoVoices(), new EmptyMsspVoices(), new EmptyWrtVoices());
+        }
+
+        [Fact]
+        public async Task EditedNoteIsSavedIntoTheFileAndBecomesTheOriginal()
+        {
+            var path = TestPresentation.Create(TestPresentation.NewDirectory(), "一枚目", "二枚目");
+            var list = new RnFileList(null);
+            var files = new FileSelectionService(list);
+            var slides = new SlideSelectionService(files);
+            var service = new NoteEditService(files, slides, null, null, null, null, NLog.LogManager.CreateNullLogger());
+            NoteEditService.ResetText reset = null;
+            service.OriginalSlideText.Subscribe(x => reset = x);
+            await FileListTests.OpenService(list).OpenFileAsync(new[] { path });
+            slides.SelectRelativeSlide(1);
+            Assert.Equal(("二枚目", true), (reset.Text, reset.SlideChanged));
+
+            service.SetCurrentText("<VS3>書き換えた");
+            service.SetModified(true);
+            Assert.True(service.IsTextChanged.Value);
+            service.Save();
+
+            Assert.False(service.IsTextChanged.Value);
+            Assert.Equal(("<VS3>書き換えた", false), (reset.Text, reset.SlideChanged));
+            Assert.Equal("<VS3>書き換えた", slides.SelectedSlide.Value.Note);
+            using var doc = RealNarrators.PPTX.Pptx.OpenRead(path);
+            Assert.Equal(new[] { "一枚目", "<VS3>書き換えた" }, doc.GetSlideNotes().Select(x => x.Note));
+        }
+
+        [Fact]
+        public void DictionaryEntryIsAskedForTheVoiceTheTagsBeforeTheSelectionChoose()
+        {
+            var (provider, ms, _) = Playback.VoiceSettingsTests.Provider();
+            var files = new FileSelectionService(new RnFileList(null));
+            var service = new NoteEditService(files, new SlideSelectionService(files), null, provider, null, ms, NLog.LogManager.CreateNullLogger());
+            RequestAddDictionaryEventArgs asked = null;
+            service.RequestAddDictionary += (s, e) => asked = e;
+
+            const string note = "はい<SVChangeZira>hello world";
+            service.RegisterSelection(new StringSegment(note, note.IndexOf("world"), 5));
+
+            Assert.Equal(("world", EngineType.Sapi, "Zira"), (asked.Text, asked.Voice.EngineType, asked.Voice.IdName));
         }
 
         [Fact]

@@ -108,16 +108,17 @@ namespace Cydevex.RealNarrators.SlideEditing
                     }
                     var convertedBgm = embedRequest.WorkingDirectory.GetNumberedFile("converted", ".aac");
                     AacEncoder.Save(waveProvider, convertedBgm.FullName, BitRate.Br320);
+                    bgmPath = convertedBgm.FullName;
                 }
             }
 
-            if (embedRequest.BgmEmbedOption.BgmEmbedMode == BgmEmbedMode.EmbedToNewSlide)
+            if (embedRequest.BgmEmbedOption.BgmEmbedMode == BgmEmbedMode.EmbedToBgmSlide)
             {
-                return EmbedBgmToNewSlide(copy, embedRequest, firstSlideId);
+                return EmbedBgmToNewSlide(copy, embedRequest, firstSlideId, bgmPath);
             }
             else if (embedRequest.BgmEmbedOption.BgmEmbedMode == BgmEmbedMode.EmbedToFirstSlide)
             {
-                return EmbedBgmToExistlide(copy, embedRequest, firstSlideId);
+                return EmbedBgmToExistlide(copy, embedRequest, firstSlideId, bgmPath);
             }
 
             return null;
@@ -131,10 +132,9 @@ namespace Cydevex.RealNarrators.SlideEditing
             }
         }
 
-        private FileBgmSlideEmbedResult EmbedBgmToNewSlide(string pptx, EmbedRequest embedRequest, uint firstSlideId)
+        private FileBgmSlideEmbedResult EmbedBgmToNewSlide(string pptx, EmbedRequest embedRequest, uint firstSlideId, string bgmPath)
         {
             _logger.Debug($"BGM新規スライド埋め込み {embedRequest.BgmEmbedOption}");
-            var bgmPath = embedRequest.SlideRange.RnFile.BgmPath;
             var bgmVolume = embedRequest.SlideRange.RnFile.BgmVolume;
 
             var newSlideId = CreateNewSlide(pptx, firstSlideId);
@@ -149,10 +149,9 @@ namespace Cydevex.RealNarrators.SlideEditing
             return new FileBgmSlideEmbedResult(bgmInfo, newSlideId, false);
         }
 
-        private FileBgmSlideEmbedResult EmbedBgmToExistlide(string pptx, EmbedRequest embedRequest, uint firstSlideId)
+        private FileBgmSlideEmbedResult EmbedBgmToExistlide(string pptx, EmbedRequest embedRequest, uint firstSlideId, string bgmPath)
         {
             _logger.Debug($"BGM既存スライド埋め込み {embedRequest.BgmEmbedOption}");
-            var bgmPath = embedRequest.SlideRange.RnFile.BgmPath;
             var bgmVolume = embedRequest.SlideRange.RnFile.BgmVolume;
             var bgmInfo = BgmInfo.Create(bgmPath, bgmVolume, BgmOption.Presentation);
 
