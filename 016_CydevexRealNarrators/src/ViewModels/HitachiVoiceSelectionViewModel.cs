@@ -68,7 +68,7 @@ namespace Cydevex.RealNarrators.ViewModels
 
             // UI表示用
             this.HitachiDirectory = FileSource
-                .CombineLatest(SelectedPath, (type, s) => type.Combine(s))
+                .CombineLatest(SelectedPath, (type, s) => FileSourceTypeHelper.Combine(type, s))
                 .ToReadOnlyReactiveProperty()
                 .AddTo(_d);
             this.HitachiDirectoryOk = HitachiDirectory
@@ -115,7 +115,7 @@ namespace Cydevex.RealNarrators.ViewModels
                 .AddTo(_d);
 
             this.ToRelative = FileSource
-                .Select(x => x != FileSourceType.Absolute)
+                .Select(x => x != FileSourceType.AbsoluteDir)
                 .ToReactiveCommand()
                 .WithSubscribe(OnToRelative)
                 .AddTo(_d);
@@ -151,28 +151,28 @@ namespace Cydevex.RealNarrators.ViewModels
             {
                 switch (FileSource.Value)
                 {
-                    case FileSourceType.Exe:
-                        if (SelectedPath.Value.IsUnderPath(DirectoryService.ExeDirectory.FullName))
+                    case FileSourceType.AppDir:
+                        if (PathEx.IsUnderPath(SelectedPath.Value, DirectoryService.ExeDirectory.FullName))
                         {
-                            SelectedPath.Value = SelectedPath.Value.GetRelativePath(DirectoryService.ExeDirectory.FullName);
+                            SelectedPath.Value = PathEx.GetRelativePath(SelectedPath.Value, DirectoryService.ExeDirectory.FullName);
                         }
                         break;
 
-                    case FileSourceType.Roaming:
-                        if (SelectedPath.Value.IsUnderPath(DirectoryService.RoamingDirectory.FullName))
+                    case FileSourceType.RoamingDir:
+                        if (PathEx.IsUnderPath(SelectedPath.Value, DirectoryService.RoamingDirectory.FullName))
                         {
-                            SelectedPath.Value = SelectedPath.Value.GetRelativePath(DirectoryService.RoamingDirectory.FullName);
+                            SelectedPath.Value = PathEx.GetRelativePath(SelectedPath.Value, DirectoryService.RoamingDirectory.FullName);
                         }
                         break;
 
-                    case FileSourceType.Local:
-                        if (SelectedPath.Value.IsUnderPath(DirectoryService.LocalDirectory.FullName))
+                    case FileSourceType.LocalDir:
+                        if (PathEx.IsUnderPath(SelectedPath.Value, DirectoryService.LocalDirectory.FullName))
                         {
-                            SelectedPath.Value = SelectedPath.Value.GetRelativePath(DirectoryService.LocalDirectory.FullName);
+                            SelectedPath.Value = PathEx.GetRelativePath(SelectedPath.Value, DirectoryService.LocalDirectory.FullName);
                         }
                         break;
 
-                    case FileSourceType.Absolute:
+                    case FileSourceType.AbsoluteDir:
                         break;
                 }
             }
@@ -194,7 +194,7 @@ namespace Cydevex.RealNarrators.ViewModels
 
             void OnReset()
             {
-                FileSource.Value = FileSourceType.Local;
+                FileSource.Value = FileSourceType.LocalDir;
                 SelectedPath.Value = "voice";
             }
 
@@ -232,11 +232,11 @@ namespace Cydevex.RealNarrators.ViewModels
         {
             switch (fs)
             {
-                case FileSourceType.Exe:
+                case FileSourceType.AppDir:
                     return DirectoryService.ExeDirectory.FullName;
-                case FileSourceType.Roaming:
+                case FileSourceType.RoamingDir:
                     return DirectoryService.RoamingDirectory.FullName;
-                case FileSourceType.Local:
+                case FileSourceType.LocalDir:
                     return DirectoryService.LocalDirectory.FullName;
                 default:
                     return null;
