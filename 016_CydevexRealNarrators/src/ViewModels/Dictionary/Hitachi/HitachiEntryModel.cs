@@ -23,7 +23,7 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.Hitachi
         {
             this._word = word;
             this._reading = reading;
-            this._hinshi = this.HinshiList[0];
+            this._hinshi = this.HinshiList[hinshi];
             this.ParseReading(reading);
         }
 
@@ -199,7 +199,6 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.Hitachi
             if (sep != null)
             {
                 Elements.Remove(sep);
-                var c = Elements[pos] as HitachiCharElement;
             }
             this.Reading = this.GetUpdatedReading();
         }
