@@ -137,6 +137,8 @@ namespace Cydevex.RealNarrators.Voices.Dictionary.IO
         {
             var sb = new StringBuilder();
             sb.Append(e.Word);
+            // The empty reading keeps the line importable (a line without one is skipped).
+            sb.Append(cSeparater);
 
             return sb.ToString();
         }

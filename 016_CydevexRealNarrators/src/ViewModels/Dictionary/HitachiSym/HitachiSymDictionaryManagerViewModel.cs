@@ -10,7 +10,6 @@ using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using Reactive.Bindings.Helpers;
 using Reactive.Bindings.Notifiers;
-using Cydevex.RealNarrators.Dialogs;
 using Cydevex.RealNarrators.Extensions;
 using Cydevex.RealNarrators.Voices.Dictionary;
 using Cydevex.RealNarrators.Voices.Dictionary.IO;
@@ -118,6 +117,6 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.HitachiSym
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        INotifyCollectionChanged IDictionaryManagerSubViewModel.Items { get; }
+        INotifyCollectionChanged IDictionaryManagerSubViewModel.Items => Items;
     }
 }

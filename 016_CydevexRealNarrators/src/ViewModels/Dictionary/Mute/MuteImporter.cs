@@ -57,7 +57,7 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.Mute
         private static bool IsValid(ImportEntry x)
         {
             return
-                !string.IsNullOrWhiteSpace(x.Word) && !string.IsNullOrEmpty(x.Reading);
+                !string.IsNullOrWhiteSpace(x.Word);
         }
 
         private static ImportEntry Convert(MuteEntry matched)

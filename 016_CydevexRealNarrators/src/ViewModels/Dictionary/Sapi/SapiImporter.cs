@@ -6,7 +6,6 @@ using CSharp.Japanese.Kanaxs;
 
 using Microsoft.EntityFrameworkCore;
 
-using Cydevex.RealNarrators.Presenter;
 using Cydevex.RealNarrators.Services;
 using Cydevex.RealNarrators.Voices.Dictionary;
 using Cydevex.RealNarrators.Voices.Dictionary.IO;
@@ -25,19 +24,19 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.Sapi
 
             if (string.IsNullOrWhiteSpace(file)) return;
 
-            var importList = GetImportingItems(ImportReader.Read(file), context.SimpleEntries).ToList();
+            var importList = GetImportingItems(ImportReader.Read(file), context.SimpleEntries, language).ToList();
             factory.ShowImporting(importList);
             Save(importList, language, context);
         }
 
-        private static IEnumerable<ImportingItem> GetImportingItems(IEnumerable<ImportEntry> imps, DbSet<SimpleEntry> entries)
+        public static IEnumerable<ImportingItem> GetImportingItems(IEnumerable<ImportEntry> imps, DbSet<SimpleEntry> entries, KnownLanguage language)
         {
-            foreach (var imp in imps) yield return Create(imp, entries);
+            foreach (var imp in imps) yield return Create(imp, entries, language);
         }
 
-        private static ImportingItem Create(ImportEntry x, DbSet<SimpleEntry> entries)
+        private static ImportingItem Create(ImportEntry x, DbSet<SimpleEntry> entries, KnownLanguage language)
         {
-            var matched = entries.Find(x.Word);
+            var matched = entries.Find(x.Word, language);
             return new ImportingItem(GetState(x, matched), x, Convert(matched));
         }
 
