@@ -12,7 +12,7 @@ namespace Cydevex.RealNarrators.ViewModels {
         public AboutViewModel(ILogger logger) {
             this._logger = logger;
             AssemblyTitleAttribute titleAttr = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyTitleAttribute));
-            Name = titleAttr.ToString();
+            Name = titleAttr.Title;
             Version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
 

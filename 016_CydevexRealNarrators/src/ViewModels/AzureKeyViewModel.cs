@@ -97,7 +97,7 @@ namespace Cydevex.RealNarrators.ViewModels
 
         private void OnOpenAzure()
         {
-            Process.Start(_azureSettings.PortalWabPage);
+            Process.Start(new ProcessStartInfo(_azureSettings.PortalWabPage) { UseShellExecute = true });
         }
 
         private void OnClearKey()

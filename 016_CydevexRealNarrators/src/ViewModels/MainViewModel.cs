@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using NLog;
@@ -145,6 +144,8 @@ namespace Cydevex.RealNarrators.ViewModels
 				.Select(x => !x).ToReadOnlyReactiveProperty(false).AddTo(d);
 
 			MainMenu = menuViewModel.MainMenu;
+
+			NewestMessage = LogTarget.Instance.LogEntry.Select(x => x.Message).ToReadOnlyReactiveProperty().AddTo(d);
 		}
 
 		public MainViewModel()

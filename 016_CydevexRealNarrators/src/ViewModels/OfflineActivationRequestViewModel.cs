@@ -97,7 +97,7 @@ namespace Cydevex.RealNarrators.ViewModels
             this._logger.Debug(mailTo);
             this._logger.Debug(subject);
             this._logger.Debug(message);
-            Process.Start($"mailto:{mailTo}?subject={subject}&body={message}");
+            Process.Start(new ProcessStartInfo($"mailto:{mailTo}?subject={subject}&body={message}") { UseShellExecute = true });
         }
 
         private void OnOk()

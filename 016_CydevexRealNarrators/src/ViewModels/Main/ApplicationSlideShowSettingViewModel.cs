@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
@@ -9,11 +10,11 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
-using Cydevex.RealNarrators.Core;
 using Cydevex.RealNarrators.Extensions;
 using Cydevex.RealNarrators.Properties;
 using Cydevex.RealNarrators.Services;
 using Cydevex.RealNarrators.Views;
+using Unity;
 
 namespace Cydevex.RealNarrators.ViewModels.Main
 {
@@ -23,6 +24,23 @@ namespace Cydevex.RealNarrators.ViewModels.Main
     internal sealed class ApplicationSlideShowSettingViewModel : INotifyPropertyChanged, IDisposable
     {
         private readonly CompositeDisposable d = new CompositeDisposable();
+
+        [InjectionConstructor]
+        public ApplicationSlideShowSettingViewModel(Properties.ApplicationSlideShowSettings applicationSlideShowSettings)
+        {
+            _applicationSlideShowSettings = applicationSlideShowSettings;
+            SlideShowModeList = EnumHelper.GetValues<Presenting.SlideShowMode>().ToArray();
+            SlideShowTypeList = EnumHelper.GetValues<Presenting.SlideShowType>().ToArray();
+            SelectedSlideShowMode = applicationSlideShowSettings.ToReactivePropertyAsSynchronized(x => x.SlideShowMode).AddTo(d);
+            DefaultDuration = applicationSlideShowSettings.ToReactivePropertyAsSynchronized(x => x.DefaultDuration).AddTo(d);
+            SelectedSlideShowType = applicationSlideShowSettings.ToReactivePropertyAsSynchronized(x => x.SlideShowType).AddTo(d);
+            Reset = new ReactiveCommand().WithSubscribe(OnReset).AddTo(d);
+            Save = new ReactiveCommand().WithSubscribe(OnOk).AddTo(d);
+        }
+
+        public ApplicationSlideShowSettingViewModel()
+        {
+        }
 
         /// <summary>
         /// スライドショー開始できる対象の種類

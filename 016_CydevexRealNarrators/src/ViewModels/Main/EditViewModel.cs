@@ -134,7 +134,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
             Highlighting = _editSettings
                 .ObserveProperty(x => x.NoteEditFontTagColor, true)
                 .Select(x => new HighlightingDefinition(tagList, x))
-                .ToReadOnlyReactiveProperty()
+                .ToReadOnlyReactiveProperty<IHighlightingDefinition>()
                 .AddTo(d);
 
             CaretText = new ReactiveProperty<StringSegment>().AddTo(d);

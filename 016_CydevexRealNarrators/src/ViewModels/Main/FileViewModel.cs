@@ -205,7 +205,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
 			}
 		}
 
-		private bool CanNextResultSelector(int i, NotifyCollectionChangedEventArgs x) => i < Files.Count;
+		private bool CanNextResultSelector(int i, NotifyCollectionChangedEventArgs x) => i < Files.Count - 1;
 
 		private async void OnStartFirst()
 		{

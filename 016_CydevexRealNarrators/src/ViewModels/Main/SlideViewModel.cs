@@ -72,6 +72,10 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                 .AddTo(d);
             Next10Slide.Subscribe(() => _slideSelectionService.SelectRelativeSlide(10))
                 .AddTo(d);
+
+            SlideSelected = new ReactiveCommand<RnSlide>().WithSubscribe(Update).AddTo(d);
+            SliderValueChanged = new ReactiveCommand<double>().WithSubscribe(Update).AddTo(d);
+            SlideNumberTextChanged = new ReactiveCommand<string>().WithSubscribe(Update).AddTo(d);
         }
 
         public SlideViewModel()
