@@ -214,7 +214,7 @@ namespace Cydevex.RealNarrators.ViewModels
                 return;
             }
 
-            var defaultPath = new FileInfo(movie).GetAppendSuffix("bgm").EnsureNotExists();
+            var defaultPath = new FileInfo(movie).GetAppendSuffix("-bgm").EnsureNotExists();
 
             var builder = CommonSaveFileDialogBuilder.CreateDefault();
             switch (VideoSaveCodecHelper.GetVideoSaveCodec(extension))
@@ -294,12 +294,12 @@ namespace Cydevex.RealNarrators.ViewModels
             {
                 if (movie.IsNullOrWhiteSpace())
                 {
-                    return;
+                    continue;
                 }
 
                 if (!File.Exists(movie))
                 {
-                    return;
+                    continue;
                 }
 
                 var dist = GetDest(destDirectory, movie);
@@ -360,12 +360,12 @@ namespace Cydevex.RealNarrators.ViewModels
             {
                 if (movie.IsNullOrWhiteSpace())
                 {
-                    return;
+                    continue;
                 }
 
                 if (!File.Exists(movie))
                 {
-                    return;
+                    continue;
                 }
 
                 var dist = GetDest(destDirectory, movie);
