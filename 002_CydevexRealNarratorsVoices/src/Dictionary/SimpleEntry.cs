@@ -4,12 +4,18 @@
  */
 namespace Cydevex.RealNarrators.Voices.Dictionary
 {
-    public class SimpleEntry
+    public class SimpleEntry : NotifyingEntry
     {
-        public string Word { get; set; }
-        public string Reading { get; set; }
-        public KnownLanguage Language { get; set; }
-        public string Narrator { get; set; }
-        public bool Selected { get; set; }
+        private string _word;
+        private string _reading;
+        private KnownLanguage _language;
+        private string _narrator;
+        private bool _selected;
+
+        public string Word { get => _word; set => Set(ref _word, value); }
+        public string Reading { get => _reading; set => Set(ref _reading, value); }
+        public KnownLanguage Language { get => _language; set => Set(ref _language, value); }
+        public string Narrator { get => _narrator; set => Set(ref _narrator, value); }
+        public bool Selected { get => _selected; set => Set(ref _selected, value); }
     }
 }

@@ -3,9 +3,12 @@
  */
 namespace Cydevex.RealNarrators.Voices.Mute
 {
-    public class MuteEntry
+    public class MuteEntry : NotifyingEntry
     {
-        public string Word { get; set; }
-        public bool Selected { get; set; }
+        private string _word;
+        private bool _selected;
+
+        public string Word { get => _word; set => Set(ref _word, value); }
+        public bool Selected { get => _selected; set => Set(ref _selected, value); }
     }
 }

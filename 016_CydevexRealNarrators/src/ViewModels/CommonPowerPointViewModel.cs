@@ -2,10 +2,8 @@ using System.Reactive.Subjects;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Cydevex.RealNarrators.Activation;
-using Cydevex.RealNarrators.Audio.Local;
 using Cydevex.RealNarrators.Core;
 using Cydevex.RealNarrators.Files;
-using Cydevex.RealNarrators.Files.Translation;
 using Cydevex.RealNarrators.PptApp;
 using Cydevex.RealNarrators.Presenting;
 using Cydevex.RealNarrators.SlideEditing;
@@ -13,7 +11,6 @@ using Cydevex.RealNarrators.Translation;
 using Cydevex.RealNarrators.Voices;
 using Cydevex.RealNarrators.Voices.Dictionary;
 using Cydevex.RealNarrators.Voices.Hitachi;
-using Cydevex.RealNarrators.Voices.SAPI;
 
 namespace Cydevex.RealNarrators.ViewModels
 {

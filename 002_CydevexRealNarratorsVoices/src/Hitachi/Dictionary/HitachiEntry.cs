@@ -8,13 +8,19 @@ using System.Runtime.InteropServices;
 
 namespace Cydevex.RealNarrators.Voices.Hitachi.Dictionary
 {
-    public class HitachiEntry
+    public class HitachiEntry : NotifyingEntry
     {
-        public string Word { get; set; }
-        public string Reading { get; set; }
-        public HitVoiceHinshi Hinshi { get; set; }
-        public WordOption WordOption { get; set; } = new WordOption();
-        public bool Selected { get; set; }
+        private string _word;
+        private string _reading;
+        private HitVoiceHinshi _hinshi;
+        private WordOption _wordOption = new WordOption();
+        private bool _selected;
+
+        public string Word { get => _word; set => Set(ref _word, value); }
+        public string Reading { get => _reading; set => Set(ref _reading, value); }
+        public HitVoiceHinshi Hinshi { get => _hinshi; set => Set(ref _hinshi, value); }
+        public WordOption WordOption { get => _wordOption; set => Set(ref _wordOption, value); }
+        public bool Selected { get => _selected; set => Set(ref _selected, value); }
     }
 
     /// <summary>

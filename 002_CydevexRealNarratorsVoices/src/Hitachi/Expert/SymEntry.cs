@@ -3,10 +3,14 @@
  */
 namespace Cydevex.RealNarrators.Voices.Hitachi.Expert
 {
-    public class SymEntry
+    public class SymEntry : NotifyingEntry
     {
-        public string Word { get; set; }
-        public string Sym { get; set; }
-        public bool Selected { get; set; }
+        private string _word;
+        private string _sym;
+        private bool _selected;
+
+        public string Word { get => _word; set => Set(ref _word, value); }
+        public string Sym { get => _sym; set => Set(ref _sym, value); }
+        public bool Selected { get => _selected; set => Set(ref _selected, value); }
     }
 }
