@@ -5,8 +5,6 @@ using Cydevex.RealNarrators.Activation;
 using Cydevex.RealNarrators.Core;
 using Cydevex.RealNarrators.Files;
 using Cydevex.RealNarrators.PptApp;
-using Cydevex.RealNarrators.Presenting;
-using Cydevex.RealNarrators.SlideEditing;
 using Cydevex.RealNarrators.Translation;
 using Cydevex.RealNarrators.Voices;
 using Cydevex.RealNarrators.Voices.Dictionary;

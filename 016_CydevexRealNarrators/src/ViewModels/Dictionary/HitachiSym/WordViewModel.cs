@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using Cydevex.RealNarrators.Playback;
 using System.ComponentModel;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Cydevex.RealNarrators.Extensions;
