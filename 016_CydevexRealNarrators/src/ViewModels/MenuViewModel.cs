@@ -171,20 +171,20 @@ namespace Cydevex.RealNarrators.ViewModels
             {
                 var path = await _audioSaveDialogService.SelectAudioPath(f.FullPath);
                 if (!string.IsNullOrEmpty(path))
-                    await RunSave(Resources.MainView_MenuItemSaveAudioFile, (p, t) => _audioSavingService.Save(new AudioSave(f, new FileInfo(path)), p, t));
+                    await RunSave(Resources.MainView_MenuItemSaveAudioFile, (p, t) => _audioSavingService.SaveAudio(new AudioSave(f, new FileInfo(path)), p, t));
             }), CommandParameterType.RnFile),
             new MenuItemSource(Resources.MainView_MenuItemSaveAudioPerSlide, WorkOnFile(async f =>
             {
                 var path = await _audioSaveDialogService.SelectAudioFolderPath();
                 if (!string.IsNullOrEmpty(path))
-                    await RunSave(Resources.MainView_MenuItemSaveAudioPerSlide, (p, t) => _audioSavingService.Save(new AudioSavePerSlide(f, new DirectoryInfo(path)), p, t));
+                    await RunSave(Resources.MainView_MenuItemSaveAudioPerSlide, (p, t) => _audioSavingService.SaveAudioPerSlide(new AudioSavePerSlide(f, new DirectoryInfo(path)), p, t));
             }), CommandParameterType.RnFile),
             new MenuItemSource(Resources.MainView_MenuItemSaveAudioRange, WorkOnFile(async f =>
             {
                 var range = await _audioSaveDialogService.SelectSlideRange(f);
                 var path = range == null ? null : await _audioSaveDialogService.SelectAudioPath(f.FullPath);
                 if (!string.IsNullOrEmpty(path))
-                    await RunSave(Resources.MainView_MenuItemSaveAudioRange, (p, t) => _audioSavingService.Save(new AudioSaveRange(range, new FileInfo(path)), p, t));
+                    await RunSave(Resources.MainView_MenuItemSaveAudioRange, (p, t) => _audioSavingService.SaveAudioRange(new AudioSaveRange(range, new FileInfo(path)), p, t));
             }), CommandParameterType.RnFile),
         });
 
