@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Cydevex.RealNarrators.UI.ViewModels.Main;
 
 namespace Cydevex.RealNarrators.Views.Main
 {

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Cydevex.RealNarrators.PpsxEditors;
-using Cydevex.RealNarrators.UI.ViewModels.Main;
 
 namespace Cydevex.RealNarrators.Views.Main
 {
