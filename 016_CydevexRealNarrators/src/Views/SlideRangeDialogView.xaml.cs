@@ -11,11 +11,5 @@ namespace Cydevex.RealNarrators.Views
         {
             InitializeComponent();
         }
-
-        // Continue closes with DialogResult true; Cancel (IsCancel) closes with false.
-        private void Continue_Click(object sender, RoutedEventArgs e)
-        {
-            DialogResult = true;
-        }
     }
 }

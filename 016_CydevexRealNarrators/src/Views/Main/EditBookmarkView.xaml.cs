@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Controls;
-using ICSharpCode.AvalonEdit.Document;
 using Cydevex.RealNarrators.Behavior;
 using Cydevex.RealNarrators.PptApp.Edit;
 
