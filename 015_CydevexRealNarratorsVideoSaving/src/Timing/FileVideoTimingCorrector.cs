@@ -50,6 +50,12 @@ namespace Cydevex.RealNarrators.VideoSaving.Timing
             }
             var abTotal = abs.Aggregate(TimeSpan.Zero, (sum, x) => sum + x.Length);
             var length = TimeSpanMath.Max(transitionLength + abTotal, slideResult.Duration);
+            // A slide shown longer than its animations (its duration) consumes those frames too.
+            var rest = Math.Round(ToFrame(start + length - GetCurrentTiming()), 6);
+            if (rest > 0)
+            {
+                PushFrame(rest);
+            }
             return new SlideTiming(start, length, transitionTiming, abs, slideResult);
         }
 

@@ -60,7 +60,7 @@ namespace Cydevex.RealNarrators.VideoSaving.Timing
         {
             var transition = slide.Transision;
             var abTiming = new List<AnimationBlockTiming>();
-            var abOffset = TimeSpan.Zero;
+            var abOffset = transition.GetLength(slideIndex);
             foreach (var ab in slide)
             {
                 var timing = ab.GetAnimationBlockTimingWithoutCorrection(abOffset, videoSaveSettings);

@@ -17,14 +17,14 @@ namespace Cydevex.RealNarrators.VideoSaving.Chapter.Mux
 
         public static Func GetMuxChapterMethod(IVideoSaveSettings videoSaveSettings)
         {
-            if (videoSaveSettings.Codec != ContainerCodec.Mp4)
+            if (videoSaveSettings.Codec != VideoSaveCodec.MP4)
             {
-                Logger.Debug("チャプター統合ON");
+                Logger.Debug("チャプター統合OFF: コンテナがMP4でない");
                 return new Func(EmptyMuxChapter);
             }
             else
             {
-                Logger.Debug("チャプター統合OFF: コンテナがMP4でない");
+                Logger.Debug("チャプター統合ON");
                 return new Func(MuxChapter.MuxChapterImpl);
             }
         }
