@@ -365,7 +365,7 @@ namespace Cydevex.RealNarrators.Presenting
                 await Task.Yield();
                 if (!cache.TryResolve(slideRange.RnFile, out var tempPptx) || !tempPptx.Exists)
                 {
-                    tempPptx = cache.TempFolder.GetNumberedFile(slideRange.RnFile.Name);
+                    tempPptx = cache.TempFolder.GetNumberedFile(Path.GetFileNameWithoutExtension(slideRange.RnFile.Name), Path.GetExtension(slideRange.RnFile.Name));
                     File.Copy(slideRange.RnFile.FullPath, tempPptx.FullName);
                     tempPptx.Refresh();
                     cache.Register(slideRange.RnFile, tempPptx);
@@ -417,7 +417,7 @@ namespace Cydevex.RealNarrators.Presenting
                 await _bgmPlaybackService.Stop();
                 if (!cache.TryResolve(slideRange.RnFile, out var tempPptx) || !tempPptx.Exists)
                 {
-                    tempPptx = cache.TempFolder.GetNumberedFile(slideRange.RnFile.Name);
+                    tempPptx = cache.TempFolder.GetNumberedFile(Path.GetFileNameWithoutExtension(slideRange.RnFile.Name), Path.GetExtension(slideRange.RnFile.Name));
                     File.Copy(slideRange.RnFile.FullPath, tempPptx.FullName);
                     tempPptx.Refresh();
                     cache.Register(slideRange.RnFile, tempPptx);
@@ -464,7 +464,7 @@ namespace Cydevex.RealNarrators.Presenting
             _logger.Trace($"Creating slideshow {slideRange}");
 
             token.ThrowIfCancellationRequested();
-            var request = new EmbedRequest(slideRange, _captionSettings, workingDirectory);
+            var request = new EmbedRequest(slideRange, _captionSettings, workingDirectory, false, default, new BgmEmbedOption(BgmEmbedMode.EmbedToBgmSlide), false, 10);
             var newFile = await _embedService.Edit(request, token).ConfigureAwait(false);
             token.ThrowIfCancellationRequested();
             return newFile;
@@ -582,7 +582,7 @@ namespace Cydevex.RealNarrators.Presenting
             editor.SetSlidesAllEffectsClickMode(slideRange.SlideIds);
             editor.SetSlidesTransitionManualAdvanceMode(slideRange.SlideIds);
 
-            slideShowType.SetSlideShowType(editor, isManual);
+            editor.SetSlideShowType(slideShowType, isManual);
 
             editor.SetSlideRange(slideRange.SlideIds);
             editor.SetManualAdvanceMode();
@@ -598,14 +598,14 @@ namespace Cydevex.RealNarrators.Presenting
             if (isManual)
             {
                 editor.SetSlidesTransitionManualAdvanceMode(embedded.GetEmbedSlideIds());
-                slideShowType.SetSlideShowTypeManual(editor);
+                editor.SetSlideShowTypeManual(slideShowType);
                 editor.SetControlMode(true);
                 editor.SetManualAdvanceMode();
             }
             else
             {
                 editor.SetSlidesTransitionTimingAdvanceMode(embedded.GetEmbedSlideIds(), duration);
-                slideShowType.SetSlideShowTypeNormal(editor);
+                editor.SetSlideShowTypeNormal(slideShowType);
                 editor.SetTimingAdvanceMode();
             }
 

@@ -6,7 +6,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 	{
 		public static bool IsPlaying(this UserSlideShowState self)
 		{
-			if (self == UserSlideShowState.None) return false;
+			if (self == UserSlideShowState.Stop) return false;
 			if (self == UserSlideShowState.Pause) return false;
 			return true;
 		}
