@@ -1,0 +1,99 @@
+/*
+ * Notes written back into a .pptx: a note edited and saved through the note editor's service
+ * (J05), every tag deleted from a file's notes as the appendix tool does it (J20).
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Cydevex.RealNarrators.Edit;
+using Cydevex.RealNarrators.FileList;
+using Cydevex.RealNarrators.PPTX;
+using Cydevex.RealNarrators.PPTX.Reader;
+using Cydevex.RealNarrators.Tags;
+using Cydevex.RealNarrators.Voices;
+using Cydevex.RealNarrators.Voices.Hitachi;
+using Cydevex.RealNarrators.Voices.Ms.Empty;
+using Cydevex.RealNarrators.Voices.SAPI;
+using Xunit;
+
+namespace Cydevex.RealNarrators.Tests.Model
+{
+    public class NoteTests
+    {
+        internal class NoVoices : IHitachiVoiceInfo, ISapiVoices
+        {
+            public IHitachiConfig Config => null;
+            public bool IsV3FileAvailable => false;
+            public HitachiVoice[] V3AvailableVoice { get; } = Array.Empty<HitachiVoice>();
+            public bool IsV4FileAvailable => false;
+            public HitachiVoice[] V4AvailableVoice { get; } = Array.Empty<HitachiVoice>();
+            public IReadOnlyCollection<IVoice> Voices { get; } = Array.Empty<IVoice>();
+
+            public static TagList TagList() => new TagList(new NoVoices(), new NoVoices(), new EmptyMsspVoices(), new EmptyWrtVoices());
+        }
+
+        [Fact]
+        public async Task EditedNoteIsSavedIntoTheFileAndBecomesTheOriginal()
+        {
+            var path = TestPresentation.Create(TestPresentation.NewDirectory(), "一枚目", "二枚目");
+            var list = new RnFileList(null);
+            var files = new FileSelectionService(list);
+            var slides = new SlideSelectionService(files);
+            var service = new NoteEditService(files, slides, null, null, null, null, NLog.LogManager.CreateNullLogger());
+            NoteEditService.ResetText reset = null;
+            service.OriginalSlideText.Subscribe(x => reset = x);
+            await FileListTests.OpenService(list).OpenFileAsync(new[] { path });
+            slides.SelectRelativeSlide(1);
+            Assert.Equal(("二枚目", true), (reset.Text, reset.SlideChanged));
+
+            service.SetCurrentText("<VS3>書き換えた");
+            service.SetModified(true);
+            Assert.True(service.IsTextChanged.Value);
+            service.Save();
+
+            Assert.False(service.IsTextChanged.Value);
+            Assert.Equal(("<VS3>書き換えた", false), (reset.Text, reset.SlideChanged));
+            Assert.Equal("<VS3>書き換えた", slides.SelectedSlide.Value.Note);
+            using var doc = RealNarrators.PPTX.Pptx.OpenRead(path);
+            Assert.Equal(new[] { "一枚目", "<VS3>書き換えた" }, doc.GetSlideNotes().Select(x => x.Note));
+        }
+
+        [Fact]
+        public void DictionaryEntryIsAskedForTheVoiceTheTagsBeforeTheSelectionChoose()
+        {
+            var (provider, ms, _) = Playback.VoiceSettingsTests.Provider();
+            var files = new FileSelectionService(new RnFileList(null));
+            var service = new NoteEditService(files, new SlideSelectionService(files), null, provider, null, ms, NLog.LogManager.CreateNullLogger());
+            RequestAddDictionaryEventArgs asked = null;
+            service.RequestAddDictionary += (s, e) => asked = e;
+
+            const string note = "はい<SVChangeZira>hello world";
+            service.RegisterSelection(new StringSegment(note, note.IndexOf("world"), 5));
+
+            Assert.Equal(("world", EngineType.Sapi, "Zira"), (asked.Text, asked.Voice.EngineType, asked.Voice.IdName));
+        }
+
+        [Fact]
+        public void TagsAreDeletedFromEveryNoteOfAFile()
+        {
+            var path = TestPresentation.Create(TestPresentation.NewDirectory(), "<VS3>はじめ<SPause2>に<SAnime1>つぎ", "<SCaption>よみ<SC/>読み</SCaption>");
+            var tagList = NoVoices.TagList();
+
+            using (var doc = PptxEditor.OpenWrite(path))
+            {
+                foreach (var slideId in doc.GetSlideIds().ToList())
+                {
+                    var note = RealNarrators.PPTX.Pptx.GetSlideNote(doc, slideId.Id.Value);
+                    PptxEditor.EditNote(doc, slideId.Id.Value, tagList.DeleteAllTags(note.Note));
+                }
+                doc.Save();
+            }
+
+            using (var doc = RealNarrators.PPTX.Pptx.OpenRead(path))
+            {
+                Assert.Equal(new[] { "はじめにつぎ", "よみ" }, doc.GetSlideNotes().Select(x => x.Note));
+            }
+        }
+    }
+}
