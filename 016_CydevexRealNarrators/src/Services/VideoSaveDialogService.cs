@@ -31,13 +31,13 @@ namespace Cydevex.RealNarrators.Services
             var b = CommonSaveFileDialogBuilder.CreateDefault();
             switch (_videoSaveSettings.Codec)
             {
-                case VideoSaveCodec.H264:
+                case VideoSaveCodec.MP4:
 
                     b.AddExtension(Resources.VideoSaveDialogService_Mp4, "*.mp4");
                     b.AddDefaultFileName(Path.GetFileNameWithoutExtension(defName));
                     b.AddDefaultExtension("mp4");
                     break;
-                case VideoSaveCodec.Wmv:
+                case VideoSaveCodec.WMV:
                     b.AddExtension("WMVファイル", "*.wmv");
                     b.AddDefaultFileName(Path.GetFileNameWithoutExtension(defName));
                     b.AddDefaultExtension("wmv");
