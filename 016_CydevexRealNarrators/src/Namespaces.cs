@@ -3,7 +3,9 @@
  * declared here so that those directives compile.
  */
 namespace Cydevex.RealNarrators.Core { }
+namespace Cydevex.RealNarrators.Core.Voice { }
 namespace Cydevex.RealNarrators.Files { }
 namespace Cydevex.RealNarrators.PpsxEditors { }
 namespace Cydevex.RealNarrators.UI.ViewModels.Main { }
+namespace Cydevex.RealNarrators.ViewModels.Dialogs { }
 namespace Cydevex.RealNarrators.Voices.Hitachi.Api { }

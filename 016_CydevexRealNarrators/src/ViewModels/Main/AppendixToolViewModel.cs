@@ -25,9 +25,9 @@ using Cydevex.RealNarrators.Tags;
 using Cydevex.RealNarrators.Translation;
 using Cydevex.RealNarrators.TranslationSaving;
 using Cydevex.RealNarrators.ViewModels.Dialogs;
-using Cydevex.RealNarrators.ViewModels.VideoSaving;
 using Cydevex.RealNarrators.Views;
 using Unity;
+using TagList = Cydevex.RealNarrators.Tags.TagList;
 
 namespace Cydevex.RealNarrators.ViewModels.Main
 {
