@@ -156,12 +156,12 @@ namespace Cydevex.RealNarrators.ViewModels
 
         private bool IsMp4(string path)
         {
-            return VideoSaveCodecHelper.GetVideoSaveCodec(path) == VideoSaveCodec.mp4;
+            return VideoSaveCodecHelper.GetVideoSaveCodec(path) == VideoSaveCodec.MP4;
         }
 
         private bool IsWmv(string path)
         {
-            return VideoSaveCodecHelper.GetVideoSaveCodec(path) == VideoSaveCodec.wmv;
+            return VideoSaveCodecHelper.GetVideoSaveCodec(path) == VideoSaveCodec.WMV;
         }
 
         private void OnDelete(IList obj)
@@ -219,14 +219,14 @@ namespace Cydevex.RealNarrators.ViewModels
             var builder = CommonSaveFileDialogBuilder.CreateDefault();
             switch (VideoSaveCodecHelper.GetVideoSaveCodec(extension))
             {
-                case VideoSaveCodec.mp4:
+                case VideoSaveCodec.MP4:
                     builder.AddExtension("mp4ファイル", "*.mp4");
                     builder.AddDefaultExtension(".mp4");
                     builder.AddDefaultFileName(defaultPath.FileNameWithOutExtension());
                     builder.AddInitialDirectory(defaultPath.DirectoryName);
                     break;
 
-                case VideoSaveCodec.wmv:
+                case VideoSaveCodec.WMV:
                     builder.AddExtension("wmvファイル", "*.wmv");
                     builder.AddDefaultExtension(".wmv");
                     builder.AddDefaultFileName(defaultPath.FileNameWithOutExtension());
@@ -422,11 +422,11 @@ namespace Cydevex.RealNarrators.ViewModels
             var fileInfo = new FileInfo(movie).GetAppendSuffix("-bgm");
             switch (VideoSaveCodecHelper.GetVideoSaveCodec(extension))
             {
-                case VideoSaveCodec.mp4:
+                case VideoSaveCodec.MP4:
                     fileInfo = fileInfo.GetOtherExtension(".mp4");
                     break;
 
-                case VideoSaveCodec.wmv:
+                case VideoSaveCodec.WMV:
                     fileInfo = fileInfo.GetOtherExtension(".wmv");
                     break;
                 default:

@@ -131,7 +131,7 @@ namespace Cydevex.RealNarrators.ViewModels
 
         private bool IsMp4(string path)
         {
-            return VideoSaveCodecHelper.GetVideoSaveCodec(path) is VideoSaveCodec.H264;
+            return VideoSaveCodecHelper.GetVideoSaveCodec(path) is VideoSaveCodec.MP4;
         }
 
         private bool IsWmv(string path)

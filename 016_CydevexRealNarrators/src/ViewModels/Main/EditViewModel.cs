@@ -153,7 +153,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                 .ToReadOnlyReactiveProperty()
                 .AddTo(d);
 
-            var canPlaySelection = new[]
+            var canPlaySelection = new IObservable<bool>[]
                 {
                     ShowPlay,
                     IsSelecting
@@ -327,7 +327,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                     var command = new ReactiveCommand<int>().AddTo(d);
                     command.Subscribe(context =>
                     {
-                        EditMessageService.Raise(inputTag, inputTagValue, context, InputMethod.Replace);
+                        EditMessageService.Raise(inputTag, inputTagValue, context, Behavior.InputMethod.Replace);
                     });
 
                     var mi = new MenuItemSource(

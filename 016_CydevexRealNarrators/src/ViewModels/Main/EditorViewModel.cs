@@ -62,7 +62,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
             ShowMediaList = new ReactiveProperty<bool>().AddTo(d);
             ShowPlay = true.ToReadOnlyProperty().AddTo(d);
             ShowStop = true.ToReadOnlyProperty().AddTo(d);
-            var cv = new[] { ShowPlay, IsSelecting }.CombineLatestValuesAreAllTrue().ToReadOnlyReactiveProperty().AddTo(d);
+            var cv = new IObservable<bool>[] { ShowPlay, IsSelecting }.CombineLatestValuesAreAllTrue().ToReadOnlyReactiveProperty().AddTo(d);
             Play = ShowPlay.ToReactiveCommand().AddTo(d);
             Stop = ShowStop.ToReactiveCommand().AddTo(d);
             Save = new ReactiveCommand().AddTo(d);
@@ -142,7 +142,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
             ShowMediaList = new ReactiveProperty<bool>().AddTo(d);
             ShowPlay = noteEditService.PlaybackService.NotePlaying.Select(x => !x).ToReadOnlyReactiveProperty(true).AddTo(d);
             ShowStop = noteEditService.PlaybackService.NotePlaying.ToReadOnlyReactiveProperty().AddTo(d);
-            var cv = new[] { ShowPlay, IsSelecting }.CombineLatestValuesAreAllTrue().ToReadOnlyReactiveProperty().AddTo(d);
+            var cv = new IObservable<bool>[] { ShowPlay, IsSelecting }.CombineLatestValuesAreAllTrue().ToReadOnlyReactiveProperty().AddTo(d);
             Play = ShowPlay.ToReactiveCommand().AddTo(d);
             Stop = ShowStop.ToReactiveCommand().AddTo(d);
             Save = _noteEditService.IsTextChanged.ToReactiveCommand().AddTo(d);

@@ -56,7 +56,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
             EnumHelper.GetValues<HitachiReadNum>().ToList();
 
         public IList<int> HitachiEndPauseSource { get; } =
-            HitachiEndPause.Values;
+            Voices.Hitachi.HitachiEndPause.Values;
 
         #region Constructors
 
@@ -173,11 +173,11 @@ namespace Cydevex.RealNarrators.ViewModels.Main
             HitachiInntonationValue = new ReactiveProperty<double>(Observable.Return(5.0)).AddTo(d);
             HitachiVolumeValue = new ReactiveProperty<double>(Observable.Return(5.0)).AddTo(d);
             HitachiFastValue = new ReactiveProperty<double>(Observable.Return(1.0)).AddTo(d);
-            HitachiDelimiters = new ReactiveProperty<HitachiDelimiters>(Observable.Return(HitachiDelimiters.Period))
+            HitachiDelimiters = new ReactiveProperty<HitachiDelimiters>(Observable.Return(Voices.Hitachi.HitachiDelimiters.Period))
                 .AddTo(d);
             HitachiEndPause = new ReactiveProperty<int>(Observable.Return(4)).AddTo(d);
-            HitachiEffect = new ReactiveProperty<HitachiEffect>(Observable.Return(HitachiEffect.NoUse)).AddTo(d);
-            HitachiEmotion = new ReactiveProperty<HitachiEmotion>(Observable.Return(HitachiEmotion.Normal)).AddTo(d);
+            HitachiEffect = new ReactiveProperty<HitachiEffect>(Observable.Return(Voices.Hitachi.HitachiEffect.NoUse)).AddTo(d);
+            HitachiEmotion = new ReactiveProperty<HitachiEmotion>(Observable.Return(Voices.Hitachi.HitachiEmotion.Normal)).AddTo(d);
             HItachiFilter = new ReactiveProperty<bool>(Observable.Return(true)).AddTo(d);
             HitachiNasal = new ReactiveProperty<bool>(Observable.Return(true)).AddTo(d);
             HitachiUnvoice = new ReactiveProperty<bool>(Observable.Return(true)).AddTo(d);
@@ -186,9 +186,9 @@ namespace Cydevex.RealNarrators.ViewModels.Main
             HitachiReadTel = new ReactiveProperty<bool>(Observable.Return(true)).AddTo(d);
             HitachiReadMDate = new ReactiveProperty<bool>(Observable.Return(true)).AddTo(d);
             HitachiReadDay = new ReactiveProperty<bool>(Observable.Return(true)).AddTo(d);
-            HitachiReadAlpha = new ReactiveProperty<HitachiReadAlpha>(Observable.Return(HitachiReadAlpha.Word))
+            HitachiReadAlpha = new ReactiveProperty<HitachiReadAlpha>(Observable.Return(Voices.Hitachi.HitachiReadAlpha.Word))
                 .AddTo(d);
-            HitachiReadNum = new ReactiveProperty<HitachiReadNum>(Observable.Return(HitachiReadNum.Number)).AddTo(d);
+            HitachiReadNum = new ReactiveProperty<HitachiReadNum>(Observable.Return(Voices.Hitachi.HitachiReadNum.Number)).AddTo(d);
 
             HitachiSampleText = new ReactiveProperty<string>().AddTo(d);
 

@@ -14,7 +14,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
         private readonly PpsxSaveSettings _ppsxSaveSettings;
         private readonly CompositeDisposable d = new CompositeDisposable();
 
-        public SlideShowType[] ShowTypes { get; } = new[] {SlideShowType.StartIndex, SlideShowType.Current};
+        public SlideShowType[] ShowTypes { get; } = EnumHelper.GetValues<SlideShowType>().ToArray();
 
         public IList<EffectTriggerOverride> EffectTriggerOverrides { get; } = EnumHelper.GetValues<EffectTriggerOverride>().ToList();
 

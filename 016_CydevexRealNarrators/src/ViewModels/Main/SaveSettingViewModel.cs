@@ -103,10 +103,10 @@ namespace Cydevex.RealNarrators.ViewModels.Main
         public SaveSettingViewModel()
         {
             this.Codecs = EnumHelper.GetValues<VideoSaving.VideoSaveCodec>().ToArray();
-            this.Codec = Observable.Return(VideoSaving.VideoSaveCodec.Mp4H264).ToReactiveProperty().AddTo(this.d);
+            this.Codec = Observable.Return(VideoSaving.VideoSaveCodec.MP4).ToReactiveProperty().AddTo(this.d);
 
             this.BgmModes = EnumHelper.GetValues<VideoSaving.VideoBgmMode>().ToArray();
-            this.BgmMode = Observable.Return(VideoSaving.VideoBgmMode.LoopEntireVideo).ToReactiveProperty()
+            this.BgmMode = Observable.Return(VideoSaving.VideoBgmMode.MixToMovie).ToReactiveProperty()
                 .AddTo(this.d);
             this.BgmDiffVolume = new ReactiveProperty<float>(-20f).AddTo(this.d);
             this.UseBgmDiffVolume = new ReactiveProperty<bool>(true).AddTo(this.d);
