@@ -3,6 +3,8 @@
  * back by a new instance, an unsaved change is dropped by Reload. EncoderSettings is compiled in
  * from 016's source (016 is a WPF program that this test project cannot reference).
  */
+using System;
+using System.IO;
 using Cydevex.RealNarrators.Audio.Encoding;
 using Cydevex.RealNarrators.Properties;
 using Xunit;
@@ -14,6 +16,8 @@ namespace Cydevex.RealNarrators.Tests.App
         [Fact]
         public void SavedEncoderSettingsAreReadBackAndUnsavedChangesDropped()
         {
+            // user.config lives under the local application data folder, which a new Linux account may lack.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create));
             var settings = new EncoderSettings();
             try
             {
