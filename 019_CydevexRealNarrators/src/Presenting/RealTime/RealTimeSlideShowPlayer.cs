@@ -148,7 +148,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
         }
 
         /// <summary>
-        /// Plays only blocks whose option is Synchronized; a null or non-synchronized block still
+        /// Plays only blocks whose option is WithPrevious; a null or non-synchronized block still
         /// gets a WithAnimationEnd event with Complete, so the listener always hears back.
         /// </summary>
         public async void PlayWithAnimation(WithAnimationPlaySource block, SlideShowPosition position)
@@ -164,7 +164,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                 return;
             }
 
-            // Example: a block with any option other than Synchronized belongs to
+            // Example: a block with any option other than WithPrevious belongs to
             // PlayAfterAnimation, so here it ends at once with Complete.
             if (block.BlockEmbedInfo.Option != EffectOption.WithPrevious)
             {
@@ -207,7 +207,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
         }
 
         /// <summary>
-        /// Mirror of PlayWithAnimation: plays only blocks whose option is not Synchronized and
+        /// Mirror of PlayWithAnimation: plays only blocks whose option is not WithPrevious and
         /// reports through AfterAnimationEnd.
         /// </summary>
         public async void PlayAfterAnimation(AfterAnimationPlaySource playSource, SlideShowPosition position)
@@ -223,7 +223,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                 return;
             }
 
-            // Synchronized blocks are played by PlayWithAnimation, so between the two methods each
+            // WithPrevious blocks are played by PlayWithAnimation, so between the two methods each
             // block is played by exactly one of them.
             if (playSource.BlockEmbedInfo.Option == EffectOption.WithPrevious)
             {

@@ -104,7 +104,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
             var blockEmbedInfo = currentSlideEmbedInfo.Effects[effectIndex];
 
-            // Synchronized effects are left to GetWithAnimation, so each effect index yields a
+            // WithPrevious effects are left to GetWithAnimation, so each effect index yields a
             // source from at most one of the two methods.
             if (blockEmbedInfo.Option == EffectOption.WithPrevious)
             {
