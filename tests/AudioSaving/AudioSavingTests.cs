@@ -10,18 +10,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using Cydevex.RealNarrators.Audio.Encoding;
 using Cydevex.RealNarrators.AudioSaving;
-using Cydevex.RealNarrators.IO;
 using Cydevex.RealNarrators.Notification;
-using Cydevex.RealNarrators.Playback;
 using Cydevex.RealNarrators.Tests.Audio;
 using Cydevex.RealNarrators.Tests.Model;
 using Cydevex.RealNarrators.Tests.Playback;
 using Cydevex.RealNarrators.Tests.Text;
-using Cydevex.RealNarrators.TextProcessing;
-using Cydevex.RealNarrators.Voices;
-using Cydevex.RealNarrators.Voices.Hitachi;
-using Cydevex.RealNarrators.Voices.Hitachi.StandIn;
-using Cydevex.RealNarrators.Voices.Null;
 using NAudio.Wave;
 using NLog;
 using Xunit;
@@ -30,27 +23,7 @@ namespace Cydevex.RealNarrators.Tests.AudioSaving
 {
     public class AudioSavingTests
     {
-        private class Config : IHitachiConfig
-        {
-            public FileSourceType HitachiFileSource => default;
-            public string HitachiDirectory { get; } = Directory.CreateTempSubdirectory("hitachi").FullName;
-            public string V3DllPath => "v3.dll";
-            public string V3DataPath => "v3";
-            public string V4DllPath => "v4.dll";
-            public string V4DataPath => "v4";
-        }
-
         private static readonly IProgress<ProgressData> NoProgress = new Progress<ProgressData>();
-
-        /// <summary>The service as the container joins it, on the Hitachi engine stand-in.</summary>
-        internal static (VoiceService, PlayingSettingsProvider) Voices()
-        {
-            var tagList = TestVoices.TagList();
-            var (provider, ms, dictionary) = VoiceSettingsTests.Provider();
-            var hitachi = new HitVoiceSynth(new HitachiVoiceInfo(new Config()), dictionary, new HitachiSourceGenerator(tagList, dictionary),
-                new VoiceSettingRewriter(tagList, LogManager.GetCurrentClassLogger()), new HitVoiceStandIn(HitVoiceSynth.SampleRate));
-            return (new VoiceService(hitachi, ms, new NullVoiceSynth()), provider);
-        }
 
         private static async Task<(AudioSavingService, RnFile, DirectoryInfo)> Setup(BitDepth depth)
         {
@@ -58,7 +31,7 @@ namespace Cydevex.RealNarrators.Tests.AudioSaving
             var dir = TestPresentation.NewDirectory();
             var list = new RnFileList(null);
             await FileListTests.OpenService(list).OpenFileAsync(new[] { TestPresentation.Create(dir, "はじめに<SAnime1>アニメのあと", "二枚目のスライドです") });
-            var (voices, provider) = Voices();
+            var (voices, provider) = VoiceServiceTests.Service();
             var service = new AudioSavingService(voices, TextSplitterTests.Splitter(), provider, new WaveSetting { WaveBitDepth = depth }, LogManager.CreateNullLogger());
             return (service, list.Single(), dir);
         }

@@ -32,7 +32,7 @@ namespace Cydevex.RealNarrators.Tests.Playback
 
         // The voice service as the program joins it, with the engine stand-in where the Hitachi
         // engine would be.
-        static (VoiceService, PlayingSettingsProvider) Service()
+        internal static (VoiceService, PlayingSettingsProvider) Service()
         {
             var tagList = TestVoices.TagList();
             var (provider, ms, dictionary) = VoiceSettingsTests.Provider();
