@@ -10,6 +10,7 @@ using Cydevex.RealNarrators.PptApp;
 using Cydevex.RealNarrators.PptApp.Context;
 using Cydevex.RealNarrators.PptApp.Edit;
 using Cydevex.RealNarrators.PptApp.Export;
+using Cydevex.RealNarrators.Tests.Audio;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using Xunit;
@@ -74,7 +75,7 @@ namespace Cydevex.RealNarrators.Tests.PptApp
             var copy = Path.Combine(dir.FullName, "copy.pptx");
             var ppsx = Path.Combine(dir.FullName, "show.ppsx");
             var sound = Path.Combine(dir.FullName, "n.wav");
-            File.WriteAllBytes(sound, new byte[44]);
+            AudioFiles.WriteTone(sound, 8000, 1, 0.1);
             app.Copy(CreatePptx(dir.FullName), copy);
 
             uint bgmSlide;
@@ -112,7 +113,7 @@ namespace Cydevex.RealNarrators.Tests.PptApp
         {
             var dir = NewDirectory();
             var sound = Path.Combine(dir.FullName, "n.wav");
-            File.WriteAllBytes(sound, new byte[44]);
+            AudioFiles.WriteTone(sound, 8000, 1, 0.1);
             using (var ppt = new PptPresentation(CreatePptx(dir.FullName), new PptApplication()))
             {
                 var editor = ppt.GetSlideEditor(256);

@@ -54,23 +54,25 @@ namespace Cydevex.RealNarrators.Tests.VideoSaving
 
         /// <summary>
         /// Two slides of 2 s: the first has a narration at its start and one with its title's animation,
-        /// the second a 1 s transition and one narration. Narration effects last 0.5 s on the stand-in.
+        /// the second a 1 s transition and one narration. Each narration effect lasts as long as its sound.
         /// </summary>
         private static EmbedResult Embedded(DirectoryInfo dir)
         {
             var path = TestPresentation.Create(dir, "", "");
-            var sound = AudioFiles.WriteTone(Path.Combine(dir.FullName, "n.wav"), 22050, 1, 0.5);
             using var ppt = new PptPresentation(path, new PptApplication());
             var first = ppt.GetSlideEditor(256);
             var title = first.GetEffectInfoBlocks()[0].Single();
-            AnimationEmbedResult Narrate(SlideEditor editor, EffectInfo target, EffectOption option, string caption) =>
-                new AnimationEmbedResult(editor.EmbedNarration(new Narration(sound), target, option, EffectMoveOption.None).NarrationEffect, caption, new[] { sound });
+            AnimationEmbedResult Narrate(SlideEditor editor, EffectInfo target, EffectOption option, string caption, double seconds)
+            {
+                var sound = AudioFiles.WriteTone(Path.Combine(dir.FullName, caption + ".wav"), 22050, 1, seconds);
+                return new AnimationEmbedResult(editor.EmbedNarration(new Narration(sound), target, option, EffectMoveOption.None).NarrationEffect, caption, new[] { sound });
+            }
             AnimationBlockEmbedResult Block(params AnimationEmbedResult[] animations) => new AnimationBlockEmbedResult(animations, new List<BookmarkEmbedResult>());
             var slides = new List<SlideEmbedResult>
             {
-                new SlideEmbedResult(new[] { Block(Narrate(first, null, EffectOption.AfterPrevious, "はじめに")), Block(new AnimationEmbedResult(title), Narrate(first, title, EffectOption.WithPrevious, "アニメと")) },
+                new SlideEmbedResult(new[] { Block(Narrate(first, null, EffectOption.AfterPrevious, "はじめに", 0.8)), Block(new AnimationEmbedResult(title), Narrate(first, title, EffectOption.WithPrevious, "アニメと", 0.4)) },
                     256, new SlideTransitionInfo(), TimeSpan.FromSeconds(2), new ChapterInfo("章")),
-                new SlideEmbedResult(new[] { Block(Narrate(ppt.GetSlideEditor(257), null, EffectOption.AfterPrevious, "二枚目")) },
+                new SlideEmbedResult(new[] { Block(Narrate(ppt.GetSlideEditor(257), null, EffectOption.AfterPrevious, "二枚目", 1.6)) },
                     257, new SlideTransitionInfo(PpEntryEffect.ppEffectUncoverLeft, TimeSpan.FromSeconds(1), PpTransitionSpeed.ppTransitionSpeedFast), TimeSpan.FromSeconds(2)),
             };
             return new EmbedResult(null, path, null, slides);
@@ -87,15 +89,15 @@ namespace Cydevex.RealNarrators.Tests.VideoSaving
             var dir = TestPresentation.NewDirectory();
             var timings = VideoTiming.GetTimings(Embedded(dir), new Settings { EnableVideoLengthCorrection = correction }).ToList();
 
-            Assert.Equal(new[] { (0d, 2d), (2d, 2d) }, timings.Select(x => (x.Start.TotalSeconds, x.Length.TotalSeconds)));
+            Assert.Equal(new[] { (0d, 2d), (2d, 2.6) }, timings.Select(x => (x.Start.TotalSeconds, x.Length.TotalSeconds)));
             var entries = Entries(timings).ToList();
-            Assert.Equal(new[] { ("はじめに", 0d, 0.5), ("アニメと", 0.5, 1d), ("二枚目", 3d, 3.5) }, entries);
+            Assert.Equal(new[] { ("はじめに", 0d, 0.8), ("アニメと", 0.8, 1.2), ("二枚目", 3d, 4.6) }, entries);
 
             var sources = SrtSourceFactory.GetSources(timings, CancellationToken.None).ToList();
             var srt = await SrtWriter.WriteSrt(Path.Combine(dir.FullName, "v.srt"), sources);
             var vtt = await WebVttWriter.WriteWebVtt(Path.Combine(dir.FullName, "v.vtt"), sources);
-            Assert.Contains("00:00:03,000 --> 00:00:03,500", File.ReadAllText(srt));
-            Assert.Contains("00:00:03.000 --> 00:00:03.500", File.ReadAllText(vtt));
+            Assert.Contains("00:00:03,000 --> 00:00:04,600", File.ReadAllText(srt));
+            Assert.Contains("00:00:03.000 --> 00:00:04.600", File.ReadAllText(vtt));
         }
 
         [Fact]
@@ -106,7 +108,7 @@ namespace Cydevex.RealNarrators.Tests.VideoSaving
             var settings = new Settings { EnableVideoLengthCorrection = true };
 
             // Alone, the slide is the first one: an uncover transition has nothing to uncover.
-            Assert.Equal(new[] { ("二枚目", 0d, 0.5) }, Entries(VideoTiming.GetTimings(embed, 257, settings).ToList()));
+            Assert.Equal(new[] { ("二枚目", 0d, 1.6) }, Entries(VideoTiming.GetTimings(embed, 257, settings).ToList()));
 
             var timings = VideoTiming.GetTimings(embed, settings).ToList();
             var tagged = await VideoSavingService.CreateChapter(timings, settings, dir, CancellationToken.None);

@@ -247,11 +247,23 @@ namespace Microsoft.Office.Interop.PowerPoint
             var ext = Path.GetExtension(FileName).ToLowerInvariant();
             var sound = new[] { ".wav", ".mp3", ".wma", ".m4a", ".aac", ".mid" }.Contains(ext);
             var id = NextId();
-            return Add(new ShapeImpl(id, Path.GetFileNameWithoutExtension(FileName), MsoShapeType.msoMedia, Left, Top, Width < 0 ? 48 : Width, Height < 0 ? 48 : Height)
+            var shape = new ShapeImpl(id, Path.GetFileNameWithoutExtension(FileName), MsoShapeType.msoMedia, Left, Top, Width < 0 ? 48 : Width, Height < 0 ? 48 : Height)
             {
                 MediaType = sound ? PpMediaType.ppMediaTypeSound : PpMediaType.ppMediaTypeMovie,
                 MediaFile = Path.GetFullPath(FileName),
-            });
+            };
+            shape.Media.Length = MediaLength(FileName, ext);
+            return Add(shape);
+        }
+
+        // The length in ms of the media formats NAudio.Core reads; the others stay 0.
+        static int MediaLength(string fileName, string ext)
+        {
+            if (ext != ".wav") return 0;
+            using (var reader = new NAudio.Wave.WaveFileReader(fileName))
+            {
+                return (int)reader.TotalTime.TotalMilliseconds;
+            }
         }
 
         public Shape AddTextbox(MsoTextOrientation Orientation, float Left, float Top, float Width, float Height)
@@ -466,7 +478,8 @@ namespace Microsoft.Office.Interop.PowerPoint
             EffectType = type;
             TriggerType = trigger;
             TriggerBookmark = bookmark ?? "";
-            Duration = type == MsoAnimEffect.msoAnimEffectAppear ? 0.001f : 0.5f;
+            Duration = type == MsoAnimEffect.msoAnimEffectAppear ? 0.001f
+                : type == MsoAnimEffect.msoAnimEffectMediaPlay && shape?.MediaFormat?.Length > 0 ? shape.MediaFormat.Length / 1000f : 0.5f;
         }
 
         public Shape Shape { get; set; }

@@ -26,8 +26,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             var window = new SlideShowWindowImpl(_presentation);
             _presentation.Window = window;
-            _presentation.App.OnBegin(window);
-            window.ViewImpl.GoToSlide(window.ViewImpl.FirstIndex());
+            window.ViewImpl.GoToSlide(window.ViewImpl.FirstIndex(), true);
             return window;
         }
     }
@@ -89,7 +88,8 @@ namespace Microsoft.Office.Interop.PowerPoint
             return 0;
         }
 
-        internal void GoToSlide(int index)
+        // A show begins once its first slide is current.
+        internal void GoToSlide(int index, bool begin = false)
         {
             if (index == 0)
             {
@@ -99,6 +99,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             LastSlideViewed = Slide;
             _slideIndex = index;
             _click = 0;
+            if (begin) _presentation.App.OnBegin(_window);
             _presentation.App.OnNextSlide(_window);
         }
 
