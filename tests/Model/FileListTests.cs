@@ -1,6 +1,7 @@
 /*
- * The open-file model: presentations opened into the file list and kept in playlists (J03), the
- * file and slide choice moving and stopping at the ends (J04), and the rules under them.
+ * The open-file model: presentations opened into the file list, with the slide duration of the
+ * slide-show setting, and kept in playlists (J03), the file and slide choice moving and stopping at
+ * the ends (J04), and the rules under them.
  */
 using System;
 using System.IO;
@@ -8,6 +9,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Cydevex.RealNarrators.FileList;
 using Cydevex.RealNarrators.PptApp;
+using Cydevex.RealNarrators.Properties;
 using NLog;
 using Xunit;
 
@@ -39,10 +41,20 @@ namespace Cydevex.RealNarrators.Tests.Model
             TestPresentation.Create(dir, "<VK1000>はじめに<SAnime1>つぎ", "二枚目");
             var list = new RnFileList(null);
             var service = OpenService(list);
+            var settings = ApplicationSlideShowSettings.Default;
+            settings.DefaultDuration = TimeSpan.FromSeconds(7);
 
-            await service.OpenFileAsync(new[] { dir.FullName });
+            try
+            {
+                await service.OpenFileAsync(new[] { dir.FullName });
+            }
+            finally
+            {
+                settings.Reload();
+            }
 
             var file = Assert.Single(list);
+            Assert.Equal(TimeSpan.FromSeconds(7), file.Duration);
             Assert.Equal(new[] { (256u, 1, "<VK1000>はじめに<SAnime1>つぎ"), (257u, 2, "二枚目") },
                 file.RnSlides.Select(x => (x.SlideId, x.SlideNumber, x.Note)));
             Assert.Single(file.RnSlides[0].EffectInfos);

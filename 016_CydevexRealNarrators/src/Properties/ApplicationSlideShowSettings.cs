@@ -12,6 +12,9 @@ namespace Cydevex.RealNarrators.Properties
     {
         public static ApplicationSlideShowSettings Default { get; } = (ApplicationSlideShowSettings)Synchronized(new ApplicationSlideShowSettings());
 
+        // New files and the Reset of the file properties take the slide duration from this setting.
+        static ApplicationSlideShowSettings() => RnFile.DefaultDurationSource = () => Default.DefaultDuration;
+
         [UserScopedSetting, DefaultSettingValue("Embed")]
         public SlideShowMode SlideShowMode { get => (SlideShowMode)this[nameof(SlideShowMode)]; set => this[nameof(SlideShowMode)] = value; }
 

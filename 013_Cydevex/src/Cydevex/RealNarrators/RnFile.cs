@@ -13,7 +13,10 @@ namespace Cydevex.RealNarrators
     public class RnFile : INotifyPropertyChanged
     {
         public static int DefaultBgmVolume => 50;
-        public static TimeSpan DefaultDuration => TimeSpan.FromSeconds(5);
+        public static TimeSpan DefaultDuration => DefaultDurationSource();
+
+        /// <summary>Where new files and a Reset take the slide duration from; the program points it at its setting.</summary>
+        public static Func<TimeSpan> DefaultDurationSource { get; set; } = () => TimeSpan.FromSeconds(5);
         public static KnownLanguage DefaultLanguage => KnownLanguage.日本語;
 
         private KnownLanguage _language = DefaultLanguage;

@@ -212,7 +212,8 @@ namespace Cydevex.RealNarrators.PptApp.Playback
 
         /// <summary>
         /// Reports the state; when <paramref name="effectsRun"/>, the effects of the current click
-        /// start now and EffectEnd follows after their time, unless the show has moved on.
+        /// start now and EffectEnd follows after their time, unless the show has moved on. The
+        /// timer is armed before the handlers run, so a move they make cancels it.
         /// </summary>
         void Raise(SlideShowState state, SlideShowWindow wn, bool effectsRun)
         {
@@ -222,12 +223,16 @@ namespace Cydevex.RealNarrators.PptApp.Playback
 
             var position = GetPosition(view, slide);
             var effects = GetClickEffects(slide, position.ClickIndex);
+            var token = CancellationToken.None;
+            if (effectsRun)
+            {
+                _effectTimer.Cancel();
+                _effectTimer = new CancellationTokenSource();
+                token = _effectTimer.Token;
+            }
             Progress?.Invoke(this, new SlideShowEventArgs(state, position, new IntPtr(wn.HWND), effects));
             if (!effectsRun) return;
 
-            _effectTimer.Cancel();
-            _effectTimer = new CancellationTokenSource();
-            var token = _effectTimer.Token;
             Task.Delay(GetDuration(effects), token).ContinueWith(t =>
             {
                 if (t.IsCanceled || _ended != 0) return;
