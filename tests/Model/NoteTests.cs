@@ -10,11 +10,13 @@ using Cydevex.RealNarrators.Edit;
 using Cydevex.RealNarrators.FileList;
 using Cydevex.RealNarrators.PPTX;
 using Cydevex.RealNarrators.PPTX.Reader;
+using Cydevex.RealNarrators.Services;
 using Cydevex.RealNarrators.Tags;
 using Cydevex.RealNarrators.Voices;
 using Cydevex.RealNarrators.Voices.Hitachi;
 using Cydevex.RealNarrators.Voices.Ms.Empty;
 using Cydevex.RealNarrators.Voices.SAPI;
+using Unity;
 using Xunit;
 
 namespace Cydevex.RealNarrators.Tests.Model
@@ -67,11 +69,17 @@ namespace Cydevex.RealNarrators.Tests.Model
             var service = new NoteEditService(files, new SlideSelectionService(files), null, provider, null, ms, NLog.LogManager.CreateNullLogger());
             RequestAddDictionaryEventArgs asked = null;
             service.RequestAddDictionary += (s, e) => asked = e;
+            // The registration service opens the dictionary for that voice: a Microsoft voice's is its language's simple one.
+            var manage = new DictionaryManagement();
+            var container = new UnityContainer();
+            container.RegisterInstance(manage);
+            new DictionaryRegistrationService(service, container, null, NLog.LogManager.CreateNullLogger());
 
             const string note = "はい<SVChangeZira>hello world";
             service.RegisterSelection(new StringSegment(note, note.IndexOf("world"), 5));
 
             Assert.Equal(("world", EngineType.Sapi, "Zira"), (asked.Text, asked.Voice.EngineType, asked.Voice.IdName));
+            Assert.Equal("Simple en world", manage.Added);
         }
 
         [Fact]

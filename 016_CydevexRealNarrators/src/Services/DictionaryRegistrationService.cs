@@ -42,6 +42,9 @@ namespace Cydevex.RealNarrators.Services
                 case EngineType.HitSakura: ShowHitachiAdd(text); break;
                 case EngineType.HitYukari: ShowHitachiAdd(text); break;
                 case EngineType.HitAkane: ShowHitachiAdd(text); break;
+                case EngineType.Sapi:
+                case EngineType.Mssp:
+                case EngineType.Wrt:
                 case EngineType.MicrosoftHaruka: ShowSimpleAdd(voice.Language, text); break;
                 case EngineType.MicrosoftHonami: ShowSimpleAdd(voice.Language, text); break;
                 case EngineType.MicrosoftLiChen: ShowSimpleAdd(voice.Language, text); break;
