@@ -48,6 +48,15 @@ namespace Cydevex.RealNarrators.Tests.ViewModels
             Mora(m, 0).Push.Execute(null);
             Assert.Equal("トーキョー", m.Reading);
             Assert.NotNull(m.Result);
+
+            // The leading reset button shows its text; a click on it clears the accents and separators.
+            Mora(m, 2).Push.Execute(null);
+            Mora(m, 1).WordAfter.Execute(null);
+            Assert.Equal("トー／キョ’ー", m.Reading);
+            Assert.Equal(Resources.HitachiEntryView_ResetContent, m.Elements[0].ToString());
+            ((HitachiResetElement)m.Elements[0]).Push.Execute(null);
+            Assert.Equal("トーキョー", m.Reading);
+            Assert.Equal("LHHH", Highs(m));
         }
 
         private static string Errors(string word, string reading, HitVoiceHinshi hinshi)

@@ -9,6 +9,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Reactive.Bindings;
+using Cydevex.RealNarrators.Properties;
 using Cydevex.RealNarrators.Voices.Hitachi.Dictionary;
 
 namespace Cydevex.RealNarrators.ViewModels.Dictionary.Hitachi
@@ -99,7 +100,8 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.Hitachi
         }
 
         public ICommand Reset { get; }
+        public ICommand Push => Reset;
 
-        public override string ToString() => "";
+        public override string ToString() => Resources.HitachiEntryView_ResetContent;
     }
 }

@@ -419,7 +419,7 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.Hitachi
 
         private string GetUpdatedReading()
         {
-            return string.Concat(this.Elements.Select(x => x.ToString()));
+            return string.Concat(this.Elements.Where(x => !(x is HitachiResetElement)).Select(x => x.ToString()));
         }
 
         // 入力の何かが変わったら結果を更新する
