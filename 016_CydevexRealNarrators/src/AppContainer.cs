@@ -139,6 +139,7 @@ namespace Cydevex.RealNarrators
             container.RegisterInstance(CaptionSettings.Default);
             container.RegisterInstance<ISplitSettings>(CaptionSettings.Default);
             container.RegisterInstance<SlideEditing.ICaptionSettings>(CaptionSettings.Default);
+            container.RegisterInstance(MaAppSettings.Default);
             container.RegisterInstance<IMaAppProvider>(MaAppSettings.Default);
         }
 
