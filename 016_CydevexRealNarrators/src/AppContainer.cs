@@ -346,6 +346,7 @@ namespace Cydevex.RealNarrators
         {
             container.RegisterType<EtcViewService>(new ContainerControlledLifetimeManager());
             container.RegisterSingleton<EditSaveConfirmationService>();
+            container.RegisterType<NotificationDialogService>(new ContainerControlledLifetimeManager());
 
             container.RegisterType<AppendixToolViewService>(new ContainerControlledLifetimeManager());
         }
