@@ -24,7 +24,7 @@ namespace Cydevex.RealNarrators.Tests.Model
             public bool ConfirmDecrypt() => false;
             public string GetDecryptPassword() => null;
             public void FileDecryptFailed() { }
-            public bool ConfirmReload(RnFile file) => Yes;
+            public bool ConfirmReload(RnFile file) { Asked++; return Yes; }
             public bool ConfirmLoad(string file) => Yes;
             public bool ConfirmRemove(RnFile file) => Yes;
         }

@@ -1,13 +1,18 @@
 /*
  * Notes written back into a .pptx: a note edited and saved through the note editor's service
- * (J05), every tag deleted from a file's notes as the appendix tool does it (J20).
+ * (J05; the file watcher asks about an outside write, not about the save), every tag deleted from
+ * a file's notes as the appendix tool does it (J20).
  */
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Cydevex.RealNarrators.Edit;
 using Cydevex.RealNarrators.FileList;
+using Cydevex.RealNarrators.Files;
 using Cydevex.RealNarrators.PPTX;
 using Cydevex.RealNarrators.PPTX.Reader;
 using Cydevex.RealNarrators.Tags;
@@ -33,6 +38,14 @@ namespace Cydevex.RealNarrators.Tests.Model
             public static TagList TagList() => new TagList(new NoVoices(), new NoVoices(), new EmptyMsspVoices(), new EmptyWrtVoices());
         }
 
+        /// <summary>Keeps what is posted until the test runs it, as the program's busy UI thread does.</summary>
+        internal class Posts : SynchronizationContext
+        {
+            public BlockingCollection<Action> Queue { get; } = new BlockingCollection<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) => Queue.Add(() => d(state));
+        }
+
         [Fact]
         public async Task EditedNoteIsSavedIntoTheFileAndBecomesTheOriginal()
         {
@@ -44,6 +57,10 @@ namespace Cydevex.RealNarrators.Tests.Model
             NoteEditService.ResetText reset = null;
             service.OriginalSlideText.Subscribe(x => reset = x);
             await FileListTests.OpenService(list).OpenFileAsync(new[] { path });
+            var (answers, posts, context) = (new FileListTests.Answers(), new Posts(), SynchronizationContext.Current);
+            SynchronizationContext.SetSynchronizationContext(posts);
+            using var watching = new FileWatchingService(list, FileListTests.OpenService(list, answers), answers);
+            SynchronizationContext.SetSynchronizationContext(context);
             slides.SelectRelativeSlide(1);
             Assert.Equal(("二枚目", true), (reset.Text, reset.SlideChanged));
 
@@ -55,8 +72,19 @@ namespace Cydevex.RealNarrators.Tests.Model
             Assert.False(service.IsTextChanged.Value);
             Assert.Equal(("<VS3>書き換えた", false), (reset.Text, reset.SlideChanged));
             Assert.Equal("<VS3>書き換えた", slides.SelectedSlide.Value.Note);
-            using var doc = RealNarrators.PPTX.Pptx.OpenRead(path);
-            Assert.Equal(new[] { "一枚目", "<VS3>書き換えた" }, doc.GetSlideNotes().Select(x => x.Note));
+            using (var doc = RealNarrators.PPTX.Pptx.OpenRead(path))
+            {
+                Assert.Equal(new[] { "一枚目", "<VS3>書き換えた" }, doc.GetSlideNotes().Select(x => x.Note));
+            }
+
+            // The watcher sees the save and asks nothing; an outside write (a later write time) is asked about.
+            Assert.True(posts.Queue.TryTake(out var seen, 5000));
+            seen();
+            Assert.Equal(0, answers.Asked);
+            File.WriteAllBytes(path, File.ReadAllBytes(path));
+            File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(1));
+            while (answers.Asked == 0 && posts.Queue.TryTake(out var post, 5000)) post();
+            Assert.Equal(1, answers.Asked);
         }
 
         [Fact]

@@ -69,6 +69,7 @@ namespace Cydevex.RealNarrators.Edit
                 if (!document.EditNote(_slide.SlideId, text)) throw new InvalidOperationException($"Slide {_slide.SlideId} not found in {file.FullPath}.");
                 document.Save();
             }
+            file.SavedWriteTimeUtc = System.IO.File.GetLastWriteTimeUtc(file.FullPath);
             _logger.Debug("Note of slide {0} saved.", _slide.SlideId);
             _slide.Note = text;
             _originalSlideText.Value = new ResetText(text, false);

@@ -68,6 +68,9 @@ namespace Cydevex.RealNarrators
             set => Set(ref _enable, value);
         }
 
+        /// <summary>The write time the program's own last save left on the file: the file watcher does not ask about it.</summary>
+        public DateTime SavedWriteTimeUtc { get; set; }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         private void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)

@@ -41,12 +41,13 @@ namespace Cydevex.RealNarrators.Files
             {
                 NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.FileName
             };
-            // One write raises several change events: the file is asked about once per write time.
+            // One write raises several change events: the file is asked about once per write time, never
+            // about the program's own save.
             var handled = File.GetLastWriteTimeUtc(file.FullPath);
             watcher.Changed += (s, e) => Post(() =>
             {
                 var written = File.GetLastWriteTimeUtc(file.FullPath);
-                if (written == handled || !_fileList.Contains(file)) return;
+                if (written == handled || written == file.SavedWriteTimeUtc || !_fileList.Contains(file)) return;
                 handled = written;
                 if (_messageBoxService.ConfirmReload(file)) _fileOpenService.Reload(file);
             });
