@@ -139,6 +139,7 @@ namespace Cydevex.RealNarrators
             container.RegisterInstance(CaptionSettings.Default);
             container.RegisterInstance<ISplitSettings>(CaptionSettings.Default);
             container.RegisterInstance<SlideEditing.ICaptionSettings>(CaptionSettings.Default);
+            container.RegisterInstance(MaAppSettings.Default);
             container.RegisterInstance<IMaAppProvider>(MaAppSettings.Default);
         }
 
@@ -345,6 +346,7 @@ namespace Cydevex.RealNarrators
         {
             container.RegisterType<EtcViewService>(new ContainerControlledLifetimeManager());
             container.RegisterSingleton<EditSaveConfirmationService>();
+            container.RegisterType<NotificationDialogService>(new ContainerControlledLifetimeManager());
 
             container.RegisterType<AppendixToolViewService>(new ContainerControlledLifetimeManager());
         }
