@@ -42,6 +42,7 @@ namespace Cydevex.RealNarrators.VideoTool
             catch (ProcessErrorException e)
             {
                 _logger.Debug("ERROR, ExitCode: " + e.ExitCode);
+                throw;
             }
 
             return (outBuf.ToString(), errBuf.ToString());

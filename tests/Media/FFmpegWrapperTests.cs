@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Cydevex.RealNarrators.IO;
 using Cydevex.RealNarrators.VideoTool.FFmpeg;
+using Cysharp.Diagnostics;
 using Xunit;
 
 namespace Cydevex.RealNarrators.Tests.Media
@@ -65,12 +66,12 @@ namespace Cydevex.RealNarrators.Tests.Media
         }
 
         [Fact]
-        public async Task ConcatOfMissingSourcesEndsWithoutOutputOrThrow()
+        public async Task ConcatOfMissingSourcesThrowsWithoutOutput()
         {
             var dir = TempDir();
             var dest = Path.Combine(dir, "joined.wmv");
 
-            await FFmpegWrapper.ConcatAsync(dest, new[] { Path.Combine(dir, "none.wmv") }, Debian);
+            await Assert.ThrowsAsync<ProcessErrorException>(() => FFmpegWrapper.ConcatAsync(dest, new[] { Path.Combine(dir, "none.wmv") }, Debian));
 
             Assert.False(File.Exists(dest));
             Directory.Delete(dir, true);

@@ -58,12 +58,17 @@ namespace Cydevex.RealNarrators.VideoTool.FFmpeg
 
             var arg = "-y -f concat -safe 0 -i " + WrapPath(concatSource) + " -c copy " + WrapPath(destFile);
 
-            var (stdOut, stdErr) = await ConsoleAppExec.Execute(exe, arg).ConfigureAwait(false);
+            try
+            {
+                var (stdOut, stdErr) = await ConsoleAppExec.Execute(exe, arg).ConfigureAwait(false);
 
-            Logger.Trace("StdOut: " + stdOut);
-            Logger.Trace("StdErr: " + stdErr);
-
-            File.Delete(concatSource);
+                Logger.Trace("StdOut: " + stdOut);
+                Logger.Trace("StdErr: " + stdErr);
+            }
+            finally
+            {
+                File.Delete(concatSource);
+            }
         }
 
         private static async Task<bool> CheckAsfMuxSupported(IFFmpegSetting settings)
