@@ -61,16 +61,24 @@ namespace Cydevex.MediaFoundation
                 // finally pairs it with Shutdown even if a later step throws.
                 MF.Startup();
 
-                var audioStream = OpenFile(audio);
-                var videoStream = OpenFile(video);
+                IMFByteStream audioStream = null!, videoStream = null!, tempFileStream = null!;
+                IMFASFContentInfo audioContentInfo = null!, videoContentInfo = null!, destContentInfo = null!;
+                IMFASFProfile audioProfile = null!, videoProfile = null!, destProfile = null!;
+                IMFASFSplitter audioSplitter = null!, videoSplitter = null!;
+                IMFASFMultiplexer multiplexer = null!;
+
+                try
+                {
+                audioStream = OpenFile(audio);
+                videoStream = OpenFile(video);
 
                 // Each call leaves its byte stream just past the ASF header; the media data
                 // offsets from GetMediaData are used later to seek explicitly.
-                var audioContentInfo = ReadAsfContentInfo(audioStream);
-                var videoContentInfo = ReadAsfContentInfo(videoStream);
+                audioContentInfo = ReadAsfContentInfo(audioStream);
+                videoContentInfo = ReadAsfContentInfo(videoStream);
 
-                audioContentInfo.GetProfile(out var audioProfile);
-                videoContentInfo.GetProfile(out var videoProfile);
+                audioContentInfo.GetProfile(out audioProfile);
+                videoContentInfo.GetProfile(out videoProfile);
 
                 // These fixed numbers are both the stream numbers written into the output profile
                 // and the numbers CompositeReader attaches to each sample, so the two uses must
@@ -81,12 +89,12 @@ namespace Cydevex.MediaFoundation
                 var (audioStart, audioLength) = audioContentInfo.GetMediaData();
                 var (videoStart, videoLength) = videoContentInfo.GetMediaData();
 
-                var destProfile = CreateProfile(videoContentInfo, audioContentInfo, videoStreamNumber, audioStreamNumber);
+                destProfile = CreateProfile(videoContentInfo, audioContentInfo, videoStreamNumber, audioStreamNumber);
 
-                var destContentInfo = CreateContentInfo(destProfile, videoContentInfo, audioContentInfo);
+                destContentInfo = CreateContentInfo(destProfile, videoContentInfo, audioContentInfo);
 
-                var audioSplitter = CreateSplitter(audioContentInfo);
-                var videoSplitter = CreateSplitter(videoContentInfo);
+                audioSplitter = CreateSplitter(audioContentInfo);
+                videoSplitter = CreateSplitter(videoContentInfo);
 
                 // Each splitter is limited to one stream, the first audio or first video stream of
                 // its file, so GetNextSample yields only that stream's samples.
@@ -97,11 +105,9 @@ namespace Cydevex.MediaFoundation
 
                 // The temporary file is opened read-write because SaveAsf later rewinds it and
                 // copies it into the output.
-                var tempFileStream = CreateFile(tmpFileName);
-                var multiplexer = CreateMultiplexer(destContentInfo);
+                tempFileStream = CreateFile(tmpFileName);
+                multiplexer = CreateMultiplexer(destContentInfo);
 
-                try
-                {
                     // The splitters are flushed before seeking each byte stream to the start of
                     // its media data, so parsing begins at the first data packet.
                     videoSplitter.Flush();
@@ -110,8 +116,8 @@ namespace Cydevex.MediaFoundation
                     videoStream.SetCurrentPosition(videoStart);
                     audioStream.SetCurrentPosition(audioStart);
 
-                    var videoInput = new AsfSplitterWrapper(videoStream, videoSplitter, videoLength);
-                    var audioInput = new AsfSplitterWrapper(audioStream, audioSplitter, audioLength);
+                    using var videoInput = new AsfSplitterWrapper(videoStream, videoSplitter, videoLength);
+                    using var audioInput = new AsfSplitterWrapper(audioStream, audioSplitter, audioLength);
 
                     // The constructor already reads the first sample from each input.
                     var sampleReader = new CompositeReader(videoInput, videoStreamNumber, audioInput, audioStreamNumber);
@@ -160,6 +166,7 @@ namespace Cydevex.MediaFoundation
                     ComClass.SafeRelease(ref videoContentInfo);
                     ComClass.SafeRelease(ref audioStream);
                     ComClass.SafeRelease(ref videoStream);
+                    File.Delete(tmpFileName);
                 }
 
             }
@@ -249,6 +256,15 @@ namespace Cydevex.MediaFoundation
 
             profile.SetStream(outputAudioStreamConf);
 
+            ComClass.SafeRelease(ref outputAudioStreamConf);
+            ComClass.SafeRelease(ref outputVideoStreamConf);
+            ComClass.SafeRelease(ref audioType);
+            ComClass.SafeRelease(ref audioStreamConf);
+            ComClass.SafeRelease(ref audioProfile);
+            ComClass.SafeRelease(ref videoType);
+            ComClass.SafeRelease(ref videoStreamConf);
+            ComClass.SafeRelease(ref videoProfile);
+
             return profile;
         }
 
@@ -328,11 +344,13 @@ namespace Cydevex.MediaFoundation
             contentInfo.GenerateHeader(buf, out headerSize);
 
             buf.WriteTo(destFileStream);
+            ComClass.SafeRelease(ref buf);
 
             // The temporary stream is rewound because its position is still at the end after the
             // multiplexer's writes.
             tempFileStream.SetCurrentPosition(0);
             tempFileStream.AppendTo(destFileStream);
+            ComClass.SafeRelease(ref destFileStream);
         }
 
         /// <summary>
