@@ -47,6 +47,10 @@ namespace Cydevex.MediaFoundation
             }
 
             _logger.LogDebug("Audio Input: {0} Video Input: {1} => Output: {2}", audio, video, output);
+            IMFAttributes attributes = null, videoAttributes = null, sinkAttributes = null;
+            IMFSourceReader audioReader = null, videoReader = null;
+            IMFMediaType audioMediaType = null, videoMediaType = null, videoDecodedMediaType = null, finalVideoMediaType = null;
+            IMFSinkWriter _sinkWriter = null;
             
             try
             {
@@ -55,37 +59,37 @@ namespace Cydevex.MediaFoundation
 
                 // These settings let the reader insert format converters and transcode-only
                 // transforms; this attribute store is passed only to the audio reader.
-                var attributes = MF.CreateAttributes(4);
+                attributes = MF.CreateAttributes(4);
                 attributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, false);
                 attributes.SetBoolean(MFAttributesClsid.MF_SOURCE_READER_ENABLE_TRANSCODE_ONLY_TRANSFORMS, true);
 
                 // Create the audio source reader
-                MF.CreateSourceReaderFromURL(audio, attributes, out var audioReader);
-                audioReader.GetNativeMediaType((int)SourceReaderStreams.AudioFirstStream, 0, out var audioMediaType);
+                MF.CreateSourceReaderFromURL(audio, attributes, out audioReader);
+                audioReader.GetNativeMediaType((int)SourceReaderStreams.AudioFirstStream, 0, out audioMediaType);
                 // Deselecting every stream and then reselecting only the first audio stream makes
                 // the reader deliver just that stream.
                 audioReader.SetStreamSelection((int)SourceReaderStreams.AllStreams, false);
                 audioReader.SetStreamSelection((int)SourceReaderStreams.AudioFirstStream, true);
 
                 // Create the video source reader
-                var videoAttributes = MF.CreateAttributes(8);
+                videoAttributes = MF.CreateAttributes(8);
                 videoAttributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, false);
                 videoAttributes.SetBoolean(MFAttributesClsid.MF_SOURCE_READER_ENABLE_ADVANCED_VIDEO_PROCESSING, true);
                 videoAttributes.SetBoolean(MFAttributesClsid.MF_SOURCE_READER_ENABLE_TRANSCODE_ONLY_TRANSFORMS, true);
-                MF.CreateSourceReaderFromURL(video, videoAttributes, out var videoReader);
-                videoReader.GetNativeMediaType((int)SourceReaderStreams.VideoFirstStream, 0, out var videoMediaType);
+                MF.CreateSourceReaderFromURL(video, videoAttributes, out videoReader);
+                videoReader.GetNativeMediaType((int)SourceReaderStreams.VideoFirstStream, 0, out videoMediaType);
                 videoReader.SetStreamSelection((int)SourceReaderStreams.AllStreams, false);
                 videoReader.SetStreamSelection((int)SourceReaderStreams.VideoFirstStream, true);
 
-                var videoDecodedMediaType = CreateVideoDecodeMediaType(videoMediaType);
+                videoDecodedMediaType = CreateVideoDecodeMediaType(videoMediaType);
                 // Setting the current type to the native type keeps the reader from decoding, so
                 // samples come out in the encoding stored in the file. finalVideoMediaType reads
                 // that type back for the writer's input.
                 videoReader.SetCurrentMediaType(SourceReaderFirstStream.VideoFirstStream, videoMediaType);
-                videoReader.GetCurrentMediaType(SourceReaderFirstStream.VideoFirstStream, out var finalVideoMediaType);
+                videoReader.GetCurrentMediaType(SourceReaderFirstStream.VideoFirstStream, out finalVideoMediaType);
 
                 // Create the sink writers
-                var sinkAttributes = MF.CreateAttributes(4);
+                sinkAttributes = MF.CreateAttributes(4);
                 // Disabling throttling means WriteSample does not wait on the sink's pace. The
                 // container-type GUID makes the sink writer produce ASF rather than choose a
                 // container from the output path.
@@ -93,7 +97,7 @@ namespace Cydevex.MediaFoundation
                 sinkAttributes.SetGUID(MFAttributesClsid.MF_TRANSCODE_CONTAINERTYPE, MFTranscodeContainerType.ASF);
                 sinkAttributes.SetBoolean(MFAttributesClsid.MF_READWRITE_ENABLE_HARDWARE_TRANSFORMS, true);
                 sinkAttributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, false);
-                MF.CreateSinkWriterFromURL(output, sinkAttributes, out var _sinkWriter);
+                MF.CreateSinkWriterFromURL(output, sinkAttributes, out _sinkWriter);
 
                 try
                 {
@@ -146,6 +150,16 @@ namespace Cydevex.MediaFoundation
             }
             finally
             {
+                ComClass.SafeRelease(ref _sinkWriter);
+                ComClass.SafeRelease(ref sinkAttributes);
+                ComClass.SafeRelease(ref finalVideoMediaType);
+                ComClass.SafeRelease(ref videoDecodedMediaType);
+                ComClass.SafeRelease(ref videoMediaType);
+                ComClass.SafeRelease(ref audioMediaType);
+                ComClass.SafeRelease(ref videoReader);
+                ComClass.SafeRelease(ref audioReader);
+                ComClass.SafeRelease(ref videoAttributes);
+                ComClass.SafeRelease(ref attributes);
                 MF.Shutdown();
             }
         }
