@@ -104,7 +104,8 @@ namespace Cydevex.MediaFoundation
         /// sample that yields. Otherwise it reads normally, and at end of stream it stores the
         /// final sample, or null if none came back, which marks video as finished. A pass that
         /// returns neither a sample nor end of stream, such as a bare tick or a type change,
-        /// repeats the loop. All flags, Error included, are only written to debug output.
+        /// repeats the loop. Other flags are only written to debug output; Error on the normal
+        /// read also empties the slot, which marks video as finished.
         /// </summary>
         private void ReadVideo()
         {
@@ -170,7 +171,11 @@ namespace Cydevex.MediaFoundation
                     Debug.WriteLine("AllEffectsRemoved");
 
                 if (videoFlags.HasFlag(MF_SOURCE_READER_FLAG.Error))
+                {
                     Debug.WriteLine("Cannot read video");
+                    LastVideoReadResult = null;
+                    return;
+                }
 
             } while (videoSample is null);
 
@@ -242,7 +247,11 @@ namespace Cydevex.MediaFoundation
                     Debug.WriteLine("AllEffectsRemoved");
 
                 if (audioFlags.HasFlag(MF_SOURCE_READER_FLAG.Error))
+                {
                     Debug.WriteLine("Cannot read audio");
+                    LastAudioReadResult = null;
+                    return;
+                }
 
             } while (audioSample is null);
 
