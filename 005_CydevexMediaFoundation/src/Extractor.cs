@@ -6,6 +6,7 @@
  */
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using Microsoft.Extensions.Logging;
 using NAudio.MediaFoundation;
 using Cydevex.MediaFoundation.Implements;
@@ -36,6 +37,8 @@ namespace Cydevex.MediaFoundation
             }
             _logger.LogDebug("Input: {0} Stream Index: {1} => Output: {2}", input, streamIndex, output);
 
+            IMFSourceReader reader = null;
+            IMFSinkWriter writer = null;
             try
             {
                 _logger.LogTrace("StartUp");
@@ -43,7 +46,7 @@ namespace Cydevex.MediaFoundation
 
                 var attributes = new SourceReaderAttributes(4);
 
-                MediaFoundationInterop.MFCreateSourceReaderFromURL(input, attributes.ComObject, out var reader);
+                MediaFoundationInterop.MFCreateSourceReaderFromURL(input, attributes.ComObject, out reader);
 
                 var mediaType = MFSourceReader.NativeMediaType(reader, streamIndex, 0);
 
@@ -56,7 +59,7 @@ namespace Cydevex.MediaFoundation
 
                 var sinkAttributes = new SinkWriterAttributes(4);
 
-                MediaFoundationInterop.MFCreateSinkWriterFromURL(output, null, sinkAttributes.ComObject, out var writer);
+                MediaFoundationInterop.MFCreateSinkWriterFromURL(output, null, sinkAttributes.ComObject, out writer);
 
                 var sourceIndex = MFSinkWriter.AddStream(writer, mediaType);
 
@@ -79,6 +82,8 @@ namespace Cydevex.MediaFoundation
             }
             finally
             {
+                if (writer != null) Marshal.ReleaseComObject(writer);
+                if (reader != null) Marshal.ReleaseComObject(reader);
                 MediaFoundationApi.Shutdown();
                 _logger.LogTrace("ShutDown");
             }
