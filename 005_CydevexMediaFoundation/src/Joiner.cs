@@ -54,6 +54,9 @@ namespace Cydevex.MediaFoundation
                 attributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, true);
                 
                 MF.CreateSinkWriterFromURL(output, attributes, out var writer);
+                ComClass.SafeRelease(ref attributes);
+                try
+                {
                 foreach (var file in files)
                 {
                     // Nonexistent entries are skipped, so an empty array, or one with no existing
@@ -63,6 +66,7 @@ namespace Cydevex.MediaFoundation
                         var attr = MF.CreateAttributes(8);
                         attr.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, true);
                         MF.CreateSourceReaderFromURL(file, attr, out var reader);
+                        ComClass.SafeRelease(ref attr);
                         try
                         {
                             // -2 means all streams, so every stream in the file is selected.
@@ -75,6 +79,7 @@ namespace Cydevex.MediaFoundation
                             // and reports which one in streamIndex; that index is passed on to
                             // WriteSample.
                             reader.ReadSample(-2, MF_SOURCE_READER_CONTROL_FLAG.None, out var streamIndex, out var dwStreamFlags, out var timestamp, out var sample);
+                            ComClass.SafeRelease(ref mediaType);
                             
                             try
                             {
@@ -93,10 +98,14 @@ namespace Cydevex.MediaFoundation
                         }
                     }                    
                 }
-                // The writer is finalized and released here only on success; the finally below
-                // still shuts Media Foundation down afterwards.
+                // The writer is finalized here only on success and released in any case; the
+                // finally below still shuts Media Foundation down afterwards.
                 writer.Finalize_();
-                ComClass.SafeRelease(ref writer);
+                }
+                finally
+                {
+                    ComClass.SafeRelease(ref writer);
+                }
             }
             catch (Exception ex)
             {
@@ -141,6 +150,9 @@ namespace Cydevex.MediaFoundation
                 attributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, true);
 
                 MF.CreateSinkWriterFromURL(output, attributes, out var writer);
+                ComClass.SafeRelease(ref attributes);
+                try
+                {
                 foreach (var file in files)
                 {
                     if (File.Exists(file))
@@ -148,6 +160,7 @@ namespace Cydevex.MediaFoundation
                         var attr = MF.CreateAttributes(8);
                         attr.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, true);
                         MF.CreateSourceReaderFromURL(file, attr, out var reader);
+                        ComClass.SafeRelease(ref attr);
                         try
                         {
                             reader.SetStreamSelection(-2, true);
@@ -158,6 +171,7 @@ namespace Cydevex.MediaFoundation
                             // As in JoinMp4, one sample is read from whichever selected stream
                             // delivers first and written under the reported index.
                             reader.ReadSample(-2, MF_SOURCE_READER_CONTROL_FLAG.None, out var streamIndex, out var dwStreamFlags, out var timestamp, out var sample);
+                            ComClass.SafeRelease(ref mediaType);
                             
                             try
                             {
@@ -175,7 +189,11 @@ namespace Cydevex.MediaFoundation
                     }                    
                 }
                 writer.Finalize_();
-                ComClass.SafeRelease(ref writer);
+                }
+                finally
+                {
+                    ComClass.SafeRelease(ref writer);
+                }
             }
             catch (Exception ex)
             {
