@@ -116,6 +116,8 @@ namespace Cydevex.MediaFoundation
                     // Release order is writer, attributes, media types and then readers, all
                     // before the outer finally shuts Media Foundation down.
                     ComClass.SafeRelease(ref writerAttributes);
+                    ComClass.SafeRelease(ref reader2Attr);
+                    ComClass.SafeRelease(ref reader1Attr);
 
                     ComClass.SafeRelease(ref mediaVideo);
                     ComClass.SafeRelease(ref mediaAudio);
