@@ -13,9 +13,8 @@ namespace Cydevex.RealNarrators.Extensions
     {
         public static string ToLines(this IEnumerable self)
         {
-            // Calls ToStrings with its default separator, so the result is comma separated, not
-            // one item per line.
-            return self.ToStrings();
+            // Calls ToStrings with a newline separator, so the result has one item per line.
+            return self.ToStrings(Environment.NewLine);
         }
 
         public static string ToLines<T>(this IEnumerable<T> self)
