@@ -30,8 +30,11 @@ namespace Cydevex.RealNarrators.IO
             {
                 var destFile = Path.Combine(destDirName, Path.GetFileName(file));
                 // File.Create truncates an existing destination file, so files of the same name
-                // are always replaced. Files present only in the destination are left alone. Only
-                // contents are copied, not timestamps or attributes.
+                // are replaced when overwriteIfExists is set and skipped otherwise. Files present
+                // only in the destination are left alone. Only contents are copied, not timestamps
+                // or attributes.
+                if (!overwriteIfExists && File.Exists(destFile))
+                    continue;
                 using (FileStream inStream = File.OpenRead(file))
                 using (FileStream outStream = File.Create(destFile))
                 {
@@ -65,6 +68,8 @@ namespace Cydevex.RealNarrators.IO
             foreach (string file in files)
             {
                 var destFile = Path.Combine(destDirName, Path.GetFileName(file));
+                if (!overwriteIfExists && File.Exists(destFile))
+                    continue;
                 using (FileStream inStream = File.OpenRead(file))
                 using (FileStream outStream = File.Create(destFile))
                 {
