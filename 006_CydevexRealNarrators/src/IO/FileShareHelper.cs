@@ -36,6 +36,10 @@ namespace Cydevex.RealNarrators.IO
             {
                 return false;
             }
+            finally
+            {
+                timeOutSource.Dispose();
+            }
         }
 
         public static bool WaitOtherProcessFileClose(string file, int timeOut = 1000,
@@ -53,6 +57,10 @@ namespace Cydevex.RealNarrators.IO
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                timeOutSource.Dispose();
             }
         }
 
