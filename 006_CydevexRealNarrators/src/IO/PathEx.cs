@@ -18,9 +18,9 @@ namespace Cydevex.RealNarrators.IO
 
             {
                 var p = Path.GetFullPath(path);
-                // A trailing separator in basePath, as in C:\Docs\, leaves an empty last segment,
-                // which matches only a path with an empty segment at that position.
-                var b = Path.GetFullPath(basePath);
+                // A trailing separator in basePath, as in C:\Docs\, is trimmed so that it
+                // leaves no empty last segment.
+                var b = Path.GetFullPath(basePath).TrimEnd(Path.DirectorySeparatorChar);
                 var pp = p.Split(Path.DirectorySeparatorChar);
                 var pb = b.Split(Path.DirectorySeparatorChar);
                 // A base with more segments than the path cannot contain it, and equal paths count
@@ -47,7 +47,7 @@ namespace Cydevex.RealNarrators.IO
             if (string.IsNullOrWhiteSpace(basePath)) throw new ArgumentNullException(nameof(basePath));
 
             var p = Path.GetFullPath(path);
-            var b = Path.GetFullPath(basePath);
+            var b = Path.GetFullPath(basePath).TrimEnd(Path.DirectorySeparatorChar);
             var pp = p.Split(Path.DirectorySeparatorChar);
             var pb = b.Split(Path.DirectorySeparatorChar);
             if (pb.Length > pp.Length) return null;
