@@ -146,7 +146,11 @@ namespace Cydevex.RealNarrators
 
         public override int GetHashCode()
         {
-            return Culture.GetHashCode();
+            var root = Culture;
+            while (!string.IsNullOrWhiteSpace(root.Parent?.Name)
+                   && !string.Equals(root.Parent.Name, "zh", StringComparison.InvariantCultureIgnoreCase))
+                root = root.Parent;
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(root.Name);
         }
 
         public override string ToString()
