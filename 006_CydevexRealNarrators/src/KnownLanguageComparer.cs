@@ -49,8 +49,8 @@ namespace Cydevex.RealNarrators
 
         public int GetHashCode(KnownLanguage obj)
         {
-            // Hashes the culture, as KnownLanguage.GetHashCode does.
-            return obj.Culture.GetHashCode();
+            // Hashes the root culture, as KnownLanguage.GetHashCode does.
+            return obj.GetHashCode();
         }
     }
 }
