@@ -245,7 +245,8 @@ namespace Cydevex.RealNarrators.PptApp
         }
 
         /// <summary>
-        /// Picks one type for every item. It tries, in order, the return type of a public indexer
+        /// Picks one type for every item. For a sequence of key-value pairs it gives the pair type;
+        /// otherwise it tries, in order, the return type of a public indexer
         /// taking one int, then one taking one string, then any indexer; for List&lt;Foo&gt; that
         /// gives Foo. Without an indexer, or if reflection throws, it falls back to object.
         /// </summary>
@@ -253,6 +254,12 @@ namespace Cydevex.RealNarrators.PptApp
         {
             try
             {
+                var elementType = type.GetInterfaces().Concat(new[] { type })
+                    .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>))?.GetGenericArguments()[0];
+                if (elementType != null && elementType.IsGenericType && elementType.GetGenericTypeDefinition() == typeof(KeyValuePair<,>))
+                {
+                    return elementType;
+                }
                 {
                     Type[] types = new[] { typeof(int) };
                     var indexType = type.GetProperties(BindingFlags.Instance | BindingFlags.Public)
