@@ -210,7 +210,7 @@ namespace Cydevex.RealNarrators
             {
                 throw new ArgumentException(nameof(offset));
             }
-            if (Start + length > End)
+            if (Start + offset + length > End)
             {
                 throw new ArgumentException(nameof(length));
             }
