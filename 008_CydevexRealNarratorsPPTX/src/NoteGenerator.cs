@@ -52,7 +52,7 @@ namespace Cydevex.RealNarrators.PPTX
             shapetree.Append(sp3);
 
             var csdel = new DocumentFormat.OpenXml.Presentation.CommonSlideDataExtensionList();
-            var csde = new DocumentFormat.OpenXml.Presentation.CommonSlideDataExtension() { Uri = Guid.NewGuid().ToString("B") };
+            var csde = new DocumentFormat.OpenXml.Presentation.CommonSlideDataExtension() { Uri = "{BB962C8B-B14F-4D97-AF65-F5344CB8AC3E}" };
             var cid = new CreationId() { Val = GetUInt32Value() };
             cid.AddNamespaceDeclaration("p14", "http://schemas.microsoft.com/office/powerpoint/2010/main");
             csde.Append(cid);
