@@ -333,6 +333,19 @@ namespace Cydevex.RealNarrators.PPTX
                     run.Text.Text = "";
                 }
             }
+            if (first && !string.IsNullOrEmpty(text))
+            {
+                var newRun = new A.Run(new A.Text { Text = text });
+                var endProperties = para.GetFirstChild<A.EndParagraphRunProperties>();
+                if (endProperties != null)
+                {
+                    para.InsertBefore(newRun, endProperties);
+                }
+                else
+                {
+                    para.Append(newRun);
+                }
+            }
         }
 
         private static void RewriteNote(Shape[] noteBodyShapes, string text)
@@ -647,7 +660,7 @@ namespace Cydevex.RealNarrators.PPTX
 
         private static Audio AddBgmAudioEffect(SlidePart slidePart, Picture picture, int appVolume)
         {
-            var timingShapeList = slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList;
+            var timingShapeList = GetOrCreateRootChildTimeNodeList(slidePart);
             var volume = appVolume * 1000;
             var audio = CreateAudioEffect(0, picture, volume);
             timingShapeList.AppendChild(audio);
@@ -655,11 +668,44 @@ namespace Cydevex.RealNarrators.PPTX
             return audio;
         }
 
+        private static ChildTimeNodeList GetOrCreateRootChildTimeNodeList(SlidePart slidePart)
+        {
+            var slide = slidePart.Slide;
+            if (slide.Timing == null)
+            {
+                slide.Timing = new Timing();
+            }
+            if (slide.Timing.TimeNodeList == null)
+            {
+                slide.Timing.TimeNodeList = new TimeNodeList();
+            }
+            var timeNodeList = slide.Timing.TimeNodeList;
+            if (timeNodeList.ParallelTimeNode == null)
+            {
+                timeNodeList.ParallelTimeNode = new ParallelTimeNode();
+            }
+            if (timeNodeList.ParallelTimeNode.CommonTimeNode == null)
+            {
+                timeNodeList.ParallelTimeNode.CommonTimeNode = new CommonTimeNode()
+                {
+                    Id = 1,
+                    Duration = "indefinite",
+                    Restart = TimeNodeRestartValues.Never,
+                    NodeType = TimeNodeValues.TmingRoot,
+                };
+            }
+            if (timeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList == null)
+            {
+                timeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList = new ChildTimeNodeList();
+            }
+            return timeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList;
+        }
+
         // appVolume : 0-100
         private static Audio RewriteAudioEffect(SlidePart slidePart, Picture picture, int appVolume)
         {
             // UI 0-100 to XML 0-100000
-            var target = slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList
+            var target = GetOrCreateRootChildTimeNodeList(slidePart)
                 .Elements<Audio>().FirstOrDefault(x => 
                     x.CommonMediaNode.TargetElement.ShapeTarget.ShapeId.Value.Equals(picture.NonVisualPictureProperties.NonVisualDrawingProperties.Id.ToString()));
             if (target == null)
@@ -727,7 +773,8 @@ namespace Cydevex.RealNarrators.PPTX
                         {
                             Id = 2,
                             Duration = "indefinite",
-                            NodeType = TimeNodeValues.MainSequence
+                            NodeType = TimeNodeValues.MainSequence,
+                            ChildTimeNodeList = new ChildTimeNodeList()
                         }
                     });
             }
@@ -808,6 +855,14 @@ namespace Cydevex.RealNarrators.PPTX
                     }
                 }
             };
+
+            var targetShapeId = picture.NonVisualPictureProperties.NonVisualDrawingProperties.Id.ToString();
+            if (sequenceTimeNode.Descendants<Command>().Any(x =>
+                    x.CommandName?.Value == "playFrom(0.0)" &&
+                    x.CommonBehavior?.TargetElement?.ShapeTarget?.ShapeId?.Value == targetShapeId))
+            {
+                return;
+            }
 
             sequenceTimeNode.CommonTimeNode.ChildTimeNodeList.PrependChild(parallelTimeNode);
             parallelTimeNode.CommonTimeNode.ChildTimeNodeList.AppendChild(innerParallelTimeNode);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Cydevex.RealNarrators.PPTX;
 using Cydevex.RealNarrators.PPTX.Reader;
+using Cydevex.RealNarrators.Tests.Audio;
 using DocumentFormat.OpenXml.Packaging;
 using Xunit;
 using A = DocumentFormat.OpenXml.Drawing;
@@ -68,6 +69,25 @@ namespace Cydevex.RealNarrators.Tests.Pptx
             using (var doc = RealNarrators.PPTX.Pptx.OpenRead(path))
             {
                 Assert.Equal("", doc.GetSlideNote(999).Note);
+            }
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void BgmEffectOfASlideWithoutAnimationsIsSetOnce()
+        {
+            var path = Build(new[] { "x" });
+            var wav = AudioFiles.WriteTone(Path.ChangeExtension(path, ".wav"), 8000, 1, 0.1);
+            using (var doc = PptxEditor.OpenWrite(path))
+            {
+                doc.EmbedBgm(256, wav, 50);
+                var slide = doc.GetSlidePartById(256).Slide;
+                var id = (int)slide.Descendants<P.Picture>().Single().NonVisualPictureProperties.NonVisualDrawingProperties.Id.Value;
+                doc.SetBgmEffect(256, id, 60);
+                doc.SetBgmEffect(256, id, 60);
+
+                Assert.Single(slide.Descendants<P.Command>(), x => x.CommandName == "playFrom(0.0)");
+                Assert.Equal(60000, slide.Descendants<P.Audio>().Single().CommonMediaNode.Volume.Value);
             }
             File.Delete(path);
         }
