@@ -57,6 +57,10 @@ namespace Cydevex.RealNarrators.Edit
                     }
                     ret.Add(narration);
                 }
+                catch (OperationCanceledException)
+                {
+                    throw;
+                }
                 catch (Exception e)
                 {
                     _logger.Error(e, "EmbedBookmark returns error.");
