@@ -212,6 +212,10 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
                     var embedResult = new BookmarkEmbedResult(result.Type, result.BookMarkInfo, result.MediaPlayEffect, narration, captionValue1, result.NarrationEffect, result.CaptionEffect, result.CaptionHideEffect, _embedRequest.FakeNarrationOption.FakeNarrationEmbedding, waves);
                     ret.Add(embedResult);
                 }
+                catch (OperationCanceledException)
+                {
+                    throw;
+                }
                 catch (Exception e)
                 {
                     Logger.Error(e, "EmbedBookmark returns error.");
@@ -287,6 +291,10 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
                     }
 
                     waves.Add(path.FullName);
+                }
+                else
+                {
+                    data.WaveStream.Dispose();
                 }
 
                 Logger.Debug($"Update settings with {readingInfo}.");
