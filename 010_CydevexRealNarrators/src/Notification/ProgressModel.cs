@@ -57,6 +57,8 @@ namespace Cydevex.RealNarrators.Notification
         /// <inheritdoc />
         public void Dispose()
         {
+            CurrentSubscription?.Dispose();
+            CurrentSubscription = null;
             d?.Dispose();
         }
     }
