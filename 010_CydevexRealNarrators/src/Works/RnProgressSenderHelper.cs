@@ -33,6 +33,11 @@ namespace Cydevex.RealNarrators.Works
 
         public void AdvanceLimit(double advance)
         {
+            if (MaxPercent >= 1.0)
+            {
+                MinPercent = MaxPercent;
+                return;
+            }
             SetLimit(MaxPercent, Math.Min(MaxPercent + advance, 1.0));
         }
 
