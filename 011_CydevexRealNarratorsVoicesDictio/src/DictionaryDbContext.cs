@@ -99,9 +99,7 @@ namespace Cydevex.RealNarrators.Voices.Dictionary
 
         public override int SaveChanges()
         {
-            var result = base.SaveChanges();
-            OnSaved();
-            return result;
+            return SaveChanges(true);
         }
 
         public override int SaveChanges(bool acceptAllChangesOnSuccess)
@@ -114,9 +112,7 @@ namespace Cydevex.RealNarrators.Voices.Dictionary
         public override async System.Threading.Tasks.Task<int> SaveChangesAsync(
             System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            var result = await base.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
-            OnSaved();
-            return result;
+            return await SaveChangesAsync(true, cancellationToken).ConfigureAwait(false);
         }
 
         public override async System.Threading.Tasks.Task<int> SaveChangesAsync(bool acceptAllChangesOnSuccess,
