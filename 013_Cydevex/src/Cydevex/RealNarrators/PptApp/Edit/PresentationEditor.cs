@@ -118,8 +118,8 @@ namespace Cydevex.RealNarrators.PptApp.Edit
         // Slide Range 설정
         public void SetSlideRange(uint startSlideId, uint endSlideId)
         {
-            int? startIndexOrNull = SlideIdToSlideNumber(startSlideId);
-            int? endIndexOrNull = SlideIdToSlideNumber(endSlideId);
+            int? startIndexOrNull = SlideIdToSlideIndex(startSlideId);
+            int? endIndexOrNull = SlideIdToSlideIndex(endSlideId);
 
             if (!startIndexOrNull.HasValue)
             {
@@ -130,24 +130,24 @@ namespace Cydevex.RealNarrators.PptApp.Edit
                 _logger.Debug($"Error : SlideId {endSlideId} => SlideNumber");
             }
 
-            _presentation.SlideShowSettings.StartingSlide = startIndexOrNull ?? GetFirstEnableSlide().SlideNumber;
-            _presentation.SlideShowSettings.EndingSlide = endIndexOrNull ?? GetLastEnableSlide().SlideNumber;
+            _presentation.SlideShowSettings.StartingSlide = startIndexOrNull ?? GetFirstEnableSlide().SlideIndex;
+            _presentation.SlideShowSettings.EndingSlide = endIndexOrNull ?? GetLastEnableSlide().SlideIndex;
             _presentation.SlideShowSettings.RangeType = PpSlideShowRangeType.ppShowSlideRange;
             _logger.Debug("StartingSlide = {0}, EndingSlide = {1}.", _presentation.SlideShowSettings.StartingSlide, _presentation.SlideShowSettings.EndingSlide);
         }
         public void SetSlideRange(IEnumerable<uint> slideIds)
         {
-            var slideNumbers = slideIds.Select(SlideIdToSlideNumber).Where(x => x.HasValue).Select(x => x.Value).ToArray();
+            var slideNumbers = slideIds.Select(SlideIdToSlideIndex).Where(x => x.HasValue).Select(x => x.Value).ToArray();
 
-            _presentation.SlideShowSettings.StartingSlide = slideNumbers.First();
-            _presentation.SlideShowSettings.EndingSlide = slideNumbers.Last();
+            _presentation.SlideShowSettings.StartingSlide = slideNumbers.Length > 0 ? slideNumbers.Min() : GetFirstEnableSlide().SlideIndex;
+            _presentation.SlideShowSettings.EndingSlide = slideNumbers.Length > 0 ? slideNumbers.Max() : GetLastEnableSlide().SlideIndex;
             _presentation.SlideShowSettings.RangeType = PpSlideShowRangeType.ppShowSlideRange;
             _logger.Debug("StartingSlide = {0}, EndingSlide = {1}.", _presentation.SlideShowSettings.StartingSlide, _presentation.SlideShowSettings.EndingSlide);
         }
         public void SetSlideRangeAll()
         {
-            _presentation.SlideShowSettings.StartingSlide = GetFirstEnableSlide().SlideNumber;
-            _presentation.SlideShowSettings.EndingSlide = GetLastEnableSlide().SlideNumber;
+            _presentation.SlideShowSettings.StartingSlide = GetFirstEnableSlide().SlideIndex;
+            _presentation.SlideShowSettings.EndingSlide = GetLastEnableSlide().SlideIndex;
             _presentation.SlideShowSettings.RangeType = PpSlideShowRangeType.ppShowAll;
             _logger.Debug("StartingSlide = {0}, EndingSlide = {1}.", _presentation.SlideShowSettings.StartingSlide, _presentation.SlideShowSettings.EndingSlide);
         }
