@@ -85,7 +85,16 @@ namespace Cydevex.RealNarrators.PptApp.Edit
             }
 
             // リンクしたメディアの場合は、LinkedMedia->LinkFormat.SourceFullNameでファイルパスが取得できる
-            return shape.LinkFormat.SourceFullName;
+            try
+            {
+                return shape.LinkFormat.SourceFullName;
+            }
+            catch (Exception ex)
+            {
+                // 埋め込みメディアの場合は、LinkFormatにアクセスするとエラーでます。
+                _logger.Debug(ex);
+                return null;
+            }
         }
     }
 }
