@@ -22,7 +22,9 @@ namespace Cydevex.RealNarrators.Audio.Encoding.Encoder
 
         public void Save(string source, string path, SamplingRate samplingRate, BitDepth bitDepth, ChannelCount channelCount)
         {
-            var wf = new WaveFormat(samplingRate.GetValue(), bitDepth.GetValue(), channelCount.GetValue());
+            var wf = bitDepth.GetValue() == 32
+                ? WaveFormat.CreateIeeeFloatWaveFormat(samplingRate.GetValue(), channelCount.GetValue())
+                : new WaveFormat(samplingRate.GetValue(), bitDepth.GetValue(), channelCount.GetValue());
             using (var reader = new MediaFoundationReader(source))
             using (var resample = new MediaFoundationResampler(reader, wf) { ResamplerQuality = 60 })
                 WaveFileWriter.CreateWaveFile(path, resample);
