@@ -63,8 +63,14 @@ namespace Cydevex.RealNarrators.Audio.Encoding
             using (var enc = GetRealEncoder(bitRate.GetValue()))
             {
                 MediaFoundationApi.Startup();
-                enc.Encode(path, source);
-                MediaFoundationApi.Shutdown();
+                try
+                {
+                    enc.Encode(path, source);
+                }
+                finally
+                {
+                    MediaFoundationApi.Shutdown();
+                }
             }
         }
 
