@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Cydevex.RealNarrators.Audio.Encoding;
 using Cydevex.RealNarrators.Audio.FFmpeg;
+using Cysharp.Diagnostics;
 using NAudio.Wave;
 using Xunit;
 
@@ -88,13 +89,13 @@ namespace Cydevex.RealNarrators.Tests.Audio
         }
 
         [Fact]
-        public async Task FFmpegFailuresAreNotThrown()
+        public async Task AMissingFFmpegIsNotSupportedAndAFailedEncodeThrows()
         {
             Assert.False(await FFmpegAacEncoder.IsSupported(new FFmpegAt(PathOf("no-ffmpeg"))));
 
-            var dest = await FFmpegAacEncoder.EncodeAac(PathOf("missing.wav"), PathOf("out.m4a"), 128000, new FFmpegAt("/usr/bin/ffmpeg"));
+            await Assert.ThrowsAsync<ProcessErrorException>(() => FFmpegAacEncoder.EncodeAac(PathOf("missing.wav"), PathOf("out.m4a"), 128000, new FFmpegAt("/usr/bin/ffmpeg")));
 
-            Assert.False(File.Exists(dest));
+            Assert.False(File.Exists(PathOf("out.m4a")));
         }
     }
 }

@@ -93,7 +93,8 @@ namespace Cydevex.RealNarrators.Audio.FFmpeg
             }
             catch (ProcessErrorException ex)
             {
-                Logger.Debug("ERROR, ExitCode: " + ex.ExitCode);
+                Logger.Error(ex, "ERROR, ExitCode: " + ex.ExitCode);
+                throw;
             }
 
             return (outBuf.ToString(), errBuf.ToString());
