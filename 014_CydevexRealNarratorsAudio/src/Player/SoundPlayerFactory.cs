@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 
 using NAudio.Wave;
@@ -82,8 +83,18 @@ namespace Cydevex.RealNarrators.Audio.Player
                 return;
 
             var src = new TaskCompletionSource<bool>();
-            _player.PlaybackStopped += (sender, args) => src.TrySetResult(true);
-            await src.Task.ConfigureAwait(false);
+            EventHandler<StoppedEventArgs> handler = (sender, args) => src.TrySetResult(true);
+            _player.PlaybackStopped += handler;
+            try
+            {
+                if (_player.PlaybackState == PlaybackState.Stopped)
+                    return;
+                await src.Task.ConfigureAwait(false);
+            }
+            finally
+            {
+                _player.PlaybackStopped -= handler;
+            }
         }
     }
 }
