@@ -58,6 +58,12 @@ namespace Cydevex.RealNarrators.Audio.Player
             }
 
             player.PlaybackStopped += OnPlaybackStopped;
+            if (player.PlaybackState == PlaybackState.Stopped)
+            {
+                player.PlaybackStopped -= OnPlaybackStopped;
+                src.TrySetResult(true);
+            }
+
             await src.Task.ConfigureAwait(false);
             token.ThrowIfCancellationRequested();
         }
