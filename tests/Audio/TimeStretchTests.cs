@@ -15,6 +15,18 @@ namespace Cydevex.RealNarrators.Tests.Audio
             var stretched = new PicolaTimeStretcher(new AmdfPitchDetection()).Stretch(wave, 16000, rate);
 
             Assert.InRange(wave.Length / (double)stretched.Length, rate * 0.95, rate * 1.05);
+            Assert.InRange(LargestStep(stretched), 0, 2 * LargestStep(wave));
+        }
+
+        private static int LargestStep(byte[] wave)
+        {
+            var samples = System.Runtime.InteropServices.MemoryMarshal.Cast<byte, short>(wave);
+            var largest = 0;
+            for (var i = 1; i < samples.Length; i++)
+            {
+                largest = System.Math.Max(largest, System.Math.Abs(samples[i] - samples[i - 1]));
+            }
+            return largest;
         }
 
         [Fact]

@@ -108,6 +108,7 @@ namespace Cydevex.RealNarrators.Audio.Utility
                 OverlapAdd(tp, temp.Slice(0, tp), temp.Slice(tp, tp));
                 if (SourceToTemp(ref src, DeleteTemp(temp, tp)))
                 {
+                    calcLength += TempToOut(temp, ref dest, temp.Length - tp);
                     break;
                 }
 
@@ -189,6 +190,7 @@ namespace Cydevex.RealNarrators.Audio.Utility
 
             if (SourceToTemp(ref source, DeleteTemp(temp, i)))
             {
+                writeSize += TempToOut(temp, ref output, temp.Length - i);
                 return true;
             }
 
