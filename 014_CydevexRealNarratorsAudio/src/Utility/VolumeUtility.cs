@@ -39,6 +39,10 @@ namespace Cydevex.RealNarrators.Audio.Utility
             var relativeMaxDb = AmplitudeToDb(relativeMax);
 
             Logger.Trace($"相対音声最大サンプル: {relativeMax}, 相対音声最大音量: {relativeMaxDb}dB");
+            if (relativeMax <= 0f)
+            {
+                return 1.0f;
+            }
 
             var targetDb = baseMaxDb + volumeDiffDb;
             var targetMax = DbToAmplitude(targetDb);
