@@ -339,7 +339,6 @@ namespace Cydevex.RealNarrators.Audio.Utility
         private static void Step3(Span<double> yinBuffer)
         {
             yinBuffer[0] = 1;
-            yinBuffer[1] = 1;
             var runningSum = 0.0;
 
             for (var tau = 1; tau < yinBuffer.Length; tau++)
