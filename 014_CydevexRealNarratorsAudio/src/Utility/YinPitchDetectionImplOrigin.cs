@@ -51,7 +51,6 @@ namespace Cydevex.RealNarrators.Audio.Utility
             }
 
             yinBuffer[0] = 1;
-            yinBuffer[1] = 1;
             var runningSum = 0f;
             for (var t = 1; t < yinBufferHalfSize; t++)
             {
