@@ -19,12 +19,15 @@ namespace Cydevex.RealNarrators.Audio.Wave
     {
         private readonly IWaveProvider waveProvider;
 
+        private readonly IDisposable conversionProvider;
+
         public AacInterOperabilityResamplingWaveProvider(IWaveProvider source, WaveFormat waveFormat)
         {
             if (waveFormat.Encoding == WaveFormatEncoding.Pcm && waveFormat.BitsPerSample == 16)
             {
                 // NAudio では 32bit は対応してませんので、１段階の変換が必要です。
                 var formatChanged = new WaveFormatConversionProvider(new WaveFormat(waveFormat.SampleRate, 16, source.WaveFormat.Channels), source);
+                this.conversionProvider = formatChanged;
                 var p = GetChannelWaveProvider(source.WaveFormat, waveFormat, formatChanged);
                 this.waveProvider = p;
             }
@@ -39,6 +42,11 @@ namespace Cydevex.RealNarrators.Audio.Wave
             if (waveProvider is IDisposable d)
             {
                 d.Dispose();
+            }
+
+            if (conversionProvider != null && !ReferenceEquals(conversionProvider, waveProvider))
+            {
+                conversionProvider.Dispose();
             }
         }
 
