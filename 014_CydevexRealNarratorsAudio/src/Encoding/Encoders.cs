@@ -153,10 +153,9 @@ namespace Cydevex.RealNarrators.Audio.Encoding
 
             // The joined stream is already built in the chosen rate, depth and channel count, so
             // the plain Save overload writes it without resampling.
-            var wave = new MinimumCountWaveProvider(
-                new ConcatFileWaveProvider(sources, setting.WaveSamplingRate, setting.WaveBitDepth,
-                    setting.WaveChannelCount),
-                minimumByteCount);
+            using var concat = new ConcatFileWaveProvider(sources, setting.WaveSamplingRate, setting.WaveBitDepth,
+                    setting.WaveChannelCount);
+            var wave = new MinimumCountWaveProvider(concat, minimumByteCount);
 
             WaveEncoder.Save(wave, dest);
             return Task.FromResult(dest);
@@ -166,9 +165,8 @@ namespace Cydevex.RealNarrators.Audio.Encoding
         {
             var minimumByteCount = AacEncoder.WaveFormat.AverageBytesPerSecond / 10;
 
-            var wave = new MinimumCountWaveProvider(
-                new ConcatFileWaveProvider(sources, AacEncoder.WaveFormat),
-                minimumByteCount);
+            using var concat = new ConcatFileWaveProvider(sources, AacEncoder.WaveFormat);
+            var wave = new MinimumCountWaveProvider(concat, minimumByteCount);
 
             AacEncoder.Save(wave, dest, setting.AacBitRate);
             return Task.FromResult(dest);
@@ -178,9 +176,8 @@ namespace Cydevex.RealNarrators.Audio.Encoding
         {
             var minimumByteCount = AacEncoder.WaveFormat.AverageBytesPerSecond / 10;
 
-            var wave = new MinimumCountWaveProvider(
-                new ConcatFileWaveProvider(sources, AacEncoder.WaveFormat),
-                minimumByteCount);
+            using var concat = new ConcatFileWaveProvider(sources, AacEncoder.WaveFormat);
+            var wave = new MinimumCountWaveProvider(concat, minimumByteCount);
             // The intermediate WAV goes to an ffmpeg subfolder of the temp directory and is named
             // after dest's base name; a dest of song.m4a gives ffmpeg/song.wav.
             var waveTemp = System.IO.Path.Combine(DirectoryService.TempDirectory.CreateSubdirectory("ffmpeg").FullName,
@@ -199,9 +196,8 @@ namespace Cydevex.RealNarrators.Audio.Encoding
             // minimum is 176400 / 10 = 17640 bytes.
             var minimumByteCount = Mp3Encoder.WaveFormat.AverageBytesPerSecond / 10;
 
-            var wave = new MinimumCountWaveProvider(
-                new ConcatFileWaveProvider(sources, Mp3Encoder.WaveFormat),
-                minimumByteCount);
+            using var concat = new ConcatFileWaveProvider(sources, Mp3Encoder.WaveFormat);
+            var wave = new MinimumCountWaveProvider(concat, minimumByteCount);
 
             Mp3Encoder.Save(wave, dest, setting.Mp3BitRate);
             return Task.FromResult(dest);
@@ -211,9 +207,8 @@ namespace Cydevex.RealNarrators.Audio.Encoding
         {
             var minimumByteCount = WmaEncoder.WaveFormat.AverageBytesPerSecond / 10;
 
-            var wave = new MinimumCountWaveProvider(
-                new ConcatFileWaveProvider(sources, WmaEncoder.WaveFormat),
-                minimumByteCount);
+            using var concat = new ConcatFileWaveProvider(sources, WmaEncoder.WaveFormat);
+            var wave = new MinimumCountWaveProvider(concat, minimumByteCount);
 
             WmaEncoder.Save(wave, dest, setting.WmaBitRate);
             return Task.FromResult(dest);

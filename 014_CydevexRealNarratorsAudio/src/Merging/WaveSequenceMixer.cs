@@ -4,6 +4,7 @@ using System.Reactive.Disposables;
 using System.Threading;
 using NAudio.Wave;
 using NAudio.Wave.SampleProviders;
+using Reactive.Bindings.Extensions;
 using Cydevex.RealNarrators.Audio.Wave;
 
 namespace Cydevex.RealNarrators.Audio.Merging
@@ -29,7 +30,7 @@ namespace Cydevex.RealNarrators.Audio.Merging
 
             var wf = new WaveFormat();
             var mixer =
-                new MinimumCountSampleProvider(new MixingSampleProvider(source.Select(x => Selector(x, wf))),
+                new MinimumCountSampleProvider(new MixingSampleProvider(source.Select(x => Selector(x, wf, cd))),
                     wf.AverageBytesPerSecond / 100)
                     ; //0.01秒以下になった場合は終了する
 
@@ -37,9 +38,9 @@ namespace Cydevex.RealNarrators.Audio.Merging
             return dest;
         }
 
-        private static ISampleProvider Selector(WaveMixSource x, WaveFormat wf)
+        private static ISampleProvider Selector(WaveMixSource x, WaveFormat wf, CompositeDisposable cd)
         {
-            return new DelayWaveProvider(new ConcatFileWaveProvider(x.Wave, wf), x.Offset).ToSampleProvider();
+            return new DelayWaveProvider(new ConcatFileWaveProvider(x.Wave, wf).AddTo(cd), x.Offset).ToSampleProvider();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,7 +12,7 @@ using Cydevex.RealNarrators.Audio.Merging;
 namespace Cydevex.RealNarrators.Audio.Wave
 {
 
-    public class ConcatFileWaveProvider : IWaveProvider
+    public class ConcatFileWaveProvider : IWaveProvider, IDisposable
     {
 
         /// <summary>
@@ -170,6 +171,12 @@ namespace Cydevex.RealNarrators.Audio.Wave
             }
 
             return WaveProvider.Read(buffer, offset, count);
+        }
+
+        public void Dispose()
+        {
+            WaveProvider?.Dispose();
+            WaveProvider = null;
         }
 
     }
