@@ -55,7 +55,7 @@ namespace Cydevex.RealNarrators.Audio.Wave
             if (_remainLatencySampleLangth <= 0)
             {
                 _remainLatencySampleLangth = 0;
-                return 0;
+                return sampleLength;
             }
 
 
