@@ -41,7 +41,12 @@ namespace Cydevex.RealNarrators.Audio.Wave
             while (totalRead < count)
             {
                 _sourceStream.Seek(0, SeekOrigin.Begin);
-                totalRead += _sourceStream.Read(buffer, offset + totalRead, count - totalRead);
+                var read = _sourceStream.Read(buffer, offset + totalRead, count - totalRead);
+                if (read == 0)
+                {
+                    break;
+                }
+                totalRead += read;
             }
 
             return totalRead;
