@@ -35,7 +35,7 @@ namespace Cydevex.RealNarrators.Audio.Wave
 
             // MIN -128 = 0 (0 - 128 = -128)
             // MAX 127 = 255 (127 + 128 = 255)
-            return (byte)(B + (byte)(f * 127));
+            return (byte)System.Math.Max(0, System.Math.Min(255, B + (int)(f * 127)));
         }
     }
 }
