@@ -26,7 +26,7 @@ namespace Cydevex.RealNarrators.Audio.Wave
             this._ratio = ratio;
             this._frameLength = Convert.ToInt32(_frameTime.TotalSeconds * this.WaveFormat.SampleRate) * WaveFormat.Channels;
 
-            this._framesToProcess = Convert.ToInt32(1.0 / (_ratio - 1.0));
+            this._framesToProcess = _ratio == 1.0 ? 2 : Math.Max(2, Convert.ToInt32(1.0 / (_ratio - 1.0)));
 
             this._cache = new FloatCache(_frameLength * _framesToProcess + _frameLength);
         }
@@ -50,7 +50,7 @@ namespace Cydevex.RealNarrators.Audio.Wave
 
 
                 // もう１区間読み出したパターン。
-                if (sourceReadCount >= onceLength)
+                if (sourceReadCount >= onceLength && _ratio != 1.0)
                 {
                     var readSpan = _cache.GetReadSpan(onceLength);
                     var writeSpan = _cache.GetWriteSpan().Slice(0, twiceLength);
