@@ -29,7 +29,7 @@ namespace Cydevex.RealNarrators.Audio.Wave
             this._ratio = ratio;
             this._frameLength = Convert.ToInt32(_frameTime.TotalSeconds * this.WaveFormat.SampleRate) * WaveFormat.Channels;
 
-            this._framesToProcess = Convert.ToInt32(1.0 / (1.0 - ratio));
+            this._framesToProcess = _ratio == 1.0 ? 2 : Math.Max(2, Convert.ToInt32(1.0 / (1.0 - ratio)));
 
             this._cache = new FloatCache(_frameLength * _framesToProcess);
         }
@@ -52,7 +52,7 @@ namespace Cydevex.RealNarrators.Audio.Wave
                 _cache.AdvanceWriter(sourceReadCount);
 
                 // もう１区間読み出したパターン。
-                if (sourceReadCount >= onceLength)
+                if (sourceReadCount >= onceLength && _ratio != 1.0)
                 {
                     var readSpan = _cache.GetReadSpan(onceLength);
                     var writeSpan = _cache.GetWriteSpan().Slice(0, oneAndHalfLength);
