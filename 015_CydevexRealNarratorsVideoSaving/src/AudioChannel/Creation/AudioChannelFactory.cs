@@ -50,7 +50,7 @@ namespace Cydevex.RealNarrators.VideoSaving.AudioChannel.Creation
                 narration.Refresh();
                 if (narration.Exists)
                 {
-                    var source = new MediaFoundationResampler(new MediaFoundationReader(narration.FullName).AddTo(disposable), format).ToSampleProvider();
+                    var source = new MediaFoundationResampler(new MediaFoundationReader(narration.FullName).AddTo(disposable), format).AddTo(disposable).ToSampleProvider();
                     sources.Add(source);
                 }
             }
@@ -59,7 +59,7 @@ namespace Cydevex.RealNarrators.VideoSaving.AudioChannel.Creation
                 bgm.Refresh();
                 if (bgm.Exists)
                 {
-                    var source = new MediaFoundationResampler(new MediaFoundationReader(bgm.FullName).AddTo(disposable), format).ToSampleProvider();
+                    var source = new MediaFoundationResampler(new MediaFoundationReader(bgm.FullName).AddTo(disposable), format).AddTo(disposable).ToSampleProvider();
                     sources.Add(source);
                 }
             }
