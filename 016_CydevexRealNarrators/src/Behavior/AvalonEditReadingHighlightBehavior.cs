@@ -52,6 +52,7 @@ namespace Cydevex.RealNarrators.Behavior
         {
             base.OnAttached();
             readingHighlightLayer = new ReadingHighlightLayer(AssociatedObject.TextArea);
+            readingHighlightLayer.HighlightBrush = Brush ?? defaultBrush;
             AssociatedObject.TextArea.TextView.InsertLayer(readingHighlightLayer, KnownLayer.Selection, LayerInsertionPosition.Above);
         }
         protected override void OnDetaching()
