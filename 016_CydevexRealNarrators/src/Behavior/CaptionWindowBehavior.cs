@@ -183,10 +183,14 @@ namespace Cydevex.RealNarrators.Behavior
         {
             base.OnAttached();
             _dispatcher = AssociatedObject.Dispatcher;
+            if (documentHeight == null && TextEditor != null)
+                TextEditorChanged(TextEditor, null);
         }
 
         protected override void OnDetaching()
         {
+            documentHeight?.Dispose();
+            documentHeight = null;
             base.OnDetaching();
         }
     }
