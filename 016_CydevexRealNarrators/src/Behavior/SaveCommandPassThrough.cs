@@ -14,6 +14,9 @@ namespace Cydevex.RealNarrators.Behavior
         public static readonly DependencyProperty PassThroughTargetProperty =
             DependencyProperty.RegisterAttached("PassThroughTarget", typeof(ICommand), typeof(SaveCommandPassThrough), new PropertyMetadata(null, PropertyChangedCallback));
 
+        private static readonly DependencyProperty PassThroughBindingProperty =
+            DependencyProperty.RegisterAttached("PassThroughBinding", typeof(CommandBinding), typeof(SaveCommandPassThrough), new PropertyMetadata(null));
+
         public static void SetPassThroughTarget(DependencyObject element, ICommand value)
         {
             element.SetValue(PassThroughTargetProperty, value);
@@ -37,6 +40,7 @@ namespace Cydevex.RealNarrators.Behavior
 
         private static void Add(FrameworkElement frameworkElement, ICommand command)
         {
+            Remove(frameworkElement);
             var commandBinding = new CommandBinding(ApplicationCommands.Save,
                 (s, e) =>
                 {
@@ -55,10 +59,16 @@ namespace Cydevex.RealNarrators.Behavior
                     e.Handled = true;
                 });
             frameworkElement.CommandBindings.Add(commandBinding);
+            frameworkElement.SetValue(PassThroughBindingProperty, commandBinding);
         }
 
         private static void Remove(FrameworkElement frameworkElement)
         {
+            if (frameworkElement.GetValue(PassThroughBindingProperty) is CommandBinding commandBinding)
+            {
+                frameworkElement.CommandBindings.Remove(commandBinding);
+                frameworkElement.ClearValue(PassThroughBindingProperty);
+            }
         }
     }
 }
