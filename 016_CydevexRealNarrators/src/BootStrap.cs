@@ -131,6 +131,11 @@ namespace Cydevex.RealNarrators
         /// </summary>
         private static void UpgradeSettings()
         {
+            if (!IsUpgradeRequired())
+            {
+                return;
+            }
+
             UpgradeSetting(Settings.Default);
             UpgradeSetting(WindowSettings.Default);
             UpgradeSetting(EditSettings.Default);
@@ -147,6 +152,25 @@ namespace Cydevex.RealNarrators
             UpgradeSetting(VideoToolSettings.Default);
             UpgradeSetting(AzureSettings.Default);
             UpgradeSetting(CaptionSettings.Default);
+        }
+
+        /// <summary>
+        /// 現在のバージョンのユーザー設定ファイルがまだ無い場合にTrueを返します。
+        /// </summary>
+        /// <returns>アップグレードが必要ならTrue。</returns>
+        private static bool IsUpgradeRequired()
+        {
+            try
+            {
+                return !System.Configuration.ConfigurationManager
+                    .OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.PerUserRoamingAndLocal)
+                    .HasFile;
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e);
+                return true;
+            }
         }
 
         /// <summary>
