@@ -95,7 +95,7 @@ namespace Cydevex.RealNarrators.Services
 
         static void DefaultSaveConfig(CommonSaveFileDialog d)
         {
-            d.EnsureFileExists = true;
+            d.EnsureFileExists = false;
             d.EnsurePathExists = true;
             d.EnsureValidNames = true;
             d.ShowPlacesList = true;
