@@ -55,15 +55,15 @@ namespace Cydevex.RealNarrators.Services
 
         public void ShowHitachiDictionary()
         {
-            if (manage != null) return;
-            this.CreateManager();
+            if (manage == null)
+                this.CreateManager();
             manage!.SelectHitachi();
         }
 
         public void ShowHitachiSymDictionary()
         {
-            if (manage != null) return;
-            this.CreateManager();
+            if (manage == null)
+                this.CreateManager();
             manage!.SelectSym();
         }
 
@@ -76,8 +76,8 @@ namespace Cydevex.RealNarrators.Services
 
         public void ShowSapiDictionary(KnownLanguage language)
         {
-            if (manage != null) return;
-            this.CreateManager();
+            if (manage == null)
+                this.CreateManager();
             manage!.SelectSimple(language);
         }
 
