@@ -33,7 +33,7 @@ namespace Cydevex.RealNarrators.Services
             {
                 if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
                 {
-                    return dialog.FileName;
+                    return dialog.FileNames.FirstOrDefault();
                 }
             }
 
@@ -49,8 +49,8 @@ namespace Cydevex.RealNarrators.Services
             {
                 if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
                 {
-                    // The single-file path reads FileName, which picks one file even when several
-                    // were selected.
+                    // The single-file path takes the first of FileNames, which picks one file even
+                    // when several were selected.
                     return dialog.FileNames;
                 }
             }
@@ -109,7 +109,7 @@ namespace Cydevex.RealNarrators.Services
         {
             var dialog = new CommonSaveFileDialog();
             dialog.Title = title;
-            dialog.EnsureFileExists = true;
+            dialog.EnsureFileExists = false;
             dialog.EnsurePathExists = true;
             dialog.EnsureValidNames = true;
             dialog.ShowPlacesList = true;
