@@ -133,9 +133,12 @@ namespace Cydevex.RealNarrators.Utils
                 // ReleaseMutex must run on the thread that acquired the mutex, so Dispose belongs
                 // on the same thread as CheckAppInstance. The finalizer passes false and so never
                 // touches the mutex.
-                if (disposing && hasHandle)
+                if (disposing)
                 {
-                    mutex.ReleaseMutex();
+                    if (hasHandle)
+                    {
+                        mutex.ReleaseMutex();
+                    }
                     mutex.Dispose();
                 }
 
