@@ -43,7 +43,7 @@ namespace Cydevex.RealNarrators.ViewModels
 
             ButtonLabel = countDown
                 .Select(x =>
-                    string.Format(Resources.AutoCloseMessageView_CloseAfter, _buttonLabel, x.Seconds))
+                    string.Format(Resources.AutoCloseMessageView_CloseAfter, _buttonLabel, (int)x.TotalSeconds))
                 .ToReadOnlyReactiveProperty()
                 .AddTo(_d);
 
