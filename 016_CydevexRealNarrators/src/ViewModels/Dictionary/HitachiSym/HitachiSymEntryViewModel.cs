@@ -123,10 +123,10 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.HitachiSym
             Update(s);
             _string = GetString();
 
-            TestPlay = _playbackService
+            TestPlay = _playbackService?
                 .HitachiTestPlaying
                 .Select(x => !x)
-                .ToReactiveCommand();
+                .ToReactiveCommand() ?? new ReactiveCommand();
 
             TestPlay.Subscribe(() => { OnTestPlay(); });
         }
