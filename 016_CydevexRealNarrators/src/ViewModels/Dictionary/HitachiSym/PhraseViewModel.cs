@@ -51,7 +51,7 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.HitachiSym
 
             // The command can run only while HitachiTestPlaying is false, so a second test play
             // cannot start while one is running.
-            TestPlayPhrase = _playbackService.HitachiTestPlaying.Select(x => !x).ToReactiveCommand();
+            TestPlayPhrase = (_playbackService?.HitachiTestPlaying.Select(x => !x) ?? Observable.Return(false)).ToReactiveCommand();
             TestPlayPhrase.Subscribe(async _ => await OnTestPhrase());
         }
 
