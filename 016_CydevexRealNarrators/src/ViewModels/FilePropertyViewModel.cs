@@ -65,12 +65,20 @@ namespace Cydevex.RealNarrators.ViewModels
             DeleteBgm.Subscribe(OnDeleteBgm).AddTo(d);
 
             PlayBgm = new ReactiveCommand().AddTo(d);
-            PlayBgm.Subscribe(_ => { OnPlayBgm(); }).AddTo(d);
+            PlayBgm.Subscribe(async _ =>
+            {
+                try { await OnPlayBgm(); }
+                catch (Exception ex) { _logger.Error(ex, "Failed to play BGM."); }
+            }).AddTo(d);
 
 
 
             StopBgm = new ReactiveCommand().AddTo(d);
-            StopBgm.Subscribe(_ => { OnStopBgm(); }).AddTo(d);
+            StopBgm.Subscribe(async _ =>
+            {
+                try { await OnStopBgm(); }
+                catch (Exception ex) { _logger.Error(ex, "Failed to stop BGM."); }
+            }).AddTo(d);
 
             Reset = new ReactiveCommand().AddTo(d);
             Reset.Subscribe(OnReset).AddTo(d);
