@@ -62,7 +62,17 @@ namespace Cydevex.RealNarrators.ViewModels.Main
             DeleteBgm.Subscribe(OnDeleteBgm).AddTo(d);
 
             PlayBgm = new ReactiveCommand().AddTo(d);
-            PlayBgm.Subscribe(_ => OnPlayBgm()).AddTo(d);
+            PlayBgm.Subscribe(async _ =>
+            {
+                try
+                {
+                    await OnPlayBgm();
+                }
+                catch (Exception ex)
+                {
+                    _logger.Error(ex, "Failed to play BGM.");
+                }
+            }).AddTo(d);
 
             StopBgm = new ReactiveCommand().AddTo(d);
             StopBgm.Subscribe(_ => OnStopBgm()).AddTo(d);
