@@ -92,6 +92,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                 SelectedFromLanguage = new ReactiveProperty<TranslationLanguage?>(initial).AddTo(d);
 
                 SelectedFromLanguage
+                    .Skip(1)
                     .Subscribe(x =>
                     {
                         _azureSettings.FromLanguageCode = x?.Code;
@@ -115,6 +116,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                 SelectedLanguage = new ReactiveProperty<TranslationLanguage?>(initial).AddTo(d);
 
                 SelectedLanguage
+                    .Skip(1)
                     .Subscribe(x =>
                     {
                         _azureSettings.SelectedToLanguageCode = x?.Code;
@@ -134,6 +136,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                 SelectedMidLanguage = new ReactiveProperty<TranslationLanguage?>(initial).AddTo(d);
 
                 SelectedMidLanguage
+                    .Skip(1)
                     .Subscribe(x =>
                     {
                         _azureSettings.MidLanguageCode = x?.Code;
@@ -320,7 +323,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
             }
             catch (Exception e)
             {
-                System.Console.WriteLine(e);
+                _logger.Error(e, "Translation failed.");
             }
         }
 
