@@ -203,9 +203,13 @@ namespace Cydevex.RealNarrators.ViewModels {
       if (path == null)
         return;
 
-      var replacements = Importer.Import(path, _languages.LanguageList);
-      foreach (var replacement in replacements)
-        _ctx.AddIfNotExists(replacement);
+      try {
+        var replacements = Importer.Import(path, _languages.LanguageList);
+        foreach (var replacement in replacements)
+          _ctx.AddIfNotExists(replacement);
+      } catch (Exception ex) {
+        _logger.Error(ex, "Failed to import translation dictionary.");
+      }
     }
 
     private async void OnExport() {
