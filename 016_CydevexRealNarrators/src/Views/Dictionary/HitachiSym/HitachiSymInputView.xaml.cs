@@ -67,7 +67,7 @@ namespace Cydevex.RealNarrators.Views.Dictionary.HitachiSym
             new[] { "ﾋﾟｬ", null, "ﾋﾟｭ", null, "ﾋﾟｮ" },
             new[] { "ﾐｬ", null, "ﾐｭ", null, "ﾐｮ" },
             new[] { "ﾘｬ", null, "ﾘｭ", null, "ﾘｮ" },
-            new[] { "ｸｧ", "ｸｨ", "ｸｪ", null, "ｸｫ" },
+            new[] { "ｸｧ", "ｸｨ", null, "ｸｪ", "ｸｫ" },
             new[] { "ｸﾞｧ", null, null, null, null },
             new[] { null, "ｽｨ", null, null, null },
             new[] { null, "ｽﾞｨ", null, null, null },
