@@ -104,5 +104,28 @@ namespace Cydevex.RealNarrators.Tests.Presenting
             Assert.Equal(new[] { "slide 256", "build", "slide 257", "slide 258" }, steps);
             Assert.Equal(new[] { "show", "close" }, captions.Events);
         }
+
+        [Fact]
+        public async Task ALoopingShowOfOnlyDisabledFilesEnds()
+        {
+            var list = new RnFileList(null);
+            var files = new FileSelectionService(list);
+            await FileListTests.OpenService(list).OpenFileAsync(new[] { TestPresentation.Create(TestPresentation.NewDirectory(), "はじめに") });
+            list.Single().Enable = false;
+            var (voices, provider) = VoiceServiceTests.Service();
+            var settings = ApplicationSlideShowSettings.Default;
+            settings.LoopSlideShow = true;
+            var service = new PresentingService(list, files, new SlideSelectionService(files), settings, new PptApplication(), TextSplitterTests.Splitter(),
+                null, null, null, new CaptionWindow(), voices, provider, PlayerSettings.Default, new BgmPlaybackService(), LogManager.CreateNullLogger());
+            try
+            {
+                var show = Task.Run(() => service.StartAll(null, CancellationToken.None));
+                Assert.Same(show, await Task.WhenAny(show, Task.Delay(TimeSpan.FromSeconds(10))));
+            }
+            finally
+            {
+                settings.Reload();
+            }
+        }
     }
 }

@@ -541,6 +541,7 @@ namespace Cydevex.RealNarrators.Presenting
         private IEnumerable<RnFile> EnumerateLoop(RnFile firstFile, RnFileList fileList)
         {
             _logger.Debug("First Item {0}.", firstFile);
+            var yieldedInLap = firstFile.Enable;
             if (firstFile.Enable)
             {
                 yield return firstFile;
@@ -562,8 +563,20 @@ namespace Cydevex.RealNarrators.Presenting
 
                 _logger.Trace("Next item is {0}.", next);
 
+                if (next.Equals(firstFile))
+                {
+                    if (!yieldedInLap)
+                    {
+                        _logger.Debug("No enabled item in list.");
+                        yield break;
+                    }
+
+                    yieldedInLap = false;
+                }
+
                 if (next.Enable)
                 {
+                    yieldedInLap = true;
                     _logger.Debug("Yield return Next Item {0}.", next.FullPath);
                     yield return next;
                 }
