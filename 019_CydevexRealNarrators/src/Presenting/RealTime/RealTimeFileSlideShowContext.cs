@@ -109,6 +109,9 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
             CurrentView.Dispose();
             CurrentPlay.Dispose();
+
+            _linkedCancellationTokenSource.Dispose();
+            _myCancellationTokenSource.Dispose();
         }
 
         public void CaptionOnStop()
