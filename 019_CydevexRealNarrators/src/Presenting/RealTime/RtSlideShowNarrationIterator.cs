@@ -126,7 +126,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
             var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => (long)x.Slide.SlideId == position.SlideId);
 
-            if (currentSlideEmbedInfo?.SlideStart == null)
+            if (currentSlideEmbedInfo?.SlideEnd == null)
             {
                 return null;
             }
