@@ -611,15 +611,6 @@ namespace Cydevex.RealNarrators.Presenting.RealTime.Test
 
 		private async Task WaitAllBookmarkNarrationTask()
 		{
-			var toArray = SoundPlayerBag.ToArray();
-			foreach (var wavePlayer in toArray)
-			{
-				if (wavePlayer.IsPlaying())
-				{
-					wavePlayer.Stop();
-				}
-			}
-
 			try
 			{
 				await Task.WhenAll(
