@@ -88,6 +88,7 @@ namespace Cydevex.RealNarrators.Works.SlideShow.RealTime
                     using (SlideShowPlayer = _soundPlayerFactory.Create(src))
                     {
                         await Play(SlideShowPlayer, initialPauseState).ConfigureAwait(false);
+                        initialPauseState = false;
                     }
                 }
                 finally
