@@ -461,7 +461,7 @@ namespace Cydevex.RealNarrators.Works.SlideShow.RealTime
                 var players = AnimationPlay.Concat(BookmarkPlay).Select(x => x.SlideShowPlayer);
                 foreach (ISoundPlayer sp in players)
                 {
-                    sp?.Pause();
+                    sp?.Resume();
                 }
             }
         }
