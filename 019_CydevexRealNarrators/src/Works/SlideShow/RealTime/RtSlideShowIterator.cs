@@ -46,7 +46,7 @@ namespace Cydevex.RealNarrators.Works.SlideShow.RealTime
             }
 
             var current = _slideEmbedInfos.FirstOrDefault(x => x.Slide.SlideId == position.SlideId);
-            if (current?.SlideStart == null)
+            if (current?.SlideEnd == null)
             {
                 return null;
             }
