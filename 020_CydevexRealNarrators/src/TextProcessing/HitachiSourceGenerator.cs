@@ -51,7 +51,7 @@ namespace Cydevex.RealNarrators.TextProcessing
                 .Select(x => $"({x})");
             var mutess = mutes.Select(x => x.Word).Select(x => Regex.Escape(x)).OrderByDescending(x => x.Length)
                 .Select(x => $"({x})");
-            var regexes = symss.Concat(mutess);
+            var regexes = symss.Concat(mutess).OrderByDescending(x => x.Length);
             var regexStr = string.Join("|", regexes);
             var regex = new Regex($@"(?:{regexStr})", RegexOptions.Compiled);
 
