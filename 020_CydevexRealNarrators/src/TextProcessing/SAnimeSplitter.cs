@@ -61,7 +61,7 @@ namespace Cydevex.RealNarrators.TextProcessing
                 }
                 else
                 {
-                    yield return new TextSplitterTempData(s, v.SubString(), textSplitterTempData);
+                    yield return new TextSplitterTempData(s, v?.SubString() ?? "", textSplitterTempData);
                 }
             }
         }
