@@ -75,5 +75,14 @@ namespace Cydevex.RealNarrators.Tests.Translation
             using var read = dictionary.Open();
             Assert.Equal("a>9>ja|b>2>ja", Dump(read.Items));
         }
+
+        [Fact]
+        public void AnEntryWithoutSourceTextLeavesTheSplitToTheOthers()
+        {
+            var ja = TranslationLanguage.FromCode("ja");
+            var splitter = new TranslationDictionarySplitter(new[] { new Replacement { From = "猫", To = "cat", Language = ja }, new Replacement { From = "", To = "x", Language = ja } });
+
+            Assert.Equal(new[] { ("白い", false), ("猫", true), ("です", false) }, splitter.Split("白い猫です").Take(4));
+        }
     }
 }

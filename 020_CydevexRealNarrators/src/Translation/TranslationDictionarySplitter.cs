@@ -20,7 +20,7 @@ namespace Cydevex.RealNarrators.Translation
             while (buffer.Length > 0)
             {
                 var m = _transRegex.Match(buffer);
-                if (!m.Success)
+                if (!m.Success || m.Length == 0)
                 {
                     break;
                 }
@@ -45,7 +45,7 @@ namespace Cydevex.RealNarrators.Translation
 
         private static Regex CreateRegex(IReadOnlyList<Replacement> translations)
         {
-            var str = string.Join("|", translations.Select(x => "(" + Regex.Escape(x.From) + ")"));
+            var str = string.Join("|", translations.Where(x => x.From.Length > 0).Select(x => "(" + Regex.Escape(x.From) + ")"));
             return new Regex(str, RegexOptions.Compiled);
         }
     }
