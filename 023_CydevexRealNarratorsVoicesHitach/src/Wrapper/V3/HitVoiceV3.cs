@@ -473,8 +473,8 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
         public readonly Int32 code;
         
         /// <summary>
-        /// A non-zero code is only logged at Error level; the method returns normally and never
-        /// throws, so the caller carries on after a failure. CallerMemberName fills name with the
+        /// A non-zero code is logged at Error level and then raised as an InvalidOperationException
+        /// carrying the same text, so the caller stops after a failure. CallerMemberName fills name with the
         /// calling member, so a failing call inside a method named Speak logs "Error on Speak".
         /// </summary>
         public void ThrowIfError([System.Runtime.CompilerServices.CallerMemberName] string name = null)
@@ -486,7 +486,9 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
             // the error part into an empty string; otherwise it shows the HitVoiceV3Error value's
             // ToString text. Example: code 7 with a null AsV3Error logs "Error on X. code: 7,
             // error: ".
-            NLog.LogManager.GetCurrentClassLogger().Error($"Error on {name}. code: {this.code}, error: {this.AsV3Error()?.Pipe(x=>x.ToString()) ?? ""}");
+            var message = $"Error on {name}. code: {this.code}, error: {this.AsV3Error()?.Pipe(x=>x.ToString()) ?? ""}";
+            NLog.LogManager.GetCurrentClassLogger().Error(message);
+            throw new InvalidOperationException(message);
         }
         /// <summary>
         /// Returns the code as a HitVoiceV3Error, or null when SafeCast yields no value.
