@@ -27,9 +27,21 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
         {
             _dataFolderPath = dataFolderPath;
             _dll = new HitVoiceV3Dll(dllPath);
-            _dll.HVWorkBufSize(dataFolderPath, threadCount, maxStrLength, out var bufferSize).ThrowIfError();
-            _buffer = Marshal.AllocCoTaskMem(bufferSize);
-            _dll.HVInitLib(_buffer).ThrowIfError();
+            try
+            {
+                _dll.HVWorkBufSize(dataFolderPath, threadCount, maxStrLength, out var bufferSize).ThrowIfError();
+                _buffer = Marshal.AllocCoTaskMem(bufferSize);
+                _dll.HVInitLib(_buffer).ThrowIfError();
+            }
+            catch
+            {
+                if (_buffer != IntPtr.Zero)
+                {
+                    Marshal.FreeCoTaskMem(_buffer);
+                }
+                _dll.Dispose();
+                throw;
+            }
             ThreadContexts = Enumerable.Range(0, threadCount)
                 .Select(x => new HitVoiceV3ThreadContext(_dll,x, 2097152)).ToList();
         }
