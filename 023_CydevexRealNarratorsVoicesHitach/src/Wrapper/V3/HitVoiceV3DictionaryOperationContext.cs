@@ -22,8 +22,16 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
             }
             _dll = hitVoiceV3Dll;
             _dataFolderPath = dataFolderPath;
-            HitVoiceUserDicFile.CreateIfNotExists(_dataFolderPath);
-            _dll.HVDicOpen(_dataFolderPath).ThrowIfError();
+            try
+            {
+                HitVoiceUserDicFile.CreateIfNotExists(_dataFolderPath);
+                _dll.HVDicOpen(_dataFolderPath).ThrowIfError();
+            }
+            catch
+            {
+                SemaphoreSlim.Release();
+                throw;
+            }
         }
 
 
