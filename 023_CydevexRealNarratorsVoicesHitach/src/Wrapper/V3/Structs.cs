@@ -28,7 +28,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
         HVERR_MEMORY = 110,    /* メモリ確保失敗            		   */
         HVERR_INVALSYM = 111,  /* 指定できない記号が指定された	   */
         HVERR_DURDAT = 112,    /* 音素継続時間データが見つからない */
-        HVERR_F0DAT = 0,       /* F0データが見つからない           */
+        HVERR_F0DAT = 113,     /* F0データが見つからない           */
         HVERR_EXTRA_SOHEN = 114,/* 追加層型ファイルが見つからない   */
         HVERR_SOHEN_WAVE = 115,/* 層型ファイルの波形表現が誤り     */     
         HVERR_CONN_DIFF = 116, /* 接続出来ない版                   */
