@@ -51,12 +51,24 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
             _dataFolderPath = dataFolderPath;
             _dll = new HitVoiceV4Dll(dllPath);
 
-            var hr = _dll.HVWorkBufSize(dataFolderPath, threadCount, maxStrLength, out int bufferSize);
-            hr.ThrowIfError();
+            try
+            {
+                var hr = _dll.HVWorkBufSize(dataFolderPath, threadCount, maxStrLength, out int bufferSize);
+                hr.ThrowIfError();
 
-            _buffer = Marshal.AllocCoTaskMem(bufferSize);
+                _buffer = Marshal.AllocCoTaskMem(bufferSize);
 
-            _dll.HVInitLib(_buffer).ThrowIfError();
+                _dll.HVInitLib(_buffer).ThrowIfError();
+            }
+            catch
+            {
+                if (_buffer != IntPtr.Zero)
+                {
+                    Marshal.FreeCoTaskMem(_buffer);
+                }
+                _dll.Dispose();
+                throw;
+            }
 
             ThreadContexts = Enumerable.Range(0, threadCount).Select(x => new HitVoiceV4ThreadContext(_dll, x, 2097152)).ToList();
         }
@@ -677,8 +689,16 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
             _dll = hitVoiceV4Dll;
             _dataFolderPath = dataFolderPath;
 
-            HitVoiceUserDicFile.CreateIfNotExists(_dataFolderPath);
-            _dll.HVDicOpen(_dataFolderPath).ThrowIfError();
+            try
+            {
+                HitVoiceUserDicFile.CreateIfNotExists(_dataFolderPath);
+                _dll.HVDicOpen(_dataFolderPath).ThrowIfError();
+            }
+            catch
+            {
+                SemaphoreSlim.Release();
+                throw;
+            }
         }
 
         public void Dispose()
