@@ -117,6 +117,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                             SlideShowPlayer.Init(source);
 
                             await SlideShowPlayer.PlayTillEnd(initialPauseState, token).ConfigureAwait(false);
+                            initialPauseState = false;
                             conbinedTokenSource.Token.ThrowIfCancellationRequested();
                         }
                     }

@@ -869,6 +869,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime.Test
 
 							await wavePlayer.PlayTillEnd(initialPause, token)
 								.ConfigureAwait(false);
+							initialPause = false;
 
 							conbinedTokenSource.Token.ThrowIfCancellationRequested();
 						}
