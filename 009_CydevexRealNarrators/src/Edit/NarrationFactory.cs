@@ -100,6 +100,10 @@ namespace Cydevex.RealNarrators.Edit
                     VoiceService.Dump(data, path.FullName);
                     ret.Add(path.FullName);
                 }
+                else
+                {
+                    data.WaveStream.Dispose();
+                }
 
                 _logger.Debug($"Update settings with {info}.");
                 _playingSettingsProvider.Update(_setting, info);
