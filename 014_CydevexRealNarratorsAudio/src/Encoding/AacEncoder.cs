@@ -44,8 +44,14 @@ namespace Cydevex.RealNarrators.Audio.Encoding
         {
             using var mediaFoundationEncoder = GetRealEncoder(bitRate.GetValue());
             NAudio.MediaFoundation.MediaFoundationApi.Startup();
-            mediaFoundationEncoder.Encode(path, source);
-            NAudio.MediaFoundation.MediaFoundationApi.Shutdown();
+            try
+            {
+                mediaFoundationEncoder.Encode(path, source);
+            }
+            finally
+            {
+                NAudio.MediaFoundation.MediaFoundationApi.Shutdown();
+            }
         }
 
         private static MediaFoundationEncoder GetRealEncoder(int bps)
