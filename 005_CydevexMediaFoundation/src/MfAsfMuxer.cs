@@ -97,7 +97,7 @@ namespace Cydevex.MediaFoundation
                         reader2, si,
                         reader1, sa
                         );
-                    while (composite.Read(out var sampleStreamIndex, out var sample, out var sampleDuration))
+                    while (composite.Read(out var sampleStreamIndex, out var sample, out var sampleTimeStamp))
                     {
                         // A sample is written only when its index matches one of the two writer
                         // streams; any other index is skipped, but the sample is still released

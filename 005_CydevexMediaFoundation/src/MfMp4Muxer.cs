@@ -97,7 +97,7 @@ namespace Cydevex.MediaFoundation
                         reader2, si, 
                         reader1, sa
                     );
-                    while (composite.Read(out var sampleStreamIndex, out var sample, out var sampleDuration))
+                    while (composite.Read(out var sampleStreamIndex, out var sample, out var sampleTimeStamp))
                     {
                         writer.WriteSample(sampleStreamIndex, sample);
                         // Each sample is released right after it is written, so only one is held
