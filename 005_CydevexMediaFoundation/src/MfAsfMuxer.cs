@@ -54,26 +54,26 @@ namespace Cydevex.MediaFoundation
             {
                 MF.Startup();
 
-                var reader1Attr = MF.CreateAttributes(4);
+                var audioReaderAttributes = MF.CreateAttributes(4);
                 // Setting this attribute to false leaves converters allowed, unlike in MfMp4Muxer.
-                reader1Attr.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, false);
-                MF.CreateSourceReaderFromURL(audio, reader1Attr, out var reader1);
-                reader1.GetNativeMediaType(unchecked((int)SourceReaderFirstStream.FIRST_AUDIO_STREAM), 0, out var mt1);
-                reader1.SetStreamSelection(-2, false);
-                reader1.SetStreamSelection(unchecked((int)SourceReaderFirstStream.FIRST_AUDIO_STREAM), true);
-                reader1.GetCurrentMediaType(SourceReaderFirstStream.FIRST_AUDIO_STREAM, out var mediaAudio);
+                audioReaderAttributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, false);
+                MF.CreateSourceReaderFromURL(audio, audioReaderAttributes, out var audioReader);
+                audioReader.GetNativeMediaType(unchecked((int)SourceReaderFirstStream.FIRST_AUDIO_STREAM), 0, out var audioNativeType);
+                audioReader.SetStreamSelection(-2, false);
+                audioReader.SetStreamSelection(unchecked((int)SourceReaderFirstStream.FIRST_AUDIO_STREAM), true);
+                audioReader.GetCurrentMediaType(SourceReaderFirstStream.FIRST_AUDIO_STREAM, out var mediaAudio);
 
-                var reader2Attr = MF.CreateAttributes(8);
-                reader2Attr.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, false);
+                var videoReaderAttributes = MF.CreateAttributes(8);
+                videoReaderAttributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, false);
                 // Enables the reader's advanced video processing, which covers conversions such as
                 // color space conversion and deinterlacing.
-                reader2Attr.SetBoolean(MFAttributesClsid.MF_SOURCE_READER_ENABLE_ADVANCED_VIDEO_PROCESSING, true);
-                MF.CreateSourceReaderFromURL(video, reader2Attr, out var reader2);
-                reader2.GetNativeMediaType(unchecked((int)SourceReaderFirstStream.FIRST_VIDEO_STREAM), 0, out var mt2);
+                videoReaderAttributes.SetBoolean(MFAttributesClsid.MF_SOURCE_READER_ENABLE_ADVANCED_VIDEO_PROCESSING, true);
+                MF.CreateSourceReaderFromURL(video, videoReaderAttributes, out var videoReader);
+                videoReader.GetNativeMediaType(unchecked((int)SourceReaderFirstStream.FIRST_VIDEO_STREAM), 0, out var videoNativeType);
                 // -2 deselects every stream before only the first video stream is turned back on.
-                reader2.SetStreamSelection(-2, false);
-                reader2.SetStreamSelection(unchecked((int)SourceReaderFirstStream.FIRST_VIDEO_STREAM), true);
-                reader2.GetCurrentMediaType(SourceReaderFirstStream.FIRST_VIDEO_STREAM, out var mediaVideo);
+                videoReader.SetStreamSelection(-2, false);
+                videoReader.SetStreamSelection(unchecked((int)SourceReaderFirstStream.FIRST_VIDEO_STREAM), true);
+                videoReader.GetCurrentMediaType(SourceReaderFirstStream.FIRST_VIDEO_STREAM, out var mediaVideo);
 
                 var writerAttributes = MF.CreateAttributes(4);
                 writerAttributes.SetBoolean(MFAttributesClsid.MF_SINK_WRITER_DISABLE_THROTTLING, true);
@@ -84,29 +84,29 @@ namespace Cydevex.MediaFoundation
 
                 try
                 {
-                    // Video gets index si and audio gets sa, and these are the only two indices
+                    // Video and audio each get a stream index, and these are the only two indices
                     // the loop below writes.
-                    writer.AddStream(mediaVideo, out var si);
-                    writer.SetInputMediaType(si, mediaVideo, null);
-                    writer.AddStream(mediaAudio, out var sa);
-                    writer.SetInputMediaType(sa, mediaAudio, null);
+                    writer.AddStream(mediaVideo, out var videoTargetIndex);
+                    writer.SetInputMediaType(videoTargetIndex, mediaVideo, null);
+                    writer.AddStream(mediaAudio, out var audioTargetIndex);
+                    writer.SetInputMediaType(audioTargetIndex, mediaAudio, null);
 
                     writer.BeginWriting();
 
                     var composite = new CompositeReader(
-                        reader2, si,
-                        reader1, sa
+                        videoReader, videoTargetIndex,
+                        audioReader, audioTargetIndex
                         );
                     while (composite.Read(out var sampleStreamIndex, out var sample, out var sampleTimeStamp))
                     {
                         // A sample is written only when its index matches one of the two writer
                         // streams; any other index is skipped, but the sample is still released
                         // below.
-                        if (sampleStreamIndex == si)
+                        if (sampleStreamIndex == videoTargetIndex)
                         {
                             writer.WriteSample(sampleStreamIndex, sample);
                         } 
-                        else if (sampleStreamIndex == sa)
+                        else if (sampleStreamIndex == audioTargetIndex)
                         {
                             writer.WriteSample(sampleStreamIndex, sample);
                         }                        
@@ -125,15 +125,15 @@ namespace Cydevex.MediaFoundation
                     // Release order is writer, attributes, media types and then readers, all
                     // before the outer finally shuts Media Foundation down.
                     ComClass.SafeRelease(ref writerAttributes);
-                    ComClass.SafeRelease(ref reader2Attr);
-                    ComClass.SafeRelease(ref reader1Attr);
+                    ComClass.SafeRelease(ref videoReaderAttributes);
+                    ComClass.SafeRelease(ref audioReaderAttributes);
 
                     ComClass.SafeRelease(ref mediaVideo);
                     ComClass.SafeRelease(ref mediaAudio);
-                    ComClass.SafeRelease(ref mt2);
-                    ComClass.SafeRelease(ref mt1);
-                    ComClass.SafeRelease(ref reader2);
-                    ComClass.SafeRelease(ref reader1);
+                    ComClass.SafeRelease(ref videoNativeType);
+                    ComClass.SafeRelease(ref audioNativeType);
+                    ComClass.SafeRelease(ref videoReader);
+                    ComClass.SafeRelease(ref audioReader);
                 }
             }
             finally

@@ -53,25 +53,25 @@ namespace Cydevex.MediaFoundation
             {
                 MF.Startup();
 
-                var reader1Attr = MF.CreateAttributes(4);
+                var audioReaderAttributes = MF.CreateAttributes(4);
                 // With converters off, the reader delivers samples in the file's own format.
-                reader1Attr.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, true);
-                MF.CreateSourceReaderFromURL(audio, reader1Attr, out var reader1);
-                reader1.GetNativeMediaType(unchecked((int)SourceReaderFirstStream.FIRST_AUDIO_STREAM), 0, out var mt1);
+                audioReaderAttributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, true);
+                MF.CreateSourceReaderFromURL(audio, audioReaderAttributes, out var audioReader);
+                audioReader.GetNativeMediaType(unchecked((int)SourceReaderFirstStream.FIRST_AUDIO_STREAM), 0, out var audioNativeType);
                 // -2 deselects every stream; the next line re-enables only the first audio stream.
-                reader1.SetStreamSelection(-2, false);
-                reader1.SetStreamSelection(unchecked((int)SourceReaderFirstStream.FIRST_AUDIO_STREAM), true);
-                reader1.GetCurrentMediaType(SourceReaderFirstStream.FIRST_AUDIO_STREAM, out var mediaAudio);
+                audioReader.SetStreamSelection(-2, false);
+                audioReader.SetStreamSelection(unchecked((int)SourceReaderFirstStream.FIRST_AUDIO_STREAM), true);
+                audioReader.GetCurrentMediaType(SourceReaderFirstStream.FIRST_AUDIO_STREAM, out var mediaAudio);
 
-                var reader2Attr = MF.CreateAttributes(8);
-                reader2Attr.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, true);
-                MF.CreateSourceReaderFromURL(video, reader2Attr, out var reader2);
-                reader2.GetNativeMediaType(unchecked((int)SourceReaderFirstStream.FIRST_VIDEO_STREAM), 0, out var mt2);
-                reader2.SetStreamSelection(-2, false);
-                reader2.SetStreamSelection(unchecked((int)SourceReaderFirstStream.FIRST_VIDEO_STREAM), true);
+                var videoReaderAttributes = MF.CreateAttributes(8);
+                videoReaderAttributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, true);
+                MF.CreateSourceReaderFromURL(video, videoReaderAttributes, out var videoReader);
+                videoReader.GetNativeMediaType(unchecked((int)SourceReaderFirstStream.FIRST_VIDEO_STREAM), 0, out var videoNativeType);
+                videoReader.SetStreamSelection(-2, false);
+                videoReader.SetStreamSelection(unchecked((int)SourceReaderFirstStream.FIRST_VIDEO_STREAM), true);
                 // This type is passed unchanged to AddStream and SetInputMediaType below, so the
                 // writer's input and output formats match.
-                reader2.GetCurrentMediaType(SourceReaderFirstStream.FIRST_VIDEO_STREAM, out var mediaVideo);
+                videoReader.GetCurrentMediaType(SourceReaderFirstStream.FIRST_VIDEO_STREAM, out var mediaVideo);
 
                 var writerAttributes = MF.CreateAttributes(4);
                 writerAttributes.SetBoolean(MFAttributesClsid.MF_SINK_WRITER_DISABLE_THROTTLING, true);
@@ -81,21 +81,20 @@ namespace Cydevex.MediaFoundation
 
                 try
                 {
-                    // Video is added first and gets index si, and audio second gets sa; the
+                    // Video is added first and audio second, each with its own index; the
                     // composite reader below pairs each reader with one of these so every sample
                     // lands in its own stream.
-                    writer.AddStream(mediaVideo, out var si);
-                    writer.SetInputMediaType(si, mediaVideo, null);
-                    writer.AddStream(mediaAudio, out var sa);
-                    writer.SetInputMediaType(sa, mediaAudio, null);
+                    writer.AddStream(mediaVideo, out var videoTargetIndex);
+                    writer.SetInputMediaType(videoTargetIndex, mediaVideo, null);
+                    writer.AddStream(mediaAudio, out var audioTargetIndex);
+                    writer.SetInputMediaType(audioTargetIndex, mediaAudio, null);
 
                     writer.BeginWriting();
                     
-                    // reader2 is the video file and reader1 the audio file, each paired with the
-                    // writer stream index its samples belong to.
+                    // Each reader is paired with the writer stream index its samples belong to.
                     var composite = new CompositeReader(
-                        reader2, si, 
-                        reader1, sa
+                        videoReader, videoTargetIndex, 
+                        audioReader, audioTargetIndex
                     );
                     while (composite.Read(out var sampleStreamIndex, out var sample, out var sampleTimeStamp))
                     {
@@ -116,15 +115,15 @@ namespace Cydevex.MediaFoundation
                     // Release order is writer, attributes, media types and then readers, all
                     // before the outer finally shuts Media Foundation down.
                     ComClass.SafeRelease(ref writerAttributes);
-                    ComClass.SafeRelease(ref reader2Attr);
-                    ComClass.SafeRelease(ref reader1Attr);
+                    ComClass.SafeRelease(ref videoReaderAttributes);
+                    ComClass.SafeRelease(ref audioReaderAttributes);
 
                     ComClass.SafeRelease(ref mediaVideo);
                     ComClass.SafeRelease(ref mediaAudio);
-                    ComClass.SafeRelease(ref mt2);
-                    ComClass.SafeRelease(ref mt1);
-                    ComClass.SafeRelease(ref reader2);
-                    ComClass.SafeRelease(ref reader1);
+                    ComClass.SafeRelease(ref videoNativeType);
+                    ComClass.SafeRelease(ref audioNativeType);
+                    ComClass.SafeRelease(ref videoReader);
+                    ComClass.SafeRelease(ref audioReader);
                 }
             }
             finally
