@@ -50,7 +50,7 @@ namespace Cydevex.MediaFoundation
             IMFAttributes attributes = null, videoAttributes = null, sinkAttributes = null;
             IMFSourceReader audioReader = null, videoReader = null;
             IMFMediaType audioMediaType = null, videoMediaType = null, videoDecodedMediaType = null, finalVideoMediaType = null;
-            IMFSinkWriter _sinkWriter = null;
+            IMFSinkWriter sinkWriter = null;
             
             try
             {
@@ -97,19 +97,19 @@ namespace Cydevex.MediaFoundation
                 sinkAttributes.SetGUID(MFAttributesClsid.MF_TRANSCODE_CONTAINERTYPE, MFTranscodeContainerType.ASF);
                 sinkAttributes.SetBoolean(MFAttributesClsid.MF_READWRITE_ENABLE_HARDWARE_TRANSFORMS, true);
                 sinkAttributes.SetBoolean(MFAttributesClsid.MF_READWRITE_DISABLE_CONVERTERS, false);
-                MF.CreateSinkWriterFromURL(output, sinkAttributes, out _sinkWriter);
+                MF.CreateSinkWriterFromURL(output, sinkAttributes, out sinkWriter);
 
                 try
                 {
                     // Configure the target streams
-                    _sinkWriter.AddStream(videoMediaType, out var videoTargetIndex);
-                    _sinkWriter.SetInputMediaType(videoTargetIndex, finalVideoMediaType, null);
+                    sinkWriter.AddStream(videoMediaType, out var videoTargetIndex);
+                    sinkWriter.SetInputMediaType(videoTargetIndex, finalVideoMediaType, null);
 
-                    _sinkWriter.AddStream(audioMediaType, out var audioTargetIndex);
-                    _sinkWriter.SetInputMediaType(audioTargetIndex, audioMediaType, null);
+                    sinkWriter.AddStream(audioMediaType, out var audioTargetIndex);
+                    sinkWriter.SetInputMediaType(audioTargetIndex, audioMediaType, null);
 
                     // start transcoding
-                    _sinkWriter.BeginWriting();
+                    sinkWriter.BeginWriting();
 
                     // Constructing the CompositeReader already reads the first sample from each
                     // reader.
@@ -125,22 +125,22 @@ namespace Cydevex.MediaFoundation
                         // The stream index is the sink index that CompositeReader chose. The
                         // caller owns the sample once Read hands it out, which is why it is
                         // released after the tick is sent.
-                        _sinkWriter.WriteSample(streamIndex, sample);
+                        sinkWriter.WriteSample(streamIndex, sample);
 
-                        _sinkWriter.SendStreamTick(streamIndex, timeStamp);
+                        sinkWriter.SendStreamTick(streamIndex, timeStamp);
                         ComClass.SafeRelease(ref sample);
                     }
 
                     // Flush pushes pending samples on both streams to the sink. Finalize_ then
                     // completes the ASF file, and without it the output is left incomplete.
-                    _sinkWriter.Flush((int)SinkWriterStream.AllStreams);
-                    _sinkWriter.Finalize_();
+                    sinkWriter.Flush((int)SinkWriterStream.AllStreams);
+                    sinkWriter.Finalize_();
                 }
                 finally
                 {
                     // These releases run even when writing throws, starting with the writer and
                     // then the media types and readers it was built from.
-                    ComClass.SafeRelease(ref _sinkWriter);
+                    ComClass.SafeRelease(ref sinkWriter);
                     ComClass.SafeRelease(ref sinkAttributes);
                     ComClass.SafeRelease(ref videoMediaType);
                     ComClass.SafeRelease(ref audioMediaType);
@@ -150,7 +150,7 @@ namespace Cydevex.MediaFoundation
             }
             finally
             {
-                ComClass.SafeRelease(ref _sinkWriter);
+                ComClass.SafeRelease(ref sinkWriter);
                 ComClass.SafeRelease(ref sinkAttributes);
                 ComClass.SafeRelease(ref finalVideoMediaType);
                 ComClass.SafeRelease(ref videoDecodedMediaType);
