@@ -61,9 +61,9 @@ namespace Cydevex.MediaFoundation
 
                 MediaFoundationInterop.MFCreateSinkWriterFromURL(output, null, sinkAttributes.ComObject, out writer);
 
-                var sourceIndex = MFSinkWriter.AddStream(writer, mediaType);
+                var sinkStreamIndex = MFSinkWriter.AddStream(writer, mediaType);
 
-                writer.SetInputMediaType(sourceIndex, mediaType, null);
+                writer.SetInputMediaType(sinkStreamIndex, mediaType, null);
 
                 writer.BeginWriting();
 
@@ -73,7 +73,7 @@ namespace Cydevex.MediaFoundation
                     // is held at a time.
                     using (result)
                     {
-                        writer.WriteSample(sourceIndex, result.Sample);
+                        writer.WriteSample(sinkStreamIndex, result.Sample);
                     }
                 }
 
