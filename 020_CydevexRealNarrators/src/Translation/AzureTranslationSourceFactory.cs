@@ -114,16 +114,16 @@ namespace Cydevex.RealNarrators.Translation
         private IElement ToDiv(IDocument doc, string text, IReadOnlyList<Dictionary.Replacement> dictionary,
             TranslationDictionarySplitter splitter)
         {
-            var doc1 = doc.CreateElement(TagNames.Div);
+            var div = doc.CreateElement(TagNames.Div);
             foreach (var (str, isTag) in _splitter.Split(text))
             {
                 if (isTag)
                 {
-                    doc1.AppendChild(ToEmbed(doc, str));
+                    div.AppendChild(ToEmbed(doc, str));
                 }
                 else if (dictionary.IsEmpty())
                 {
-                    doc1.AppendChild(ToNormalSpan(doc, str));
+                    div.AppendChild(ToNormalSpan(doc, str));
                 }
                 else
                 {
@@ -134,27 +134,27 @@ namespace Cydevex.RealNarrators.Translation
                             var match = dictionary.First(x => x.From == from).To;
                             if (_enableAzureDynamicDictionaryBugFix)
                             {
-                                doc1.AppendChild(doc.CreateTextNode("\u200B"));
+                                div.AppendChild(doc.CreateTextNode("\u200B"));
                             }
 
-                            doc1.AppendChild(ToTranslate(doc, from, match));
+                            div.AppendChild(ToTranslate(doc, from, match));
                         }
                         else
                         {
-                            doc1.AppendChild(ToNormalSpan(doc, from));
+                            div.AppendChild(ToNormalSpan(doc, from));
                         }
                     }
                 }
             }
 
-            return doc1;
+            return div;
         }
 
         private IElement ToEmbed(IDocument doc, string str)
         {
-            var doc1 = doc.CreateElement(TagNames.Embed);
-            doc1.SetAttribute("tag", str.NormalizeNewLine());
-            return doc1;
+            var embed = doc.CreateElement(TagNames.Embed);
+            embed.SetAttribute("tag", str.NormalizeNewLine());
+            return embed;
         }
 
         private INode ToNormalSpan(IDocument doc, string str)
@@ -164,10 +164,10 @@ namespace Cydevex.RealNarrators.Translation
 
         private IElement ToTranslate(IDocument doc, string from, string to)
         {
-            var doc1 = doc.CreateElement("mstrans:dictionary");
-            doc1.SetAttribute("translation", to);
-            doc1.TextContent = from;
-            return doc1;
+            var element = doc.CreateElement("mstrans:dictionary");
+            element.SetAttribute("translation", to);
+            element.TextContent = from;
+            return element;
         }
 
         private static string CreateElement(string str)
