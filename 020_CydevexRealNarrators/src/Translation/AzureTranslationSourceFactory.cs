@@ -184,9 +184,9 @@ namespace Cydevex.RealNarrators.Translation
 
         private static string CreateDictionary(string word, string reading)
         {
-            var str1 = System.Web.HttpUtility.HtmlAttributeEncode(reading.NormalizeNewLine());
-            var str2 = EncodeText(word.NormalizeNewLine());
-            return "<mstrans:dictionary translation=\"" + str1 + "\">" + str2 + "</mstrans:dictionary>";
+            var encodedReading = System.Web.HttpUtility.HtmlAttributeEncode(reading.NormalizeNewLine());
+            var encodedWord = EncodeText(word.NormalizeNewLine());
+            return "<mstrans:dictionary translation=\"" + encodedReading + "\">" + encodedWord + "</mstrans:dictionary>";
         }
 
         private static string EncodeText(string text)
