@@ -27,13 +27,13 @@ namespace Cydevex.RealNarrators.Translation
 
                 if (m.Index > 0)
                 {
-                    var val = buffer.Substring(0, m.Index);
-                    yield return (val, false);
+                    var before = buffer.Substring(0, m.Index);
+                    yield return (before, false);
                     buffer = buffer.Substring(m.Index);
                 }
 
-                var val1 = buffer.Substring(0, m.Length);
-                yield return (val1, true);
+                var matched = buffer.Substring(0, m.Length);
+                yield return (matched, true);
                 buffer = buffer.Substring(m.Length);
             }
 
