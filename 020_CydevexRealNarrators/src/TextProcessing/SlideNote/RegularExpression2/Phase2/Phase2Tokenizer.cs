@@ -61,10 +61,10 @@ namespace Cydevex.RealNarrators.TextProcessing.SlideNote.RegularExpression2.Phas
                 if (Phase2TagRegex.IsVk(match))
                 {
                     var vkTag = stringSegment.SubStringSegment(index, match.Length);
-                    var str2 = str.Substring(match.Length);
-                    var subMatch = _regex.Match(str2);
+                    var nextParameter = str.Substring(match.Length);
+                    var subMatch = _regex.Match(nextParameter);
 
-                    var vkText = vkTag.MoveStart(match.Length).MoveEnd(subMatch.Success ? subMatch.Index : str2.Length);
+                    var vkText = vkTag.MoveStart(match.Length).MoveEnd(subMatch.Success ? subMatch.Index : nextParameter.Length);
 
                     _logger.Trace($"VK: {vkText}");
 
@@ -78,10 +78,10 @@ namespace Cydevex.RealNarrators.TextProcessing.SlideNote.RegularExpression2.Phas
                 else if (Phase2TagRegex.IsSvChange(match))
                 {
                     var svTag = stringSegment.SubStringSegment(index, match.Length);
-                    var str2 = str.Substring(match.Length);
-                    var subMatch = _regex.Match(str2);
+                    var nextParameter = str.Substring(match.Length);
+                    var subMatch = _regex.Match(nextParameter);
 
-                    var svText = svTag.MoveStart(match.Length).MoveEnd(subMatch.Success ? subMatch.Index : str2.Length);
+                    var svText = svTag.MoveStart(match.Length).MoveEnd(subMatch.Success ? subMatch.Index : nextParameter.Length);
 
                     _logger.Trace($"SvChange: {svText}");
 
