@@ -94,17 +94,17 @@ namespace Cydevex.RealNarrators.TextProcessing
             }
             else
             {
-                foreach (var s in Split1(text)
-                    .SelectMany(x => Split2(x))
-                    .SelectMany(x => Split3(x))
-                    .SelectMany(x => Split4(x)))
+                foreach (var s in SplitAtNewLines(text)
+                    .SelectMany(x => SplitAtSpaces(x))
+                    .SelectMany(x => SplitAtMarks(x))
+                    .SelectMany(x => SplitByLength(x)))
                 {
                     yield return s;
                 }
             }
         }
 
-        private IEnumerable<string> Split1(string text)
+        private IEnumerable<string> SplitAtNewLines(string text)
         {
             if (text.Length <= 200)
             {
@@ -119,7 +119,7 @@ namespace Cydevex.RealNarrators.TextProcessing
             }
         }
 
-        private IEnumerable<string> Split2(string text)
+        private IEnumerable<string> SplitAtSpaces(string text)
         {
             if (text.Length <= 200)
             {
@@ -134,7 +134,7 @@ namespace Cydevex.RealNarrators.TextProcessing
             }
         }
 
-        private IEnumerable<string> Split3(string text)
+        private IEnumerable<string> SplitAtMarks(string text)
         {
             if (text.Length <= 200)
             {
@@ -149,7 +149,7 @@ namespace Cydevex.RealNarrators.TextProcessing
             }
         }
 
-        private IEnumerable<string> Split4(string str)
+        private IEnumerable<string> SplitByLength(string str)
         {
             if (str.Length <= 200)
             {
