@@ -26,7 +26,7 @@ namespace Cydevex.RealNarrators.TextProcessing.SlideNote.RegularExpression2
         private readonly IPhase1Tokenizer _phase1TokenizerEx;
         private readonly IPhase2Tokenizer _phase2Tokenizer;
         private readonly IPhase2Tokenizer _phase2NewLineTokenizer;
-        private readonly ReadingInfoFactory _fc;
+        private readonly ReadingInfoFactory _readingInfoFactory;
 
         private readonly ILogger _logger = LogManager.GetCurrentClassLogger();
 
@@ -39,9 +39,9 @@ namespace Cydevex.RealNarrators.TextProcessing.SlideNote.RegularExpression2
             _phase1Tokenizer = new Phase1Tokenizer(tagList);
             _phase1TokenizerEx = new Phase1TokenizerEx(tagList);
             var phase2TagRegex = new Phase2TagRegex(tagList);
-            _fc = new ReadingInfoFactory(tagList, _splitSettings, maAppProvider);
-            _phase2Tokenizer = new Phase2Tokenizer(phase2TagRegex, _fc);
-            _phase2NewLineTokenizer = new Phase2NewLineTokenizer(phase2TagRegex, _fc);
+            _readingInfoFactory = new ReadingInfoFactory(tagList, _splitSettings, maAppProvider);
+            _phase2Tokenizer = new Phase2Tokenizer(phase2TagRegex, _readingInfoFactory);
+            _phase2NewLineTokenizer = new Phase2NewLineTokenizer(phase2TagRegex, _readingInfoFactory);
         }
 
         public async Task<SplitResult> Split(StringSegment text, CancellationToken cancellation)
@@ -110,7 +110,7 @@ namespace Cydevex.RealNarrators.TextProcessing.SlideNote.RegularExpression2
                 .ToAsyncEnumerable()
                 .SelectMany(x => phase1Parser.Tokenize(new StringSegment(x)).ToAsyncEnumerable())
                 .SelectMany(x => Expand(x, phase1Parser, phase2Parser, token))
-                .SelectAwait(x => _fc.RewriteForTranslation(x, orig, voice));
+                .SelectAwait(x => _readingInfoFactory.RewriteForTranslation(x, orig, voice));
         }
 
         private IAsyncEnumerable<IReadingInfo> ExpandSCaption(SCaptionToken item,
@@ -121,7 +121,7 @@ namespace Cydevex.RealNarrators.TextProcessing.SlideNote.RegularExpression2
 
             return phase1Parser.Tokenize(readValue).ToAsyncEnumerable()
                 .SelectMany(x => Expand(x, phase1Parser, phase2Parser, token))
-                .SelectAwait(x => _fc.RewriteForSCaption(x, captionValue, token));
+                .SelectAwait(x => _readingInfoFactory.RewriteForSCaption(x, captionValue, token));
         }
 
         private IAsyncEnumerable<IReadingInfo> ExpandNonTranslate(TranslateToken item,
@@ -141,7 +141,7 @@ namespace Cydevex.RealNarrators.TextProcessing.SlideNote.RegularExpression2
 
             return phase1Parser.Tokenize(readValue).ToAsyncEnumerable()
                 .SelectMany(x => ExpandWithoutTranslate(x, phase1Parser, phase2Parser, token))
-                .SelectAwait(x => _fc.RewriteForSCaptionWoTranslation(x, captionValue, token));
+                .SelectAwait(x => _readingInfoFactory.RewriteForSCaptionWoTranslation(x, captionValue, token));
         }
     }
 }
