@@ -53,14 +53,14 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
             KnownLanguage language,
             bool initialPauseState)
         {
-            var ss = _playingSettingsProvider.Current(language);
+            var settings = _playingSettingsProvider.Current(language);
 
             OnCaption = _captionSettings.ShowCaption;
             if (previouReadingInfos != null)
             {
                 foreach (var info in previouReadingInfos)
                 {
-                    ss = _playingSettingsProvider.Update(ss, info);
+                    settings = _playingSettingsProvider.Update(settings, info);
 
                     if (info is CaptionModeReadingInfo c)
                     {
@@ -69,7 +69,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                 }
             }
 
-            Task = PlayAnimation(narration, ss, initialPauseState, TokenSource.Token);
+            Task = PlayAnimation(narration, settings, initialPauseState, TokenSource.Token);
             return Task;
         }
 
@@ -107,11 +107,11 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                     using (var conbinedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(token, _parentToken))
                     {
                         _logger.Trace("Playing " + info.Read);
-                        var sd = await _voiceService.Synth(info, settings).ConfigureAwait(false);
-                        using (var _ = sd.WaveStream)
+                        var synthesized = await _voiceService.Synth(info, settings).ConfigureAwait(false);
+                        using (var _ = synthesized.WaveStream)
                         using (var player = PlayerFactory.Create(_playerSetting))
                         {
-                            var source = WavePlayerSource.VoicePlayerSource(sd.WaveStream, _playerSetting.Latency(), conbinedTokenSource.Token);
+                            var source = WavePlayerSource.VoicePlayerSource(synthesized.WaveStream, _playerSetting.Latency(), conbinedTokenSource.Token);
 
                             SlideShowPlayer = player;
                             SlideShowPlayer.Init(source);
