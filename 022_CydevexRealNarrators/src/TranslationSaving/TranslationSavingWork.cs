@@ -5,16 +5,16 @@ namespace Cydevex.RealNarrators.TranslationSaving
 {
     internal class TranslationSavingWork : IExclusiveWork
     {
-        public TranslationSavingWork(string description, CancellationTokenSource s)
+        public TranslationSavingWork(string description, CancellationTokenSource cancellationTokenSource)
         {
             Description = description;
-            this.s = s;
+            _cancellationTokenSource = cancellationTokenSource;
         }
 
         public string Description { get; }
 
-        public void Cancel() => s.Cancel();
+        public void Cancel() => _cancellationTokenSource.Cancel();
 
-        private readonly CancellationTokenSource s;
+        private readonly CancellationTokenSource _cancellationTokenSource;
     }
 }
