@@ -434,8 +434,8 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
         {
             // Looks up the export by its exact name in the module; a zero address means the module
             // has no export with that name.
-            var pHVWorkBufSize = NativeMethods.GetProcAddress(hModule, functionName);
-            if (pHVWorkBufSize == IntPtr.Zero)
+            var ptr = NativeMethods.GetProcAddress(hModule, functionName);
+            if (ptr == IntPtr.Zero)
             {
                 // A missing export is not fatal. It is logged at Error with its name and null is
                 // returned, which leaves the caller's property null.
@@ -447,8 +447,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
             // convention used for every call come entirely from T's declaration, and a T that does
             // not match the export is not detected here; it only shows up when the delegate is
             // invoked.
-            var hv = Marshal.GetDelegateForFunctionPointer<T>(pHVWorkBufSize);
-            return hv;
+            return Marshal.GetDelegateForFunctionPointer<T>(ptr);
         }
 
         // 'Dispose(bool disposing)' にアンマネージ リソースを解放するコードが含まれる場合にのみ、ファイナライザーをオーバーライドします。
