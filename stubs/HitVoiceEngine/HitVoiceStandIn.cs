@@ -143,7 +143,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.StandIn
         {
         }
 
-        public string MakeSym(string sym) => sym;
+        public string MakeSym(string text) => text;
 
         public bool CheckSym(string sym) => !string.IsNullOrEmpty(sym);
 

@@ -78,7 +78,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.Types
 
     public interface IHitVoiceSymbolOperation
     {
-        string MakeSym(string sym);
+        string MakeSym(string text);
 
         bool CheckSym(string sym);
     }

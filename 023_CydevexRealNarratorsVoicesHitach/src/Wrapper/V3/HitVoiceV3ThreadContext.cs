@@ -837,17 +837,17 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
         }
 
         /// <inheritdoc />
-        public string MakeSym(string sym)
+        public string MakeSym(string text)
         {
-            StringBuilder sign = new StringBuilder(1024);
+            StringBuilder sym = new StringBuilder(1024);
             _dll
                .HVMakeSym(_threadNumber,
+                          text,
                           sym,
-                          sign,
-                          sign.Capacity)
+                          sym.Capacity)
                .ThrowIfError(nameof(MakeSym));
 
-            return sign.ToString();
+            return sym.ToString();
         }
 
         /// <inheritdoc />
