@@ -246,7 +246,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
         {
             get
             {
-                HitachiDelimiters result = 0;
+                HitachiDelimiters result = HitachiDelimiters.None;
                 for (int i = 0; i < 8; i++)
                 {
                     _dll.HVGetDelimiter(i, out var v).ThrowIfError(nameof(Delimiter));

@@ -708,7 +708,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
         {
             get
             {
-                HitachiDelimiters result = (HitachiDelimiters)0;
+                HitachiDelimiters result = HitachiDelimiters.None;
 
                 for (int i = 0; i < 8; i++)
                 {

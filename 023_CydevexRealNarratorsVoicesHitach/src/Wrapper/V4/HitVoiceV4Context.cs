@@ -436,7 +436,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
         {
             get
             {
-                var hDelimiters = (HitachiDelimiters)0;
+                var hDelimiters = HitachiDelimiters.None;
                 for (int i = 0; i < 8; i++)
                 {
                     var hr = _dll.HVGetDelimiter(i, out int val);

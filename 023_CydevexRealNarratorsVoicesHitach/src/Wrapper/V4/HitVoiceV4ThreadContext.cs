@@ -703,7 +703,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
         {
             get
             {
-                HitachiDelimiters result = (HitachiDelimiters)0;
+                HitachiDelimiters result = HitachiDelimiters.None;
 
                 for (int i = 0; i < 8; i++)
                 {
