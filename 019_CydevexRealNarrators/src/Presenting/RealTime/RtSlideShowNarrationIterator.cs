@@ -25,9 +25,8 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
         public SlideEmbedInfo GetSlide(SlideShowPosition position)
         {
-            // SlideId is cast to long to compare with position.SlideId; the first match wins, and
-            // null is returned when none matches.
-            return _slideEmbedInfos.FirstOrDefault(x => (long)x.Slide.SlideId == position.SlideId);
+            // The first match wins, and null is returned when none matches.
+            return _slideEmbedInfos.FirstOrDefault(x => x.Slide.SlideId == position.SlideId);
         }
 
         public SlideStartPlaySource GetSlideStart(SlideShowPosition position)
@@ -38,7 +37,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                 return null;
             }
 
-            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => (long)x.Slide.SlideId == position.SlideId);
+            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => x.Slide.SlideId == position.SlideId);
 
             if (currentSlideEmbedInfo?.SlideStart == null)
             {
@@ -47,14 +46,14 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
             // TakeWhile keeps the slides before the current one in list order; for example, ids
             // [5, 9, 3] with current slide 3 give [5, 9].
-            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => (long)x.Slide.SlideId != position.SlideId).ToList();
+            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => x.Slide.SlideId != position.SlideId).ToList();
 
             return new SlideStartPlaySource(currentSlideEmbedInfo.SlideStart, previouscSlideInfos);
         }
 
         public WithAnimationPlaySource GetWithAnimation(SlideShowPosition position)
         {
-            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => (long)x.Slide.SlideId == position.SlideId);
+            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => x.Slide.SlideId == position.SlideId);
 
             if (currentSlideEmbedInfo == null)
             {
@@ -80,14 +79,14 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                 return null;
             }
 
-            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => (long)x.Slide.SlideId != position.SlideId).ToList();
+            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => x.Slide.SlideId != position.SlideId).ToList();
 
             return new WithAnimationPlaySource(blockEmbedInfo, currentSlideEmbedInfo, previouscSlideInfos);
         }
 
         public AfterAnimationPlaySource GetAfterAnimation(SlideShowPosition position)
         {
-            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => (long)x.Slide.SlideId == position.SlideId);
+            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => x.Slide.SlideId == position.SlideId);
 
             if (currentSlideEmbedInfo == null)
             {
@@ -111,7 +110,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                 return null;
             }
 
-            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => (long)x.Slide.SlideId != position.SlideId).ToList();
+            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => x.Slide.SlideId != position.SlideId).ToList();
 
             return new AfterAnimationPlaySource(blockEmbedInfo, currentSlideEmbedInfo, previouscSlideInfos);
         }
@@ -124,14 +123,14 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                 return null;
             }
 
-            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => (long)x.Slide.SlideId == position.SlideId);
+            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => x.Slide.SlideId == position.SlideId);
 
             if (currentSlideEmbedInfo?.SlideEnd == null)
             {
                 return null;
             }
 
-            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => (long)x.Slide.SlideId != position.SlideId).ToList();
+            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => x.Slide.SlideId != position.SlideId).ToList();
 
             // Unlike the start source, the end source receives the whole SlideEmbedInfo rather
             // than one part of it.
@@ -140,7 +139,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
         public IReadOnlyList<BookmarkEmbedInfo> GetBookMarks(SlideShowPosition position)
         {
-            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => (long)x.Slide.SlideId == position.SlideId);
+            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => x.Slide.SlideId == position.SlideId);
 
             if (currentSlideEmbedInfo == null)
             {
@@ -154,7 +153,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
         public BookmarkPlaySource GetBookMark(SlideShowPosition position, int shapeId, System.TimeSpan timing)
         {
-            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => (long)x.Slide.SlideId == position.SlideId);
+            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => x.Slide.SlideId == position.SlideId);
 
             if (currentSlideEmbedInfo == null)
             {
@@ -168,7 +167,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
                 .Where(x => x.ShapeId == shapeId)
                 .FirstOrDefault(x => x.Position.DiffLower(timing, System.TimeSpan.FromMilliseconds(50)));
 
-            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => (long)x.Slide.SlideId != position.SlideId).ToList();
+            var previouscSlideInfos = _slideEmbedInfos.TakeWhile(x => x.Slide.SlideId != position.SlideId).ToList();
             // Bookmarks before the match in list order count as previous; when nothing matched,
             // matched is null and every bookmark counts as previous.
             var previousBookmarks = bookmarkEmbedInfos.TakeWhile(x => x != matched).ToList();
@@ -178,7 +177,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime
 
         public void Seek(SlideShowPosition position)
         {
-            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => (long)x.Slide.SlideId == position.SlideId);
+            var currentSlideEmbedInfo = _slideEmbedInfos.FirstOrDefault(x => x.Slide.SlideId == position.SlideId);
 
             if (currentSlideEmbedInfo == null)
             {
