@@ -83,8 +83,7 @@ namespace Cydevex.RealNarrators.Translation.IO
                 }
 
                 var langName = csv.Context.HeaderRecord[i];
-                var item = new ImportingItem(name, text, langName);
-                yield return item;
+                yield return new ImportingItem(name, text, langName);
             }
         }
         

@@ -246,8 +246,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V3
             var count = CountWords();
             for (int i = 0; i < count; i++)
             {
-                var hitachiEntry = ListWordEx(i);
-                yield return hitachiEntry;
+                yield return ListWordEx(i);
             }
         }
     }

@@ -982,8 +982,7 @@ namespace Cydevex.RealNarrators.Voices.Hitachi.Wrapper.V4
             int count = this.CountWords();
             for (int i = 0; i < count; i++)
             {
-                var entry = this.ListWordEx(i);
-                yield return entry;
+                yield return this.ListWordEx(i);
             }
         }
     }

@@ -105,8 +105,7 @@ namespace Cydevex.RealNarrators.Presenting.RealTime.Test
 			_slideShow.Start(presentation, isLoop);
 			_slideShow.ActivateWindow();
 
-			var result = await Result;
-			return result;
+			return await Result;
 		}
 
 		public void Dispose()
