@@ -1,81 +1,118 @@
-using Cydevex.RealNarrators.Extensions;
 using Cydevex.RealNarrators.Voices;
-using System;
-using System.Collections.Generic;
 
 namespace Cydevex.RealNarrators.TextProcessing
 {
-    #region TextSplitterTempData
-    /// <summary>
-    /// テキスト解析途中の一時的なデータを入れています。
-    /// </summary>
-    internal class SAnimeData
+    internal class TextSplitterTempData
     {
-        public SAnimeData(int index, int value, bool isSlideStart)
-        {
-            Index = index;
-            Value = value;
-            IsSlideStart = isSlideStart;
+        public TextSplitterTempData(StringSegment segment) {
+            Original = segment;
+            Read = segment.SubString();
+            Caption = segment.SubString();
         }
-        public int Index { get; }
-        /// <summary>
-        /// アニメーション終了番号
-        /// </summary>
-        public int Value { get; }
-        /// <summary>
-        /// 次のアニメーションがスライド最初のアニメの場合にtrueになる。
-        /// </summary>
-        public bool IsSlideStart { get; }
+
+        public TextSplitterTempData(StringSegment segment, BgmData bgmData)
+        {
+            Original = segment;
+            BgmData = bgmData;
+            Read = segment.SubString();
+            Caption = segment.SubString();
+        }
+
+        public TextSplitterTempData(StringSegment segment, ChapterData chapterData)
+        {
+            Original = segment;
+            ChapterData = chapterData;
+            Read = segment.SubString();
+            Caption = segment.SubString();
+        }
+
+        public TextSplitterTempData(StringSegment segment, string read, string show, IVoice voice) 
+        {
+            Original = segment;
+            Read = read;
+            Caption = show;
+            Voice = voice;
+            IsTranslated = true;
+        }
+
+
+        public TextSplitterTempData(StringSegment segment, string read, string show, bool forceCaption, TextSplitterTempData parent)
+            :this(parent) 
+        {
+            Original = segment;
+            Read = read;
+            Caption = show;
+            ForceCaption = forceCaption;
+        }
+
+        public TextSplitterTempData(StringSegment segment, string read, TextSplitterTempData parent)
+            :this(parent) 
+        {
+            Original = segment;
+            Read = read;
+        }
+
+        public TextSplitterTempData(StringSegment segment, string read, string show, SAnimeData sAnimeData, TextSplitterTempData parent)
+            : this(parent)
+        {
+            Original = segment;
+            Read = read;
+            Caption = show;
+            SAnimeData = sAnimeData;
+        }
+
+        public TextSplitterTempData(StringSegment segment, string read, string show, SBookMarkData bookMarkData, TextSplitterTempData parent)
+            : this(parent)
+        {
+            Original = segment;
+            Read = read;
+            Caption = show;
+            SBookMarkData = bookMarkData;
+        }
+
+        public TextSplitterTempData(TextSplitterTempData parent) 
+        {
+            Original = parent.Original;
+            Read = parent.Read;
+            Caption = parent.Caption;
+            ForceCaption = parent.ForceCaption;
+            Voice = parent.Voice;
+            IsTranslated = parent.IsTranslated;
+            BgmData = parent.BgmData;
+            ChapterData = parent.ChapterData;
+            SAnimeData = parent.SAnimeData;
+            SBookMarkData = parent.SBookMarkData;
+        }
+
+        public StringSegment Original { get; }
+
+        public string Read { get; }
+
+        public string Caption { get; }
+
+        public bool ForceCaption { get; }
+
+        public IVoice Voice { get; }
+
+        public bool IsTranslated { get; }
+
+        public BgmData BgmData { get; }
+
+        public ChapterData ChapterData { get; }
+
+        public bool IsBgm => BgmData != null;
+
+        public bool IsChapter => ChapterData != null;
+
+        public bool IsFinal => BgmData != null || ChapterData != null;
+
+        public SAnimeData SAnimeData { get; }
+
+        public SBookMarkData SBookMarkData { get; }
+
+        
+
+
+
     }
-
-
-    internal class SBookMarkData
-    {
-        public SBookMarkData(int shape, TimeSpan pos)
-        {
-            Shape = shape;
-            Pos = pos;
-        }
-
-        public int Shape { get; }
-
-        public TimeSpan Pos { get; }
-
-        public static IEqualityComparer<SBookMarkData> ShapePosComparer { get; } = new ShapePosEqualityComparer();
-
-
-        private sealed class ShapePosEqualityComparer : IEqualityComparer<SBookMarkData>
-        {
-            public bool Equals(SBookMarkData x, SBookMarkData y)
-            {
-                if (ReferenceEquals(x, y)) return true;
-                if (ReferenceEquals(x, null)) return false;
-                if (ReferenceEquals(y, null)) return false;
-                if (x.GetType() != y.GetType()) return false;
-                if (x.Shape == y.Shape)
-                    return x.Pos.Equals(y.Pos);
-                return false;
-            }
-
-            public int GetHashCode(SBookMarkData obj)
-            {
-                return obj.Shape * 397 ^ obj.Pos.GetHashCode();
-            }
-        }
-    }
-
-    internal class BgmData
-    {
-        public BgmData(int bgmLength, int bgmVolume, string bgmFile)
-        {
-            BgmLength = bgmLength;
-            BgmVolume = bgmVolume;
-            BgmFile = bgmFile;
-        }
-        public int BgmLength { get; }
-        public int BgmVolume { get; }
-        public string BgmFile { get; }
-    }
-
-    #endregion
 }
