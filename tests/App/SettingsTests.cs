@@ -1,5 +1,5 @@
 /*
- * J10: the program's settings classes keep what the settings tabs change: a value saved is read
+ * The program's settings classes keep what the settings tabs change: a value saved is read
  * back by a new instance, an unsaved change is dropped by Reload. EncoderSettings is compiled in
  * from 016's source (016 is a WPF program that this test project cannot reference).
  */

@@ -1,5 +1,5 @@
 /*
- * J01, the start-up's PowerPoint check (BootStrap.CheckPowerPoint): a running POWERPNT process is
+ * The start-up's PowerPoint check (BootStrap.CheckPowerPoint): a running POWERPNT process is
  * found, a polite close of a process without a window fails, and the kill option ends it.
  * PowerPointProcessFinder is compiled in from 016's source; a copy of sleep named POWERPNT
  * stands for PowerPoint.

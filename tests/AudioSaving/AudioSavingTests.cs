@@ -1,5 +1,5 @@
 /*
- * Audio of a presentation saved as the menu's Save audio does (J11): each slide's note split and
+ * Audio of a presentation saved as the menu's Save audio does: each slide's note split and
  * synthesised through VoiceService on the Hitachi engine stand-in, encoded as WAV (8-bit and float;
  * 16-bit needs Windows' ACM), per file, per slide and for a range; then cancellation.
  */

@@ -1,7 +1,7 @@
 /*
  * The open-file model: presentations opened into the file list, with the slide duration of the
- * slide-show setting, and kept in playlists (J03), the file and slide choice moving and stopping at
- * the ends (J04), and the rules under them.
+ * slide-show setting, and kept in playlists, the file and slide choice moving and stopping at
+ * the ends, and the rules under them.
  */
 using System;
 using System.IO;

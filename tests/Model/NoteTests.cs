@@ -1,7 +1,7 @@
 /*
  * Notes written back into a .pptx: a note edited and saved through the note editor's service
- * (J05; the file watcher asks about an outside write, not about the save), every tag deleted from
- * a file's notes as the appendix tool does it (J20).
+ * (the file watcher asks about an outside write, not about the save), every tag deleted from
+ * a file's notes as the appendix tool does it.
  */
 using System;
 using System.Collections.Concurrent;

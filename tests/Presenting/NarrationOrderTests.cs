@@ -1,5 +1,5 @@
 /*
- * The real-time slide show (J15): each slide's note split and turned into embed info as
+ * The real-time slide show: each slide's note split and turned into embed info as
  * PresentingService does, then RtSlideShowNarrationIterator asked at the positions the slide-show
  * player reports: what is spoken there and what was spoken before it; and a whole real-time show
  * started through PresentingService on the PowerPoint stand-in.

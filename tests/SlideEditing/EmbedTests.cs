@@ -1,5 +1,5 @@
 /*
- * Embed info built from a split note of an opened slide (J14): the narration at the slide start,
+ * Embed info built from a split note of an opened slide: the narration at the slide start,
  * after an animation of the slide, at its end, and at a media bookmark. Embedding it runs through
  * SlideEmbedding, whose narration encoding needs Windows (ACM or Media Foundation); the inserting
  * of narrations into the PowerPoint stand-in is tested in tests/PptApp.

@@ -1,5 +1,5 @@
 /*
- * The parts of Save video that run here (J12): the slide timings and SRT/WebVTT subtitle entries
+ * The parts of Save video that run here: the slide timings and SRT/WebVTT subtitle entries
  * computed from an embed result whose narrations were inserted through the PowerPoint stand-in, with
  * and without frame correction; a WMV video's audio track muxed with ffmpeg; then per-slide timings,
  * chapters and cancellation. PowerPoint's export, MP4Box and Media Foundation are not here.

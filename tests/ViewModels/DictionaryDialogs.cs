@@ -1,7 +1,7 @@
 /*
  * Test stand-in for 016's DictionaryDialogs (a WPF class): the file chosen in the open dialog,
  * and the import window, where the test may change a line's action as the user would.
- * Also stand-ins for the WPF classes DictionaryRegistrationService (J07) names: the dictionary
+ * Also stand-ins for the WPF classes DictionaryRegistrationService names: the dictionary
  * window (DictionaryManagement notes the dictionary a word is added to), the main and sign windows.
  */
 using System;

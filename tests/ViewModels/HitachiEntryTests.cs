@@ -1,6 +1,6 @@
 /*
  * The Hitachi dictionary's entry window rules (HitachiEntryModel: accent editing and the error
- * messages per part of speech) and its import (J08: HitachiImporter with a file the test makes).
+ * messages per part of speech) and its import (HitachiImporter with a file the test makes).
  */
 using System;
 using System.IO;

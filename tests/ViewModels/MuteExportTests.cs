@@ -1,5 +1,5 @@
 /*
- * The mute dictionary's export is read back by the import (J08): a mute entry has no reading,
+ * The mute dictionary's export is read back by the import: a mute entry has no reading,
  * and a line without one would be skipped.
  */
 using System.IO;
