@@ -99,11 +99,11 @@ namespace Cydevex.RealNarrators.Playback
                 }
                 // SAPI readings take both the engine type and the voice name from the reading info
                 // itself.
-                case SapiReadingInfo hri:
+                case SapiReadingInfo sri:
                 {
                     var result = _settingRewriter.Rewrite(rinfo.Read, setting);
-                    result.MsName = hri.SvChangeValue;
-                    result.EngineType = hri.EngineType;
+                    result.MsName = sri.SvChangeValue;
+                    result.EngineType = sri.EngineType;
                     return result;
                 }
                 case TranslatedReadingInfo tri:
