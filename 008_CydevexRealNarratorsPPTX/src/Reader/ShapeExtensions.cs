@@ -31,10 +31,10 @@ public static class ShapeExtensions
         return body is not null;
     }
 
-    public static bool IsInSlide(this Shape? arg, uint slideId)
+    public static bool HasShapeId(this Shape? shape, uint shapeId)
     {
-        uint? shapeId = arg?.NonVisualShapeProperties?.NonVisualDrawingProperties?.Id?.Value;
-        return shapeId.HasValue && shapeId.Value == slideId;
+        uint? id = shape?.NonVisualShapeProperties?.NonVisualDrawingProperties?.Id?.Value;
+        return id.HasValue && id.Value == shapeId;
     }
 
     public static bool IsNoteBodyShape(this Shape shape)

@@ -58,7 +58,7 @@ namespace Cydevex.RealNarrators.PPTX.Reader
 		public static Shape GetSlideShape(this SlidePart slidePart, uint shapeID)
 		{
 			var shapes = slidePart.GetShapes();
-			return shapes?.FirstOrDefault(x => x.IsInSlide(shapeID));
+			return shapes?.FirstOrDefault(x => x.HasShapeId(shapeID));
 		}
 
 		public static IEnumerable<Shape> GetNoteShapes(this SlidePart slidePart)
