@@ -47,9 +47,9 @@ namespace Cydevex.RealNarrators.Notification
             return (double) current / total;
         }
 
-        public double Advance(int guid)
+        public double Advance(int id)
         {
-            var target = _slots.SingleOrDefault(x => x.Id.Equals(guid));
+            var target = _slots.SingleOrDefault(x => x.Id.Equals(id));
             if (target == null)
             {
                 return 0.0;
