@@ -204,12 +204,12 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
 
                     (string captionValue, var newShowCaption) = CaptionFactory.Concat(bookmark.Narration, showCaption);
                     showCaption = newShowCaption;
-                    var captionValue1 = CaptionFactory.CreateCaption(captionValue, _embedRequest.CaptionSettings);
+                    var caption = CaptionFactory.CreateCaption(captionValue, _embedRequest.CaptionSettings);
 
-                    var captionValue2 = _embedRequest.SkipCaption ? null : captionValue1;
-                    var result = slideEditor.EmbedBookmark(bookmark.ShapeId, bookmark.Position, narration, captionValue2);
+                    var captionToEmbed = _embedRequest.SkipCaption ? null : caption;
+                    var result = slideEditor.EmbedBookmark(bookmark.ShapeId, bookmark.Position, narration, captionToEmbed);
 
-                    var embedResult = new BookmarkEmbedResult(result.Type, result.BookMarkInfo, result.MediaPlayEffect, narration, captionValue1, result.NarrationEffect, result.CaptionEffect, result.CaptionHideEffect, _embedRequest.FakeNarrationOption.FakeNarrationEmbedding, waves);
+                    var embedResult = new BookmarkEmbedResult(result.Type, result.BookMarkInfo, result.MediaPlayEffect, narration, caption, result.NarrationEffect, result.CaptionEffect, result.CaptionHideEffect, _embedRequest.FakeNarrationOption.FakeNarrationEmbedding, waves);
                     ret.Add(embedResult);
                 }
                 catch (OperationCanceledException)
