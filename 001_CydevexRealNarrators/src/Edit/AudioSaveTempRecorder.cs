@@ -36,8 +36,8 @@ namespace Cydevex.RealNarrators.Edit
         {
             var ret = new List<string>();
 
-            var note1 = await _textSplitter.Split(note, token).ConfigureAwait(false);
-            foreach (var animationSplitItem in note1.MainSequence)
+            var splitResult = await _textSplitter.Split(note, token).ConfigureAwait(false);
+            foreach (var animationSplitItem in splitResult.MainSequence)
             {
                 foreach (var info in animationSplitItem.ReadingInfos)
                 {
@@ -71,8 +71,8 @@ namespace Cydevex.RealNarrators.Edit
                 return setting;
             }
 
-            var note1 = await _textSplitter.Split(note, token).ConfigureAwait(false);
-            foreach (var animationSplitItem in note1.MainSequence)
+            var splitResult = await _textSplitter.Split(note, token).ConfigureAwait(false);
+            foreach (var animationSplitItem in splitResult.MainSequence)
             {
                 token.ThrowIfCancellationRequested();
 
