@@ -29,10 +29,10 @@ namespace Cydevex.RealNarrators.PPTX
     {
         public static NotesSlide GenerateNotesSlide(string slideNum)
         {
-            var generator = new NotesSlide();
-            generator.AddNamespaceDeclaration("a", "http://schemas.openxmlformats.org/drawingml/2006/main");
-            generator.AddNamespaceDeclaration("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
-            generator.AddNamespaceDeclaration("p", "http://schemas.openxmlformats.org/presentationml/2006/main");
+            var notesSlide = new NotesSlide();
+            notesSlide.AddNamespaceDeclaration("a", "http://schemas.openxmlformats.org/drawingml/2006/main");
+            notesSlide.AddNamespaceDeclaration("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
+            notesSlide.AddNamespaceDeclaration("p", "http://schemas.openxmlformats.org/presentationml/2006/main");
 
 
             var csd = new DocumentFormat.OpenXml.Presentation.CommonSlideData();
@@ -65,10 +65,10 @@ namespace Cydevex.RealNarrators.PPTX
             var mcm = new MasterColorMapping(); 
             cmo.Append(mcm);
 
-            generator.Append(csd);
-            generator.Append(cmo);
+            notesSlide.Append(csd);
+            notesSlide.Append(cmo);
 
-            return generator;
+            return notesSlide;
         }
 
         static NonVisualGroupShapeProperties CreateNonVsualGroupShapeProperty()
