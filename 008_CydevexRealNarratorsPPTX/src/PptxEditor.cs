@@ -286,9 +286,9 @@ namespace Cydevex.RealNarrators.PPTX
                 var len = Math.Min(targetInnerGraphicFrames.Count, groupShape.InnerGraphicFrames.Count);
                 for (var i = 0; i < len; i++)
                 {
-                    var frame = targetInnerGraphicFrames[i];
-                    var frames = groupShape.InnerGraphicFrames[i];
-                    ReplaceText(frame, frames);
+                    var targetFrame = targetInnerGraphicFrames[i];
+                    var sourceFrame = groupShape.InnerGraphicFrames[i];
+                    ReplaceText(targetFrame, sourceFrame);
                 }
             }
             catch (Exception e)
@@ -307,9 +307,9 @@ namespace Cydevex.RealNarrators.PPTX
                 var len = Math.Min(targetInnerGroupShapes.Count, groupShape.InnerGroupShapes.Count);
                 for (var i = 0; i < len; i++)
                 {
-                    var frame = targetInnerGroupShapes[i];
-                    var frames = groupShape.InnerGroupShapes[i];
-                    ReplaceText(frame, frames);
+                    var targetGroup = targetInnerGroupShapes[i];
+                    var sourceGroup = groupShape.InnerGroupShapes[i];
+                    ReplaceText(targetGroup, sourceGroup);
                 }
             }
             catch (Exception e)
