@@ -17,8 +17,8 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
                 return null;
             }
 
-            var f = new FontFamily(settings.Font.Name);
-            var fontBoldName = f.FamilyNames.Count > 0 ? f.FamilyNames.First().Value : settings.Font.Name;
+            var fontFamily = new FontFamily(settings.Font.Name);
+            var officeFontName = fontFamily.FamilyNames.Count > 0 ? fontFamily.FamilyNames.First().Value : settings.Font.Name;
 
             return new Caption
             {
@@ -27,7 +27,7 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
                 CaptionOpacity = settings.TextBoxOpacity,
                 CaptionHeightPercent = 20,
                 CaptionWidthPercent = 20,
-                CaptionFontName = fontBoldName,
+                CaptionFontName = officeFontName,
                 CaptionFontSize = settings.Font.SizeInPoints,
                 CaptionFontItalic = settings.Font.Italic,
                 CaptionFontBold = settings.Font.Bold,
