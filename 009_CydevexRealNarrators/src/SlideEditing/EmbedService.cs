@@ -126,9 +126,9 @@ namespace Cydevex.RealNarrators.SlideEditing
 
         private uint GetFirstSlideId(string file, RnSlideRange slideRange)
         {
-            using (var pptApplicationOfEmbed = new PptPresentation(file, _pptApplication))
+            using (var presentation = new PptPresentation(file, _pptApplication))
             {
-                return pptApplicationOfEmbed.GetPresentationEditor().GetFirstSlideId(slideRange.SlideIds);
+                return presentation.GetPresentationEditor().GetFirstSlideId(slideRange.SlideIds);
             }
         }
 
@@ -140,10 +140,10 @@ namespace Cydevex.RealNarrators.SlideEditing
             var newSlideId = CreateNewSlide(pptx, firstSlideId);
             var bgmInfo = BgmInfo.Create(bgmPath, bgmVolume, BgmOption.Presentation);
 
-            using (var pptApplicationOfEmbed = new PptPresentation(pptx, _pptApplication))
+            using (var presentation = new PptPresentation(pptx, _pptApplication))
             {
-                pptApplicationOfEmbed.GetSlideEditor(newSlideId).EmbedBgmFirst(bgmInfo);
-                pptApplicationOfEmbed.Save();
+                presentation.GetSlideEditor(newSlideId).EmbedBgmFirst(bgmInfo);
+                presentation.Save();
             }
 
             return new FileBgmSlideEmbedResult(bgmInfo, newSlideId, false);
@@ -168,22 +168,22 @@ namespace Cydevex.RealNarrators.SlideEditing
 
         private uint CreateNewSlide(string pptx, uint firstSlideId)
         {
-            using (var pptApplicationOfEmbed = new PptPresentation(pptx, _pptApplication))
+            using (var presentation = new PptPresentation(pptx, _pptApplication))
             {
-                PresentationEditor editor = pptApplicationOfEmbed.GetPresentationEditor();
+                PresentationEditor editor = presentation.GetPresentationEditor();
                 var bgmSlideId = editor.CreateBgmSlideBefore(firstSlideId);
-                pptApplicationOfEmbed.Save();
+                presentation.Save();
                 return bgmSlideId;
             }
         }
 
         private ShapeInfo EmbedBgmShape(string pptx, uint firstSlideId, BgmInfo bgmInfo)
         {
-            using (var pptApplicationOfEmbed = new PptPresentation(pptx, _pptApplication))
+            using (var presentation = new PptPresentation(pptx, _pptApplication))
             {
-                SlideEditor editor = pptApplicationOfEmbed.GetSlideEditor(firstSlideId);
+                SlideEditor editor = presentation.GetSlideEditor(firstSlideId);
                 var bgmShape = editor.EmbedBgmShape(bgmInfo);
-                pptApplicationOfEmbed.Save();
+                presentation.Save();
                 return bgmShape;
             }
         }
