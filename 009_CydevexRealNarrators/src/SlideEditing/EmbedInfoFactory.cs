@@ -63,13 +63,13 @@ namespace Cydevex.RealNarrators.SlideEditing
         {
             var result = new List<BlockEmbedInfo>();
 
-            var ss = effectsSAnime.ToList();
+            var splitItems = effectsSAnime.ToList();
 
             for (var srcBlockIndex = 0; srcBlockIndex < blocks.Count; srcBlockIndex++)
             {
                 var srcBlock = blocks[srcBlockIndex];
 
-                var target = ss.SingleOrDefault(a => a.Index == srcBlockIndex);
+                var target = splitItems.SingleOrDefault(a => a.Index == srcBlockIndex);
                 if (target != null)
                 {
                     var option = (target.SAnimeValue == 1) ? EffectOption.AfterPrevious : EffectOption.WithPrevious;
@@ -87,12 +87,12 @@ namespace Cydevex.RealNarrators.SlideEditing
         {
             var result = new List<BlockEmbedInfo>();
 
-            foreach (var effectsSAnime1 in effectsSAnime)
+            foreach (var splitItem in effectsSAnime)
             {
-                var any = effectsSAnime1.ReadingInfos.IsEmpty() == false;
+                var any = splitItem.ReadingInfos.IsEmpty() == false;
                 if (any == false) continue;
 
-                var infos = effectsSAnime1.ReadingInfos;
+                var infos = splitItem.ReadingInfos;
                 var info = new BlockEmbedInfo(new EffectInfoBlock(), EffectOption.WithPrevious, infos);
                 result.Add(info);
             }
