@@ -69,7 +69,7 @@ namespace Cydevex.RealNarrators.Playback
         }
         #endregion
 
-        #region IMsTextRewriter
+        #region IMsSettingRewriter
         /// <summary>
         /// 音声設定再設定
         /// </summary>
