@@ -4,12 +4,12 @@ namespace Cydevex.RealNarrators.Notification
 {
     internal class FixedProgress : IProgress<ProgressData>
     {
-        private readonly IProgress<ProgressData> _self;
+        private readonly IProgress<ProgressData> _inner;
         private readonly double                       _progress;
         
-        public FixedProgress(IProgress<ProgressData> self, double progress)
+        public FixedProgress(IProgress<ProgressData> inner, double progress)
         {
-            _self    = self;
+            _inner   = inner;
             _progress = progress;
         }
 
@@ -17,7 +17,7 @@ namespace Cydevex.RealNarrators.Notification
         public void Report(ProgressData value)
         {
             var withMessage = new ProgressData(_progress, value.Message);
-            _self.Report(withMessage);
+            _inner.Report(withMessage);
         }
     }
 }

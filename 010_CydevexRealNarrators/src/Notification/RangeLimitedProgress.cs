@@ -4,13 +4,13 @@ namespace Cydevex.RealNarrators.Notification
 {
     internal class RangeLimitedProgress : IProgress<ProgressData>
     {
-        private readonly IProgress<ProgressData> _self;
+        private readonly IProgress<ProgressData> _inner;
         private readonly double                       _min;
         private readonly double                       _max;
         
-        public RangeLimitedProgress(IProgress<ProgressData> self, double min, double max)
+        public RangeLimitedProgress(IProgress<ProgressData> inner, double min, double max)
         {
-            _self    = self;
+            _inner   = inner;
             _min     = min;
             _max     = max;
         }
@@ -20,7 +20,7 @@ namespace Cydevex.RealNarrators.Notification
         {
             var progress = _min + (_max - _min) * value.Progress;
             var limited = new ProgressData(progress, value.Message);
-            _self.Report(limited);
+            _inner.Report(limited);
         }
     }
 }
