@@ -188,11 +188,11 @@ namespace Cydevex.RealNarrators.Playback
 
                 // Otherwise the voice offered for this language replaces the configured one, but
                 // only in this snapshot; the injected Ms settings are not touched.
-                var v2 = _msVoiceSynthes.GetVoice(kl);
-                _logger.Info($"Set EngineType = {v2.EngineType}, MsName = {v2.IdName}");
+                var languageVoice = _msVoiceSynthes.GetVoice(kl);
+                _logger.Info($"Set EngineType = {languageVoice.EngineType}, MsName = {languageVoice.IdName}");
 
-                settings.EngineType = v2.EngineType;
-                settings.MsName = v2.IdName;
+                settings.EngineType = languageVoice.EngineType;
+                settings.MsName = languageVoice.IdName;
             }
         }
     }
