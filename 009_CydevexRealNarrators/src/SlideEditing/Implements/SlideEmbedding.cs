@@ -342,8 +342,7 @@ namespace Cydevex.RealNarrators.SlideEditing.Implements
             var tempResult = animetionEmbedTempResults.FirstOrDefault(temp => animationBlock.Equals(temp?.NarrationEmbedResult?.NarrationEffect));
             if (tempResult != null)
             {
-                var animation = animationBlock;
-                return new AnimationEmbedResult(animation, tempResult?.Caption?.CaptionValue, tempResult?.RealNarration);
+                return new AnimationEmbedResult(animationBlock, tempResult?.Caption?.CaptionValue, tempResult?.RealNarration);
             }
 
             return new AnimationEmbedResult(animationBlock);
