@@ -36,10 +36,9 @@ namespace Cydevex.RealNarrators
             AllTypes = new[] { RnPlayList, Rn3PlayList };
             AllSamplePart = string.Join(",", AllTypes.Select(x => x.SamplePart));
             AllFilterPart = string.Join(";", AllTypes.Select(x => x.FilterPart));
-            // The display name here is written out as a literal with the same text as AllName.
             // Sample parts are joined with commas and filter parts with semicolons, which matches
             // how each type's own parts are joined.
-            AllFilter = "すべての対応ファイル (" + AllSamplePart + ")" + "|" + AllFilterPart;
+            AllFilter = AllName + " (" + AllSamplePart + ")" + "|" + AllFilterPart;
         }
     }
 }
