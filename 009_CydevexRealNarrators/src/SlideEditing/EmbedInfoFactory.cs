@@ -113,7 +113,6 @@ namespace Cydevex.RealNarrators.SlideEditing
                 bookMarkSplitItem =>
                 {
                     var shapeId = bookMarkSplitItem.ShapeId;
-                    var position = bookMarkSplitItem.Position;
                     var infos = bookMarkSplitItem.ReadingInfos;
                     var mediaPlayEffect =
                         mediaPlayEffects.FirstOrDefault(
