@@ -455,8 +455,8 @@ namespace Cydevex.RealNarrators
 
             private static bool IsMsspInstalled()
             {
-                var action = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall";
-                using (var key = Registry.LocalMachine.OpenSubKey(action))
+                var uninstallKeyPath = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall";
+                using (var key = Registry.LocalMachine.OpenSubKey(uninstallKeyPath))
                 {
                     foreach (var skname in key.GetSubKeyNames())
                     {

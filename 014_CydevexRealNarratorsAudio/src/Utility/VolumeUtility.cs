@@ -77,13 +77,13 @@ namespace Cydevex.RealNarrators.Audio.Utility
 
                 while (true)
                 {
-                    var reader = sampleStream.Read(buf, 0, buf.Length);
-                    if (reader == 0)
+                    var read = sampleStream.Read(buf, 0, buf.Length);
+                    if (read == 0)
                     {
                         break;
                     }
 
-                    result = Math.Max(result, buf.Take(reader).Select(x => Math.Abs(x)).Max());
+                    result = Math.Max(result, buf.Take(read).Select(x => Math.Abs(x)).Max());
                 }
             }
 

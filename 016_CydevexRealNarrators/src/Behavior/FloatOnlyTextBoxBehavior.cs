@@ -32,9 +32,9 @@ namespace Cydevex.RealNarrators.Behavior
             // "12" plus "3" gives "123" and is allowed, and "12" plus "." gives "12.", also allowed.
             var text = sourceText + inputText;
 
-            var isInt = float.TryParse(text, out _);
+            var isFloat = float.TryParse(text, out _);
 
-            e.Handled = !isInt;
+            e.Handled = !isFloat;
         }
     }
 }

@@ -75,35 +75,35 @@ namespace Cydevex.RealNarrators.Services
             dialog.Text = Resources.StartupTaskDialogService_FirstText;
             dialog.Icon = TaskDialogStandardIcon.Information;
 
-            var cancelButton = new TaskDialogCommandLink("StopPowerPointAndStart", Resources.StartupTaskDialogService_First1)
+            var stopAndStartLink = new TaskDialogCommandLink("StopPowerPointAndStart", Resources.StartupTaskDialogService_First1)
             {
                 Default = true
             };
-            cancelButton.Click += (s, e) => { dialog.Close(TaskDialogResult.Ok); };
+            stopAndStartLink.Click += (s, e) => { dialog.Close(TaskDialogResult.Ok); };
 
-            var closeButton = new TaskDialogCommandLink("NotStopPowerPointAndStart", Resources.StartupTaskDialogService_First2)
+            var keepAndStartLink = new TaskDialogCommandLink("NotStopPowerPointAndStart", Resources.StartupTaskDialogService_First2)
             {
                 Default = false
             };
-            closeButton.Click += (s, e) => { dialog.Close(TaskDialogResult.Yes); };
+            keepAndStartLink.Click += (s, e) => { dialog.Close(TaskDialogResult.Yes); };
 
-            var closeButtonWithErrors = new TaskDialogCommandLink("StopPowerPointAndNotStart", Resources.StartupTaskDialogService_First3)
+            var stopAndQuitLink = new TaskDialogCommandLink("StopPowerPointAndNotStart", Resources.StartupTaskDialogService_First3)
             {
                 Default = false
             };
-            closeButtonWithErrors.Click += (s, e) => { dialog.Close(TaskDialogResult.No); };
+            stopAndQuitLink.Click += (s, e) => { dialog.Close(TaskDialogResult.No); };
 
-            var closeButtonWithErrors2 =
+            var keepAndQuitLink =
                 new TaskDialogCommandLink("NotStopPowerPointAndNotStart", Resources.StartupTaskDialogService_First4)
                 {
                     Default = false
                 };
-            closeButtonWithErrors2.Click += (s, e) => { dialog.Close(TaskDialogResult.Cancel); };
+            keepAndQuitLink.Click += (s, e) => { dialog.Close(TaskDialogResult.Cancel); };
 
-            dialog.Controls.Add(cancelButton);
-            dialog.Controls.Add(closeButton);
-            dialog.Controls.Add(closeButtonWithErrors);
-            dialog.Controls.Add(closeButtonWithErrors2);
+            dialog.Controls.Add(stopAndStartLink);
+            dialog.Controls.Add(keepAndStartLink);
+            dialog.Controls.Add(stopAndQuitLink);
+            dialog.Controls.Add(keepAndQuitLink);
 
             return dialog;
         }
@@ -117,27 +117,27 @@ namespace Cydevex.RealNarrators.Services
             dialog.Text = Resources.StartupTaskDialogService_SecondText;
             dialog.Icon = TaskDialogStandardIcon.Information;
 
-            var cancelButton = new TaskDialogCommandLink("StopPowerPointAndStart", Resources.StartupTaskDialogService_Second1)
+            var waitLink = new TaskDialogCommandLink("StopPowerPointAndStart", Resources.StartupTaskDialogService_Second1)
             {
                 Default = true
             };
-            cancelButton.Click += (s, e) => { dialog.Close(TaskDialogResult.Ok); };
+            waitLink.Click += (s, e) => { dialog.Close(TaskDialogResult.Ok); };
 
-            var closeButton = new TaskDialogCommandLink("NotStopPowerPointAndStart", Resources.StartupTaskDialogService_Second2)
+            var killLink = new TaskDialogCommandLink("NotStopPowerPointAndStart", Resources.StartupTaskDialogService_Second2)
             {
                 Default = false
             };
-            closeButton.Click += (s, e) => { dialog.Close(TaskDialogResult.Yes); };
+            killLink.Click += (s, e) => { dialog.Close(TaskDialogResult.Yes); };
 
-            var closeButtonWithErrors = new TaskDialogCommandLink("StopPowerPointAndNotStart", Resources.StartupTaskDialogService_Second3)
+            var cancelLink = new TaskDialogCommandLink("StopPowerPointAndNotStart", Resources.StartupTaskDialogService_Second3)
             {
                 Default = false
             };
-            closeButtonWithErrors.Click += (s, e) => { dialog.Close(TaskDialogResult.Cancel); };
+            cancelLink.Click += (s, e) => { dialog.Close(TaskDialogResult.Cancel); };
 
-            dialog.Controls.Add(cancelButton);
-            dialog.Controls.Add(closeButton);
-            dialog.Controls.Add(closeButtonWithErrors);
+            dialog.Controls.Add(waitLink);
+            dialog.Controls.Add(killLink);
+            dialog.Controls.Add(cancelLink);
 
             return dialog;
         }

@@ -97,16 +97,16 @@ namespace Cydevex.RealNarrators.ViewModels.Main
 					.ToReactivePropertyAsSynchronized(x => x.HideBottom)
 					.AddTo(d);
 
-			var c1 =
+			var fileSelected =
 				selectionService.FileSelected.ToReadOnlyReactiveProperty(false).AddTo(d);
 
-			var c2 =
+			var hasPreviousFile =
 				_selectionService.SelectedFileIndex
 					.Select(x => x > 0)
 					.ToReadOnlyReactiveProperty(false)
 					.AddTo(d);
 
-			var c3 =
+			var hasNextFile =
 				_selectionService.SelectedFileIndex
 					.CombineLatest(Files.CollectionChangedAsObservable(),
 						CanNextResultSelector)
@@ -114,34 +114,34 @@ namespace Cydevex.RealNarrators.ViewModels.Main
 					.AddTo(d);
 
 			PrevFile =
-				c2.ToReactiveCommand()
+				hasPreviousFile.ToReactiveCommand()
 					.AddTo(d);
 			NextFile =
-				c3.ToReactiveCommand()
+				hasNextFile.ToReactiveCommand()
 					.AddTo(d);
 
 			StartFirst =
-				c1.ToReactiveCommand()
+				fileSelected.ToReactiveCommand()
 					.AddTo(d);
 
 			StartCurrent =
-				c1.ToReactiveCommand()
+				fileSelected.ToReactiveCommand()
 					.AddTo(d);
 
 			StartSingle =
-				c1.ToReactiveCommand()
+				fileSelected.ToReactiveCommand()
 					.AddTo(d);
 
 			StartManual =
-				c1.ToReactiveCommand()
+				fileSelected.ToReactiveCommand()
 					.AddTo(d);
 
 			StartAll =
-				c1.ToReactiveCommand()
+				fileSelected.ToReactiveCommand()
 					.AddTo(d);
 
 			Delete =
-				c1.ToReactiveCommand<IList>()
+				fileSelected.ToReactiveCommand<IList>()
 					.AddTo(d);
 
 			SelectedFile.Subscribe(x =>

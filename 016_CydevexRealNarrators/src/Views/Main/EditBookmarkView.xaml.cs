@@ -18,8 +18,8 @@ namespace Cydevex.RealNarrators.Views.Main
         // Media Inputイベント
         private void Rn3Media_OnInput(object sender, EventArgs e)
         {
-            var pos = MediaListBox.SelectedItem as MediaInfo;
-            var id = pos?.ShapeInfo?.Id;
+            var media = MediaListBox.SelectedItem as MediaInfo;
+            var id = media?.ShapeInfo?.Id;
             var mediaPos = Rn3Media.MediaPosition;
 
             if (id != null)
@@ -38,10 +38,10 @@ namespace Cydevex.RealNarrators.Views.Main
 
         private void BookMarkListBox_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var item = sender as ListBox;
-            if (item != null)
+            var listBox = sender as ListBox;
+            if (listBox != null)
             {
-                var selectedItem = item.SelectedItem as BookMarkInfo;
+                var selectedItem = listBox.SelectedItem as BookMarkInfo;
                 if (selectedItem != null)
                 {
                     Rn3Media.MediaPosition = selectedItem.Position;
