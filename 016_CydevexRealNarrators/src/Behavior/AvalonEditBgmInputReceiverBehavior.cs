@@ -19,19 +19,19 @@ namespace Cydevex.RealNarrators.Behavior
 
             // Subscribes to the static event; the matching unsubscribe in OnDetaching releases the
             // editor.
-            EditBgmMessageService.Input += EditBookMarkMessageServiceOnInput;
+            EditBgmMessageService.Input += EditBgmMessageServiceOnInput;
         }
 
 
         protected override void OnDetaching()
         {
-            EditBgmMessageService.Input -= EditBookMarkMessageServiceOnInput;
+            EditBgmMessageService.Input -= EditBgmMessageServiceOnInput;
 
             base.OnDetaching();
         }
 
 
-        private void EditBookMarkMessageServiceOnInput(object sender, string e)
+        private void EditBgmMessageServiceOnInput(object sender, string e)
         {
             _logger.Trace($"Inputting bgm {e}.");
 
