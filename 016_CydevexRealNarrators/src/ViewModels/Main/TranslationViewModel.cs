@@ -233,11 +233,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
 
         private void OnInputTranslation(int context)
         {
-            var f = From.Value!;
-            var t = To.Value!;
-            var x = SelectedLanguage.Value;
-
-            EditMessageService.Raise(t, context, InputMethod.Replace);
+            EditMessageService.Raise(To.Value!, context, InputMethod.Replace);
         }
 
         [Unity.Dependency]

@@ -69,7 +69,7 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.Hitachi
             get => this._hinshi;
             set
             {
-                if (object.Equals((object)value, (object)this._hinshi))
+                if (object.Equals(value, this._hinshi))
                     return;
                 this._hinshi = value;
                 this.OnPropertyChanged();
@@ -105,7 +105,7 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.Hitachi
 
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
-            PropertyChanged?.Invoke((object)this, new PropertyChangedEventArgs(propertyName));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         private void PushChar(HitachiElementBase x)
