@@ -741,30 +741,13 @@ namespace Cydevex.RealNarrators.PPTX
             //                                                    CommonTimeNode
             //                                                        ChildTimeNodeList
 
-            if (slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode == null)
-            {
-                slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode = new ParallelTimeNode();
-            }
-            if (slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode.CommonTimeNode == null)
-            {
-                slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode.CommonTimeNode = new CommonTimeNode()
-                {
-                    Id = 1,
-                    Duration = "indefinite",
-                    Restart = TimeNodeRestartValues.Never,
-                    NodeType = TimeNodeValues.TmingRoot,
-                };
-            }
-            if (slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList == null)
-            {
-                slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList = new ChildTimeNodeList();
-            }
+            var rootChildTimeNodeList = GetOrCreateRootChildTimeNodeList(slidePart);
 
-            var mainSequence = slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList
+            var mainSequence = rootChildTimeNodeList
                 .Elements<SequenceTimeNode>().FirstOrDefault(x => (TimeNodeValues) x.CommonTimeNode.NodeType == TimeNodeValues.MainSequence);
             if (mainSequence == null)
             {
-                slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList.PrependChild(
+                rootChildTimeNodeList.PrependChild(
                     new SequenceTimeNode()
                     {
                         Concurrent = BooleanValue.FromBoolean(true),
@@ -779,7 +762,7 @@ namespace Cydevex.RealNarrators.PPTX
                     });
             }
             
-            var sequenceTimeNode = slidePart.Slide.Timing.TimeNodeList.ParallelTimeNode.CommonTimeNode.ChildTimeNodeList
+            var sequenceTimeNode = rootChildTimeNodeList
                 .Elements<SequenceTimeNode>().First(x => (TimeNodeValues) x.CommonTimeNode.NodeType == TimeNodeValues.MainSequence);
 
             var parallelTimeNode = new ParallelTimeNode()
