@@ -70,9 +70,7 @@ namespace Cydevex.RealNarrators.ViewModels.Dictionary.HitachiSym
 
             // Uses the same rule as the phrase command: it is disabled while a test play is
             // running.
-            TestPlayWord = _playbackService == null
-                ? new ReactiveProperty<bool>(false).ToReactiveCommand()
-                : _playbackService.HitachiTestPlaying.Select(x => !x).ToReactiveCommand();
+            TestPlayWord = (_playbackService?.HitachiTestPlaying.Select(x => !x) ?? Observable.Return(false)).ToReactiveCommand();
             TestPlayWord.Subscribe(async _ => await OnTestWord());
 
             ResetCommand = new WordCommand(x => { x.ResetAccent(); });
