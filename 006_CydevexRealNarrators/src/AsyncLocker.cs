@@ -1,8 +1,9 @@
 /*
  * Serializes work through a single-slot semaphore that blocking and awaiting callers can both
  * take, and that the owning thread can take again without blocking. GetLock and GetLockAsync
- * return a disposable handle. Disposing the first handle a thread obtained releases the semaphore
- * and clears CurrentLocking, while nested handles do nothing.
+ * return a disposable handle. Disposing the first handle a thread obtained clears CurrentLocking
+ * and releases the semaphore, while nested handles do nothing. Only GetLock records the thread;
+ * a lock taken with GetLockAsync belongs to no thread.
  */
 using System;
 using System.Threading;
@@ -45,17 +46,17 @@ namespace Cydevex.RealNarrators
             var thread = Thread.CurrentThread;
             if (thread.Equals(CurrentLocking)) return new Disposer(() => { });
 
-            // CurrentLocking is set to the thread captured before the await, not to the thread the
-            // continuation resumes on.
+            // An awaited hold has no owning thread: its continuations can run on any pool thread,
+            // and other work can run on this one, so CurrentLocking is left empty.
             await _semaphoreSlim.WaitAsync();
-            CurrentLocking = thread;
             return new Disposer(Release);
         }
 
         public void Release()
         {
-            _semaphoreSlim.Release();
+            // Cleared before the release, so a waiter that takes the lock keeps its own entry.
             CurrentLocking = null;
+            _semaphoreSlim.Release();
         }
 
         protected virtual void Dispose(bool disposing)

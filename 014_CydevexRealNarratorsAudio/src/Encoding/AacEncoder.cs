@@ -25,7 +25,9 @@ namespace Cydevex.RealNarrators.Audio.Encoding
                     .Where(b => bitrates.Contains(b))
                     .Cast<BitRate>()
                     .ToArray();
-                Supported = true;
+                // An empty list, where Media Foundation has no encoder for the format, leaves it
+                // unsupported too.
+                Supported = _supportedBitRates.Length > 0;
             }
             catch (Exception ex)
             {

@@ -40,7 +40,9 @@ namespace Cydevex.RealNarrators.Audio.Encoding
                 // Keeps only rates that exactly equal a BitRate value, so the cast to the enum
                 // gives named members.
                 SupportedBitRates = _supportedBitRates.Where(b => bitrates.Contains(b)).Cast<BitRate>().ToArray();
-                Supported = true;
+                // An empty list, where Media Foundation has no encoder for the format, leaves it
+                // unsupported too.
+                Supported = _supportedBitRates.Length > 0;
             }
             catch (Exception e)
             {

@@ -40,7 +40,9 @@ namespace Cydevex.RealNarrators.Audio.Encoding
                 // a BitRate member remain.
                 SupportedBitRates = _supportedBitRates.Select(i => i / 100 * 100).Distinct().ToArray()
                     .Where(b => bitrates.Contains(b)).Cast<BitRate>().ToArray();
-                Supported = true;
+                // An empty list, where Media Foundation has no encoder for the format, leaves it
+                // unsupported too.
+                Supported = _supportedBitRates.Length > 0;
             }
             catch (Exception e)
             {

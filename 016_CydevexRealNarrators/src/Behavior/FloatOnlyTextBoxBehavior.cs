@@ -1,5 +1,5 @@
 /*
- * Filters typing in a TextBox so that only input keeping the text a valid integer is accepted.
+ * Filters typing in a TextBox so that only input keeping the text a valid number is accepted.
  */
 using System.Windows.Input;
 using System.Windows.Controls;

@@ -110,10 +110,6 @@ namespace Cydevex.RealNarrators.ViewModels
             try
             {
                 var passwordBox = (PasswordBox)obj;
-                if (passwordBox.Password.HasContent())
-                {
-                    KeyStorage.WriteKey(passwordBox.Password, _azureSettings);
-                }
 
                 AzureSettings.Default.Region = Region.Value;
                 AzureSettings.Default.TranslateBasePath = TranslateBaseUri.Value;
@@ -123,6 +119,11 @@ namespace Cydevex.RealNarrators.ViewModels
                 var transOk = (await _translator.TranslateAsync("Hi", TranslationLanguage.FromCode("en"), TranslationLanguage.FromCode("ja"), passwordBox.Password)).HasContent();
                 if (langOk && transOk)
                 {
+                    // Stored only once it has worked, so a wrong key leaves the previous one in place.
+                    if (passwordBox.Password.HasContent())
+                    {
+                        KeyStorage.WriteKey(passwordBox.Password, _azureSettings);
+                    }
                     AzureSettings.Default.Save();
                     MessageBox.Show("キーの確認が完了しました。\r\n設定を反映するためにアプリケーションを再起動してください。", "翻訳APIキー確認成功", System.Windows.MessageBoxButton.OK);
                     WindowCloseRequester.Request();

@@ -148,8 +148,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
             OpenVideoCombineLabel = new ReactiveProperty<string>(Resources.AppendixToolView_ButtonOpenVideoCombineContentEnable);
             OpenVideoCombine = new ReactiveCommand().AddTo(d);
 
-            TranslateFileEnabled = _translationLanguages.ObserveProperty(x=>x.Available)
-                .ToReactiveProperty().AddTo(d);
+            TranslateFileEnabled = new ReactiveProperty<bool>(true).AddTo(d);
             TranslateFileLabel = TranslateFileEnabled
                 .Select(x => x ? "ファイルを翻訳する" : "非対応")
                 .ToReactiveProperty().AddTo(d);
@@ -291,6 +290,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                     .Append(1, out var copySlot)
                     .Append(10, out var removeTagsSlot)
                     .Append(1, out var saveSlot);
+                var copied = false;
 
                 try
                 {
@@ -298,6 +298,7 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                     progress.FixProgress(slotHelper.Advance(copySlot))
                         .Report(0, "ファイルコピー");
                     File.Copy(pickedFile, outputFilePath, true);
+                    copied = true;
                     cancel.Token.ThrowIfCancellationRequested();
 
                     if (outputFilePath.HasContent() && File.Exists(outputFilePath))
@@ -329,6 +330,11 @@ namespace Cydevex.RealNarrators.ViewModels.Main
                 catch (Exception e)
                 {
                     _logger.Debug(e);
+                    // 途中まで処理したファイルは残さない
+                    if (copied) File.Delete(outputFilePath);
+                    await AutoCloseDialogService.Show(e is OperationCanceledException
+                        ? "ファイルタグ削除がキャンセルされました。"
+                        : "ファイルタグ削除中にエラーが発生しました。", 10).ConfigureAwait(false);
                 }
             }
         }
