@@ -2,8 +2,8 @@
  * Keeps a Color dependency property and a row of RGBA sliders in step in both directions. Moving a
  * slider rebuilds the whole colour from all four sliders, with alpha forced to 255 unless UseAlpha
  * is true. Setting Color from outside, or through the SetColor command, pushes its red, green and
- * blue bytes back onto the sliders, and its alpha too when UseAlpha is true. ToHSV converts a colour to a hue in degrees and a saturation
- * and value between 0 and 1.
+ * blue bytes back onto the sliders, and its alpha too when UseAlpha is true. ToHSV converts a
+ * colour to a hue in degrees and a saturation and value between 0 and 1.
  */
 using System;
 using System.Linq;
